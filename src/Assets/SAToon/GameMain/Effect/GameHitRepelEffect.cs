@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class GameHitRepelEffect : GameEffectBase
+{
+	
+	protected override void OnMove()
+	{
+		base.OnMove();
+	}
+}

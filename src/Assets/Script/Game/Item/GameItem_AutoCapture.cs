@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class GameItem_AutoCapture : GameItemBase {
+
+
+
+	protected override void OnGet(GameObject obj){
+		base.OnGet (obj);
+		GameAudioController.GetInstance().PlayOneShotSE(GameAudioController.SE.GET_POWERUP);
+	}
+
+	
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GameItem_TimePlus : GameItemBase {
+	
+	
+	
+	protected override void OnGet(GameObject obj){
+		base.OnGet(obj);
+		GameAudioController.GetInstance().PlayOneShotSE(GameAudioController.SE.GET_POWERUP);
+	}
+}

@@ -1,0 +1,41 @@
+using System.Security.Cryptography;
+using GameServer;
+using UnityEngine;
+
+// 商品購入
+
+namespace NetworkHelper
+{
+	public class PutPurchase2
+	{
+		public readonly string Method;
+		public readonly ushort Status;
+		public readonly uint GoldTuna;
+		public readonly string[] ProductIdList;
+
+		public static Connection Connect( ulong user_id, string api_key, string purchase, string signature, string channel_id )
+		{
+			return Utility.Connect( "POST", "put_purchase2", new Args( user_id, api_key, purchase, signature, channel_id ), 60f, "http://app.game-server.example/crisis/" );
+		}
+
+		struct Args
+		{
+			public ulong user_id;
+			public string api_key;
+			public uint platform;
+			public string purchase;
+			public string signature;
+			public string channel_id;
+
+			public Args( ulong user_id, string api_key, string purchase, string signature, string channel_id )
+			{
+				this.user_id = user_id;
+				this.api_key = api_key;
+				this.purchase = purchase;
+				this.platform = 2;
+				this.signature = signature;
+				this.channel_id = channel_id;
+			}
+		}
+	}
+}

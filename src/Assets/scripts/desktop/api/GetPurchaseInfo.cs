@@ -1,0 +1,41 @@
+namespace NetworkHelper
+{
+    public class GetPurchaseInfo
+    {
+
+        private struct Args
+        {
+            public ulong user_id; // u_ID
+            public string api_key; // AP_key
+            public int platform;   //小売ID
+            public string version; //バージョン文字列
+
+            public Args(ulong user_id, string api_key)
+            {
+                this.user_id = user_id;
+                this.api_key = api_key;
+                this.platform = 2;
+                this.version = PackageUtility.version;
+            }
+        }
+
+
+        // response
+        public readonly string Method;
+        public readonly ushort Status; // s_CODE
+        public readonly uint GoldTuna; // gold_tuna
+        public readonly uint GoldTunaFree; // gold_tuna_free
+
+
+        public static GameServer.Connection Connect(ulong user_id, string api_key)
+        {
+            string url = "https://app.game.example/crisis/";
+
+            return Utility.Connect("POST", "get_purchase_info", new Args(user_id, api_key), 30.0f, url);
+        }
+
+    }
+
+
+
+}
