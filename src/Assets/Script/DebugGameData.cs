@@ -1,4 +1,3 @@
-using JsonFx.Json;
 
 /// <summary>
 /// Debug時スタートステージ指定用データを管理

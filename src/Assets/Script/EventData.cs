@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using JsonFx.Json;
 
 [System.Serializable]
 public class EventData

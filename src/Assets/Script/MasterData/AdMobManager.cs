@@ -1,4 +1,3 @@
-using JsonFx.Json;
 using System;
 using GoogleMobileAds.Api;
 using UnityEngine;

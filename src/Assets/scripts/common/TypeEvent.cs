@@ -1,0 +1,5 @@
+public enum TypeEvent
+{
+    Week,
+    GemSale,
+}
