@@ -1,5 +1,5 @@
 using UnityEngine;
-using ZDatabase;
+using static ZDatabase;
 
 public class MenuCardItemPageView : MonoBehaviour {
 	[SerializeField]

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ZDatabase;
+using static ZDatabase;
 
 public class MenuChara4CommaDialog : MonoBehaviour {
 	public	TweenAlpha		backgroundTween;// バック背景部分（黒系のスプライト）

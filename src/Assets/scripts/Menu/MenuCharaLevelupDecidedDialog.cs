@@ -1,5 +1,5 @@
 using UnityEngine;
-using ZDatabase;
+using static ZDatabase;
 
 public class MenuCharaLevelupDecidedDialog : MonoBehaviour {
 	public MenuCharaProfile		menuCharaProfile;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.Diagnostics;
-using GameServer;
+using static GameServer;
 using NetworkModel;
 using NetworkHelper;
 using Debug = UnityEngine.Debug;

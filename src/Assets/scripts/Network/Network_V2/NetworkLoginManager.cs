@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameServer;
+using static GameServer;
 
 //----------------------------------------------------------------------------
 // UI Scriptとは別にNetwork通信担当オブジェクトを作る事で

@@ -1,5 +1,5 @@
 using UnityEngine;
-using DelegateUtility;
+using static DelegateUtility;
 
 public class MenuBaseDialog : MonoBehaviour {
 	public enum DialogState{
