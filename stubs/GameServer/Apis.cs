@@ -184,7 +184,7 @@ public static partial class GameServerStandIn
     static object Ranker(Player p, int index) => new
     {
         Rank = (uint)index + 1,
-        UserType = (ushort)0,
+        UserType = (ushort)(p.FacebookId == "" ? 1 : 0),   // 0 Facebook user, 1 guest
         UserId = p.Id,
         p.FacebookId,
         UserName = "Player " + p.Id,

@@ -16,7 +16,7 @@ public static partial class GameServerStandIn
     const ushort Levels = 3, StagesPerLevel = 10;
     const uint Cats = 24, CatUnlockPrice = 1000;
     const uint Cards = 30, CardsPerPage = 6;
-    const uint PresentsPerDay = 10, DailyMissionCats = 30, DailyMissionReward = 300;
+    const uint PresentsPerDay = 5, DailyMissionCats = 30, DailyMissionReward = 300;
     static readonly uint[] ItemIds = { 1, 2, 3, 4 };
     const uint ItemPrice = 300, ItemLevelupPrice = 500, ItemLevelMax = 10;
 

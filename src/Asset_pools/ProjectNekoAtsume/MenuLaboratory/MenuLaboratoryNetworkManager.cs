@@ -1,6 +1,6 @@
 using UnityEngine;
 using Mitchiri;
-using GameServer;
+using static GameServer;
 
 public class MenuLaboratoryNetworkManager : MenuNetworkBase
 {

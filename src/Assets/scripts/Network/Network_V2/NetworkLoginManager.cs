@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameServer;
+using static GameServer;
 
 //----------------------------------------------------------------------------
 // UI Scriptとは別にNetwork通信担当オブジェクトを作る事で
@@ -17,7 +17,7 @@ using GameServer;
 // 大抵の処理は、Network Helperでリクエスト処理を行い、結果をStartCoroutineで
 // 走らせるコルーチンで受け取る形で行われています。
 //----------------------------------------------------------------------------
-public class NetworkLoginManager : SingletonMonoBehaviour<NetworkLoginManager>
+public partial class NetworkLoginManager : SingletonMonoBehaviour<NetworkLoginManager>
 {
     //------------------------------------------------------------------------
     // ログインハンドラ

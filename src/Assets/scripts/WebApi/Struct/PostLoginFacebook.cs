@@ -1,5 +1,5 @@
 using System.Security.Cryptography;
-using GameServer;
+using static GameServer;
 using UnityEngine;
 
 // フェイスブックログイン（差分インストール）
