@@ -103,8 +103,7 @@ public static partial class GameServerStandIn
             {
                 if (MaintenanceBody != null && api != "get_maintenance_info") throw new Refused(InMaintenance);
                 if (RequiredVersion != null && call.Form.ContainsKey("version") && call["version"] != RequiredVersion) throw new Refused(VersionMismatch);
-                if (call.Form.ContainsKey("user_id")) call.Player = Authenticate(call["user_id"], call["api_key"]);
-                call.Player?.Regenerate();
+                if (!withoutUser.Contains(api)) call.Player = Authenticate(call["user_id"], call["api_key"]);
                 fields = handler(call);
             }
             catch (Refused refused) { status = refused.Status; fields = null; }
@@ -116,10 +115,18 @@ public static partial class GameServerStandIn
         await context.Response.WriteAsync(answer.ToJsonString(json), Encoding.UTF8);
     }
 
+    /// <summary>The APIs called before a login: the others name a user and the api key of its last login.</summary>
+    static readonly HashSet<string> withoutUser = new HashSet<string>
+    {
+        "get_maintenance_info", "get_store_url", "post_entry", "post_login",
+        "post_login_check_facebook", "post_login_facebook", "post_relogin_facebook", "post_logout_facebook",
+    };
+
     static Player Authenticate(string userId, string apiKey)
     {
         var player = players.Find(p => p.Id.ToString() == userId) ?? throw new Refused(UnknownUser);
         if (player.ApiKey == null || player.ApiKey != apiKey) throw new Refused(ApiKeyExpired);
+        player.Regenerate();
         return player;
     }
 
