@@ -17,7 +17,7 @@ using static GameServer;
 // 大抵の処理は、Network Helperでリクエスト処理を行い、結果をStartCoroutineで
 // 走らせるコルーチンで受け取る形で行われています。
 //----------------------------------------------------------------------------
-public class NetworkLoginManager : SingletonMonoBehaviour<NetworkLoginManager>
+public partial class NetworkLoginManager : SingletonMonoBehaviour<NetworkLoginManager>
 {
     //------------------------------------------------------------------------
     // ログインハンドラ
