@@ -1,6 +1,5 @@
 using System.Text;
 using UnityEngine;
-using Mitchiri;
 
 // メインメニュー - 研究所
 public class MenuLaboratoryManager : MonoBehaviour

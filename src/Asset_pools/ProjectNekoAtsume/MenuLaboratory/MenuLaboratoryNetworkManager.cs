@@ -1,5 +1,4 @@
 using UnityEngine;
-using Mitchiri;
 using static GameServer;
 
 public class MenuLaboratoryNetworkManager : MenuNetworkBase

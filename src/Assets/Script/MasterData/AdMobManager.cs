@@ -1,6 +1,5 @@
 using JsonFx.Json;
 using System;
-using GoogleMobileAds.Api;
 using UnityEngine;
 using IF.NendUnityPlugin.Ad;
 

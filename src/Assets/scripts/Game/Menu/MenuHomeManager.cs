@@ -1,7 +1,6 @@
 using System;
 
 using UnityEngine;
-using Mitchiri.DeviceStorageHelper;
 
 /// <summary>
 /// ホーム画面の管理

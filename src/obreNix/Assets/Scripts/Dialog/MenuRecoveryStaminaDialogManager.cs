@@ -1,5 +1,4 @@
 using UnityEngine;
-using SBSJson;
 
 /// <summary>
 /// メニューのスタミナ回復ダイアログ

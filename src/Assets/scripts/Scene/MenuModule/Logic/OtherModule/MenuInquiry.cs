@@ -1,5 +1,4 @@
 using UnityEngine;
-using Mitchiri.LevelCommon;
 
 /************************************
 	お問い合わせ

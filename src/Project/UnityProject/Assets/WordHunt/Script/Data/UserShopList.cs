@@ -1,5 +1,5 @@
 using System;
-using MitanexIAB;
+using static MitchiriIAB;
 
 [Serializable]
 public class UserShopList
