@@ -158,19 +158,20 @@ namespace UnityEngine
 		public bool loop, mute, playOnAwake = true;
 		public float volume = 1f, pitch = 1f, time;
 		public int priority = 128;
-		public bool isPlaying { get; private set; }
+		/// <summary>Playing until the clip's length has passed (a looping clip until stopped).</summary>
+		public bool isPlaying => playing && !paused && (loop || Time.time < endsAt);
 		/// <summary>Clips started with PlayOneShot, newest last, for the host and tests to read back.</summary>
 		public readonly List<AudioClip> OneShots = new List<AudioClip>();
-		float endsAt = float.MaxValue;
-		public void Play() { isPlaying = clip != null; time = 0; endsAt = loop || clip == null ? float.MaxValue : Time.time + clip.length; }
+		bool playing, paused;
+		float endsAt, left;
+		public void Play() { playing = clip != null; paused = false; time = 0; endsAt = clip == null ? 0 : Time.time + clip.length; }
 		public void Play(ulong delay) => Play();
 		public void PlayDelayed(float delay) => Play();
 		public void PlayOneShot(AudioClip c) => OneShots.Add(c);
 		public void PlayOneShot(AudioClip c, float volumeScale) => OneShots.Add(c);
-		public void Stop() { isPlaying = false; time = 0; }
-		public void Pause() => isPlaying = false;
-		public void UnPause() => isPlaying = clip != null;
-		void Update() { if (isPlaying && Time.time >= endsAt) isPlaying = false; }
+		public void Stop() { playing = paused = false; time = 0; }
+		public void Pause() { if (isPlaying) { paused = true; left = endsAt - Time.time; } }
+		public void UnPause() { if (paused) { paused = false; endsAt = Time.time + left; } }
 	}
 
 	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
