@@ -11,6 +11,7 @@ public static class GameHost
 	/// <summary>The singletons of the common object that Startup instantiates (they live for the whole game).</summary>
 	public static readonly List<Type> CommonObjectComponents = new List<Type>
 	{
+		typeof(BackKeyChecker),
 		typeof(AssetBundleLoader),
 	};
 

@@ -1,5 +1,5 @@
 using System;
-using static MitchiriIAB;
+using UnityEngine; using static MitchiriIAB;
 
 [Serializable]
 public class UserShopList
