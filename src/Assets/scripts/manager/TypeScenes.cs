@@ -1,0 +1,8 @@
+/// <summary>
+/// メニューから読み込むゲームのシーン (名前がそのままシーン名)
+/// </summary>
+public enum TypeScenes
+{
+	Stage01,
+	BonusStage,
+}
