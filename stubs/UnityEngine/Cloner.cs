@@ -72,6 +72,28 @@ namespace UnityEngine
 			return t.IsValueType || t.IsDefined(typeof(SerializableAttribute), false);
 		}
 
+		/// <summary>As Unity's serializer does: null serialized fields of [Serializable] classes, arrays and
+		/// lists get a new (empty) object.</summary>
+		internal static void InitSerialized(object o, int depth = 0)
+		{
+			if (depth > 7) return;
+			foreach (FieldInfo f in SerializedFields(o.GetType()))
+			{
+				if (f.GetValue(o) != null) continue;
+				Type t = f.FieldType;
+				if (t.IsArray) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(t));
+				else if (t.IsClass && t != typeof(string) && !typeof(Object).IsAssignableFrom(t))
+				{
+					object v;
+					try { v = Activator.CreateInstance(t, true); }
+					catch (MissingMethodException) { v = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t); }
+					InitSerialized(v, depth + 1);
+					f.SetValue(o, v);
+				}
+			}
+		}
+
 		static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
 		{
 			foreach (FieldInfo f in SerializedFields(src.GetType())) f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));

@@ -167,6 +167,7 @@ namespace UnityEngine
 					Type t = root["$type"] is JsonNode n ? Engine.FindType((string)n) : type;
 					root.Remove("$type");
 					result = (Object)root.Deserialize(t, options);
+					Cloner.InitSerialized(result);
 				}
 			}
 			else if (type == null || type == typeof(GameObject) || type.IsAbstract) return null;
