@@ -14,6 +14,7 @@ public static class GameHost
 		typeof(BackKeyChecker),
 		typeof(AssetBundleLoader),
 		typeof(NetworkLoginManager),
+		typeof(Global),
 	};
 
 	/// <summary>Per scene, the game's own classes that the scene carries (each on its own object).</summary>
