@@ -21,6 +21,7 @@ public static class GameHost
 	public static readonly Dictionary<string, Type[]> Scenes = new Dictionary<string, Type[]>
 	{
 		[FirstScene] = new Type[] { },
+		["Title"] = new Type[] { typeof(TitleManager) },
 	};
 
 	/// <summary>Starts the game as Unity does: loads the first scene.</summary>
