@@ -15,6 +15,8 @@ public static class GameHost
 		typeof(AssetBundleLoader),
 		typeof(NetworkLoginManager),
 		typeof(Global),
+		typeof(MasterData),
+		typeof(SaveData),
 	};
 
 	/// <summary>Per scene, the game's own classes that the scene carries (each on its own object).</summary>

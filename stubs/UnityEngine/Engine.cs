@@ -150,7 +150,7 @@ namespace UnityEngine
 		}
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
-		/// <summary>Ends everything: a new run of the player (scene, time, coroutines, PlayerPrefs read anew).</summary>
+		/// <summary>Ends everything: a new run of the player (scene, time, coroutines, PlayerPrefs read anew, the game's statics).</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in sceneObjects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
@@ -158,6 +158,7 @@ namespace UnityEngine
 			pendingScene = null; pendingOperation = null; FrameCount = 0;
 			Application.loadedLevelName = ""; Application.isQuit = false;
 			Time.Reset(); Input.Reset(); PlayerPrefs.Reload(); ScriptExceptions.Clear();
+			ResetGameStatics();
 		}
 
 		// ---- coroutines ----
