@@ -107,4 +107,26 @@ public class NetworkTests : Run
 		Assert.Equal("Complete", Call(login.GetPostData));
 		Assert.NotEqual("expired", login.ApiKey);
 	}
+
+	[Fact]
+	public void UserDataImportFiresItsChangeEventsAndTimesStaminaRecoveryAndTheShopListLoads()
+	{
+		EntryAndLogin();
+		string outcome = null;
+		new GameObject("PlayStart").AddComponent<MenuNetworkPutPlayStart>().PutPlayStart(1, 1, 1, new MasterCardItem.TYPE[0], m => outcome = "Complete", m => outcome = "Error");
+		Assert.True(Engine.RunUntil(() => outcome == "Complete", 3000, 1));
+
+		UserData user = Global.Instance.User;
+		var changes = new System.Collections.Generic.List<string>();
+		user.EventCoinChangeValueHandler += v => changes.Add("coin " + v);
+		user.Stamina.EventChangeValueHandler += v => changes.Add("stamina " + v);
+		Assert.Equal("Complete", Call(login.GetUserData));
+		Assert.Contains("coin 3000", changes);
+		Assert.Contains("stamina 4", changes);
+		Assert.InRange(user.Stamina.RecoveryRemainSeconds, 1190, 1200);
+
+		Assert.Equal("Complete", Call(login.GetShopList));
+		Assert.Equal(("goldtuna30", 30), (user.Shop.FindGemDataById(1).Sku, user.Shop.FindGemDataById(1).Quantity));
+		Assert.Equal(6500, user.Shop.FindCoinDataById(1).Quantity);
+	}
 }
