@@ -1202,7 +1202,7 @@ public class MenuManager : MonoBehaviour
 		messageDialogBox.Open();
 	}
 
-	public void MessageBox( MasterErrorMessage.MessageId id, int response_code, MenuDialogMessageBoxHandler.DelegateResultHandler[] handlers = null )
+	public void MessageBox( MasterErrorMessage.MessageId id, int response_code = 0, MenuDialogMessageBoxHandler.DelegateResultHandler[] handlers = null )
 	{
 		MenuDialogMessageBoxHandler component = messageDialogBox.GetComponent<MenuDialogMessageBoxHandler>();
 		component.Prepare( id, response_code );

@@ -15,7 +15,7 @@ public class OpenUrl {
     public static readonly string LineURL = "http://line.naver.jp/R/msg/text/?";
 
 	//開発社HP
-	public static readonly string MitanexHP = "http://www.studio.example/contents-sp/";
+	public static readonly string MitchiriHP = "http://www.studio.example/contents-sp/";
 
     public static void Open( string url)
     {
