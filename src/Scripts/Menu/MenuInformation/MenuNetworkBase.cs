@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System;
 using System.Diagnostics;
 using static GameServer;
-using NetworkModel;
 using NetworkHelper;
 using Debug = UnityEngine.Debug;
 using Facebook.MiniJSON;
