@@ -126,7 +126,7 @@ public class MenuCharaBuyOrLevelupConfirmDialog : MonoBehaviour
 						skillPrevNum.text = "+";
 						skillAfterNum.text = "+";
 					}
-					if(data.skill.paramType == MasterCharacter.PARAM_TYPE.INT){
+					if(data.skill.paramType == MasterCharacterSkill.PARAM_TYPE.INT){
 						skillPrevNum.text += string.Format("{0}{1}", (int)(prevSkillParam * data.skill.unitPer), data.skill.unit);
 						skillAfterNum.text += string.Format("{0}{1}", (int)(afterSkillParam * data.skill.unitPer), data.skill.unit);
 					}else{

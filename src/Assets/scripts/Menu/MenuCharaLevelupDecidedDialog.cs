@@ -106,7 +106,7 @@ public class MenuCharaLevelupDecidedDialog : MonoBehaviour {
 						skillAfterNum.text = "+";
 					}
 					
-					if(data.skill.paramType == MasterCharacter.PARAM_TYPE.INT){
+					if(data.skill.paramType == MasterCharacterSkill.PARAM_TYPE.INT){
 						skillAfterNum.text += string.Format("{0}{1}",(int)(afterSkillParam * data.skill.unitPer), data.skill.unit);
 					}else{
 						skillAfterNum.text += string.Format("{0}{1}",afterSkillParam * data.skill.unitPer, data.skill.unit);

@@ -50,9 +50,9 @@ public class MenuCharaProfile : MonoBehaviour {
 		}
 		if( imageRare != null ) {
 			switch( detail.rarity ) {
-			case MasterData.RARITY.NORMAL:		imageRare.spriteName = "icon_rarity_normal";		break;
-			case MasterData.RARITY.RARE:		imageRare.spriteName = "icon_rarity_rare";			break;
-			case MasterData.RARITY.SUPER_RARE:	imageRare.spriteName = "icon_rarity_superrare";		break;
+			case MasterCharacter.RARITY.NORMAL:		imageRare.spriteName = "icon_rarity_normal";		break;
+			case MasterCharacter.RARITY.RARE:		imageRare.spriteName = "icon_rarity_rare";			break;
+			case MasterCharacter.RARITY.SUPER_RARE:	imageRare.spriteName = "icon_rarity_superrare";		break;
 			}
 		}
 		if( user_detail.Unlock == false && is_buy_enable == false ) {

@@ -23,4 +23,10 @@ public class NetworkHandleHolder<T>
         this.Maintenance = maintenance;
         this.VersionDifferent = versiondifference;
     }
+
+    // 画面側の呼び方 (handler: 完了, handlerNG: エラー, ...)。強制アップデートはサーバーからバージョン違いとして返る
+    public NetworkHandleHolder(Handler handler, Handler handlerNG, Handler handlerMaintenance, Handler handlerVersionDifference, Handler handlerForceUpdate = null)
+        : this(handler, handlerNG, handlerMaintenance, handlerVersionDifference ?? handlerForceUpdate)
+    {
+    }
 }
