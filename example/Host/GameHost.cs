@@ -13,12 +13,15 @@ public static class GameHost
 	{
 		typeof(BackKeyChecker),
 		typeof(AssetBundleLoader),
+		typeof(NetworkLoginManager),
+		typeof(Global),
 	};
 
 	/// <summary>Per scene, the game's own classes that the scene carries (each on its own object).</summary>
 	public static readonly Dictionary<string, Type[]> Scenes = new Dictionary<string, Type[]>
 	{
 		[FirstScene] = new Type[] { },
+		["Title"] = new Type[] { typeof(TitleManager) },
 	};
 
 	/// <summary>Starts the game as Unity does: loads the first scene.</summary>
