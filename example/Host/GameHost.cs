@@ -20,7 +20,7 @@ public static class GameHost
 	/// <summary>Per scene, the game's own classes that the scene carries (each on its own object).</summary>
 	public static readonly Dictionary<string, Type[]> Scenes = new Dictionary<string, Type[]>
 	{
-		[FirstScene] = new Type[] { },
+		[FirstScene] = new Type[] { typeof(UICamera), typeof(MaintenanceManager) },
 		["Title"] = new Type[] { typeof(TitleManager) },
 	};
 
