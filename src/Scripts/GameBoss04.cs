@@ -421,7 +421,7 @@ public class GameBoss04 : GameEnemyBase
             //弱点が開放中なら
             if (mWeakCloseFlag)
             {
-                arm.SetPlayMove(GameBossBigArm.MOVE_TYPE.REPAIR_UP, addTime, isRightStart: false);
+                arm.SetPlayMove(GameBossBigArm.MOVE_TYPE.REPAIR_UP, addTime, bossShake: false);
                 continue;
             }
 
@@ -430,7 +430,7 @@ public class GameBoss04 : GameEnemyBase
             {
                 arm.SetPlayMove(
                     GameBossBigArm.MOVE_TYPE.FALL_DUBLE_DIRECT_DOWN_PRE, 
-                    addTime, isRightStart: false);
+                    addTime, bossShake: false);
                 continue;
             }
 
@@ -454,11 +454,11 @@ public class GameBoss04 : GameEnemyBase
                     //両腕ならば
                     if (mAttackArmType == ATTACK_ARM_TYPE.DOUBLE)
                     {
-                        arm.SetPlayMove(GameBossBigArm.MOVE_TYPE.CENTER, addTime, isRightStart:true);
+                        arm.SetPlayMove(GameBossBigArm.MOVE_TYPE.CENTER, addTime, bossShake: true);
                     }
                     else   //左右のどちらかならば
                     {
-                        arm.SetPlayMove(GameBossBigArm.MOVE_TYPE.CENTER, addTime, isRightStart: false);
+                        arm.SetPlayMove(GameBossBigArm.MOVE_TYPE.CENTER, addTime, bossShake: false);
                     }
                     break;
 
@@ -471,7 +471,7 @@ public class GameBoss04 : GameEnemyBase
                         addWait = 0.0f;
                     }
                     addWait += addTime;
-                    arm.SetPlayMove(GameBossBigArm.MOVE_TYPE.FALL_DOWN, addWait, isRightStart: false);
+                    arm.SetPlayMove(GameBossBigArm.MOVE_TYPE.FALL_DOWN, addWait, bossShake: false);
                     break;
 
                 //下まで降ろして横に行って戻す
@@ -483,7 +483,7 @@ public class GameBoss04 : GameEnemyBase
                         setWait = 0.0f;
                     }
                     setWait += addTime;
-                    arm.SetPlayMove(GameBossBigArm.MOVE_TYPE.FALL_DIRECT_DOWN_PRE, setWait, isRightStart: false);
+                    arm.SetPlayMove(GameBossBigArm.MOVE_TYPE.FALL_DIRECT_DOWN_PRE, setWait, bossShake: false);
                     break;
             }
 
@@ -805,7 +805,7 @@ public class GameBoss04 : GameEnemyBase
         foreach(GameBossBigArm bossArm in bossArm)
         {
             //基本的な移動動作
-            bossArm.SetPlayMove(GameBossBigArm.MOVE_TYPE.CENTER, 0.0f, isRightStart:true);
+            bossArm.SetPlayMove(GameBossBigArm.MOVE_TYPE.CENTER, 0.0f, bossShake: true);
         }
         bossShield.UnlockNoDamageMode();
 

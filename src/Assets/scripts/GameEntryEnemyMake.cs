@@ -244,7 +244,7 @@ public class GameEntryEnemyMake : MonoBehaviour
 			break;
 		}
 		gameObject.SetActive(false);
-		if (route == GameEnemyGroupBase.MoveRoute.ZERO || route == GameEnemyGroupBase.MoveRoute.KIND)
+		if (route == GameEnemyGroupBase.MoveRoute.NULL || route == GameEnemyGroupBase.MoveRoute.KIND)
 		{
 			route = GameEnemyGroupBase.MoveRoute.ROUTE_01;
 		}

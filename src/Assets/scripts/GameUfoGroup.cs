@@ -31,7 +31,7 @@ public class GameUfoGroup : GameEnemyGroupBase
 	public GameObject GetRouteObject(int aryno)
 	{
 		int num = (int)this.groupMoveRoute[aryno];
-		string name = GameUfoGroup.BASE_UFO_OBJECT_NAME + "_" + num.ToString("00");
+		string name = this.BASE_UFO_OBJECT_NAME + "_" + num.ToString("00");
 		Transform transform = this.mEnemyMoveRoot.Find(name);
 		if (transform == null)
 		{

@@ -10,6 +10,7 @@ using UnityEngine;
  */
 public class GameFieldObjBase : MonoBehaviour
 {
+	public const float GAME_FIELD_SCREEN_HEIGHT = 960.0f;		/* ゲームフィールドの高さ */
 	void Start()
 	{
 		OnStart();

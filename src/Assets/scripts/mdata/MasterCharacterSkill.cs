@@ -35,7 +35,11 @@ public class MasterCharacterSkill : ScriptableObject
         UFORATEUP_S,
         UFORATEUP_L,
         PREDATOR,
-        FEVER
+        FEVER,
+        BOSSUP_S,
+        BOSSUP_L,
+        COINUP_S,
+        COINUP_L
     }
 
 

@@ -5,6 +5,7 @@ public class MasterItem : ScriptableObject
 
     public enum ITEM_TYPE
     {
+        NONE                    = 0,
         COIN_1                  = 1,    //一の位コイン
         COIN_2,                         //十の位コイン
         COIN_3,                         //百の位コイン
@@ -18,6 +19,9 @@ public class MasterItem : ScriptableObject
         HATENA,                         //はてな
         
         KIND,                           //キャラ種族(中身はｶﾗ)
+        NUM,
+
+        KIND_RATEUP_POINT       = SCORE_RATE_UP,    //ここまでのアイテムが回転する
 
     };
 

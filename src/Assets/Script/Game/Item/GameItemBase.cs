@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// ベースアイテムクラス
 /// </summary>
-public class GameItemBase : GameFieldObjBase {
+public partial class GameItemBase : GameFieldObjBase {
 
 	//-アイテムパラメータ-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:-:
 	/// <summary>

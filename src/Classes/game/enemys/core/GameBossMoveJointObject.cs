@@ -67,6 +67,7 @@ public class GameBossMoveJointObject : GameEnemyChildObjectBase {
     bool isBottomUp;
     float mScaleTime;
     bool isOpenEndFall;
+    bool isNoSE;
 
     bool isLaugh;
     float mLaughTime;
@@ -252,7 +253,7 @@ public class GameBossMoveJointObject : GameEnemyChildObjectBase {
 			bossPos.x += exploadPos[setCnt,0];
 			bossPos.y += exploadPos[setCnt,1];
 			CreateExploadEffect(bossPos,4);
-			GameAudioController.GetInstance().PlayOneShotSE(GameAudioController.SE.BOSS_DESTORY);
+			if(!isNoSE) GameAudioController.GetInstance().PlayOneShotSE(GameAudioController.SE.BOSS_DESTORY);
         }
 
         mShakeCount++;
@@ -295,7 +296,7 @@ public class GameBossMoveJointObject : GameEnemyChildObjectBase {
         }
     }
 
-    public void OpenCover(bool fallflag=false) {
+    public void OpenCover(bool fallflag=false, bool isNoSE=false) {
         if(isOpen==true) return;
 
         mShakeCount = 0;
@@ -304,6 +305,7 @@ public class GameBossMoveJointObject : GameEnemyChildObjectBase {
         isOpenMove = true;
 
         isOpenEndFall = fallflag;
+        this.isNoSE = isNoSE;
     }
 
     public void CloseCover() {

@@ -484,7 +484,7 @@ public class GameShotBase : GameFieldObjBase
 	/// <summary>
 	/// 弾の読み込み
 	/// </summary>
-	public static GameObject loadShot(int shotID, int subID)
+	public static GameObject loadShot(int shotID, int subID = 0)
 	{
 		string path = string.Format("GameMain/Shot/Shot{0:000}", (shotID + subID));
 
