@@ -11,12 +11,17 @@ public static class GameHost
 	/// <summary>The singletons of the common object that Startup instantiates (they live for the whole game).</summary>
 	public static readonly List<Type> CommonObjectComponents = new List<Type>
 	{
+		typeof(BackKeyChecker),
+		typeof(AssetBundleLoader),
+		typeof(NetworkLoginManager),
+		typeof(Global),
 	};
 
 	/// <summary>Per scene, the game's own classes that the scene carries (each on its own object).</summary>
 	public static readonly Dictionary<string, Type[]> Scenes = new Dictionary<string, Type[]>
 	{
 		[FirstScene] = new Type[] { },
+		["Title"] = new Type[] { typeof(TitleManager) },
 	};
 
 	/// <summary>Starts the game as Unity does: loads the first scene.</summary>
