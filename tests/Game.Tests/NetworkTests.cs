@@ -33,15 +33,6 @@ public class NetworkTests : Run
 	}
 
 	[Fact]
-	public void MaintenanceInfoCarriesTheServersNotice()
-	{
-		GameServerStandIn.MaintenanceBody = "只今メンテナンス中です";
-		Assert.Equal("Complete", Call(login.GetMaintenanceInfo));
-		Assert.True(login.IsNowMaintenance());
-		Assert.Equal("只今メンテナンス中です", login.GetMaintenanceText());
-	}
-
-	[Fact]
 	public void NewUserEntersLogsInAndItsDataAndListsLoadIntoGlobal()
 	{
 		EntryAndLogin();

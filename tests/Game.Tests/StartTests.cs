@@ -18,7 +18,7 @@ public class StartTests : Run
 		Application.LoadLevel(GameHost.FirstScene);
 		Engine.RunFrames(2);
 		Assert.Same(common, GameObject.Find("CommonObject"));
-		Assert.Single(Engine.Roots().Where(g => g.name == "CommonObject"));
+		Assert.Single(Engine.Roots(), g => g.name == "CommonObject");
 	}
 
 	[Fact]
