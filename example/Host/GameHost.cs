@@ -24,6 +24,7 @@ public static class GameHost
 	{
 		[FirstScene] = new Type[] { typeof(UICamera), typeof(MaintenanceManager) },
 		["Title"] = new Type[] { typeof(TitleManager) },
+		["MainMenu"] = MainMenuScene.Objects,
 	};
 
 	/// <summary>Starts the game as Unity does: loads the first scene.</summary>
@@ -45,7 +46,11 @@ public static class GameHost
 			startup.AddComponent<Startup>().CommonObject = prefab;
 			startup.SetActive(true);
 		}
-		if (Scenes.TryGetValue(name, out Type[] objects)) Engine.BuildScene(objects);
+		if (Scenes.TryGetValue(name, out Type[] objects))
+		{
+			GameObject[] roots = Engine.BuildScene(objects);
+			if (name == "MainMenu") MainMenuScene.Wire(roots);
+		}
 		else Debug.LogError("Host: no scene named " + name);
 	}
 

@@ -131,7 +131,8 @@ namespace UnityEngine
 		/// <summary>
 		/// Fills the null serialized references (Component, GameObject, asset types and arrays of them) of every
 		/// component under root, as a scene's data would: the game's own component types take the scene's existing
-		/// object of that type where there is one; otherwise a new blank child object carrying that component is
+		/// object of exactly that type where there is one (of an abstract type: of any kind of it; of a type the game
+		/// derives others from: none); otherwise a new blank child object carrying that component is
 		/// made (named after the field) and filled the same way.
 		/// </summary>
 		public static void FillReferences(GameObject root)
@@ -142,20 +143,33 @@ namespace UnityEngine
 			{
 				Component c = queue.Dequeue();
 				if (!done.Add(c) || c is Transform || Depth(c.transform) > 6) continue;
-				foreach (FieldInfo f in Cloner.SerializedFields(c.GetType()))
+				Fill(c, c, queue, 0);
+			}
+		}
+
+		/// <summary>Fills the references of one serialized object: a component, or a [Serializable] class of the
+		/// game's that a component holds (its references are the component's children too).</summary>
+		static void Fill(Component c, object holder, Queue<Component> queue, int depth)
+		{
+			foreach (FieldInfo f in Cloner.SerializedFields(holder.GetType()))
+			{
+				Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+				object current = f.GetValue(holder);
+				if (!typeof(Object).IsAssignableFrom(t))
 				{
-					Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-					if (!typeof(Object).IsAssignableFrom(t) || typeof(ScriptableObject).IsAssignableFrom(t)) continue;
-					object current = f.GetValue(c);
-					if (f.FieldType.IsArray)
-					{
-						if (current != null && ((Array)current).Length > 0) continue;
-						var arr = Array.CreateInstance(t, FilledArrayLength);
-						for (int i = 0; i < arr.Length; i++) arr.SetValue(Make(c, t, f.Name + i, queue), i);
-						f.SetValue(c, arr);
-					}
-					else if (!(current as Object)) f.SetValue(c, Make(c, t, f.Name, queue));
+					if (current != null && depth < 3 && t == f.FieldType && t.IsClass && t != typeof(string) && t.Assembly.GetName().Name == "Game")
+						Fill(c, current, queue, depth + 1);
+					continue;
 				}
+				if (typeof(ScriptableObject).IsAssignableFrom(t)) continue;
+				if (f.FieldType.IsArray)
+				{
+					if (current != null && ((Array)current).Length > 0) continue;
+					var arr = Array.CreateInstance(t, FilledArrayLength);
+					for (int i = 0; i < arr.Length; i++) arr.SetValue(Make(c, t, f.Name + i, queue), i);
+					f.SetValue(holder, arr);
+				}
+				else if (!(current as Object)) f.SetValue(holder, Make(c, t, f.Name, queue));
 			}
 		}
 
@@ -175,6 +189,15 @@ namespace UnityEngine
 			return roots.ToArray();
 		}
 
+		/// <summary>Whether the game derives other classes from the type: a field of such a type (a dialog) names
+		/// one object of many, so each field gets its own.</summary>
+		static bool IsBaseType(Type t)
+		{
+			if (!baseTypes.TryGetValue(t, out bool isBase)) baseTypes[t] = isBase = t.Assembly.GetTypes().Any(x => x.BaseType == t);
+			return isBase;
+		}
+		static readonly Dictionary<Type, bool> baseTypes = new Dictionary<Type, bool>();
+
 		static int Depth(Transform t) { int d = 0; for (; t.parent != null; t = t.parent) d++; return d; }
 
 		static object Make(Component holder, Type t, string name, Queue<Component> queue)
@@ -182,9 +205,9 @@ namespace UnityEngine
 			if (t == typeof(GameObject)) return CreateChild(holder.gameObject, name).gameObject;
 			if (typeof(Component).IsAssignableFrom(t))
 			{
-				if (t.Assembly.GetName().Name == "Game" || t.IsAbstract)
+				if ((t.Assembly.GetName().Name == "Game" && !IsBaseType(t)) || t.IsAbstract)
 				{
-					Object existing = AllSceneObjects().SelectMany(g => g.components).FirstOrDefault(x => t.IsInstanceOfType(x) && !x.destroyed);
+					Object existing = AllSceneObjects().SelectMany(g => g.components).FirstOrDefault(x => (t.IsAbstract ? t.IsInstanceOfType(x) : x.GetType() == t) && !x.destroyed);
 					if (existing != null || t.IsAbstract) return existing;
 				}
 				if (t == typeof(Transform)) return CreateChild(holder.gameObject, name).transform;
