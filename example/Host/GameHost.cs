@@ -11,17 +11,33 @@ public static class GameHost
 	/// <summary>The singletons of the common object that Startup instantiates (they live for the whole game).</summary>
 	public static readonly List<Type> CommonObjectComponents = new List<Type>
 	{
+		typeof(FacebookController),
+		typeof(MitchiriIAB),
 		typeof(BackKeyChecker),
 		typeof(AssetBundleLoader),
 		typeof(NetworkLoginManager),
 		typeof(Global),
+		typeof(MasterData),
+		typeof(SaveData),
 	};
 
 	/// <summary>Per scene, the game's own classes that the scene carries (each on its own object).</summary>
 	public static readonly Dictionary<string, Type[]> Scenes = new Dictionary<string, Type[]>
 	{
-		[FirstScene] = new Type[] { },
+		[FirstScene] = new Type[] { typeof(AdMobManager) },
 		["Title"] = new Type[] { typeof(TitleManager) },
+	};
+
+	/// <summary>Values that scene objects get in Unity's Inspector and the game reads (scene data is not written), by type.</summary>
+	public static readonly Dictionary<Type, Action<Component>> SceneValues = new Dictionary<Type, Action<Component>>
+	{
+		// the ad spots per target: banners on i-mobile, the wall (stage clear, recommend) on nend, shown every few requests
+		[typeof(AdMobManager)] = c => ((AdMobManager)c).adMobData = new[]
+		{
+			new AdMobManager.AdMobData { target = AdMobManager.AdMobData.Target.menu, type = AdMobManager.AdMobData.Type.banner, iMobileSpotID_Android = "menu" },
+			new AdMobManager.AdMobData { target = AdMobManager.AdMobData.Target.result, type = AdMobManager.AdMobData.Type.banner, iMobileSpotID_Android = "result" },
+			new AdMobManager.AdMobData { target = AdMobManager.AdMobData.Target.wall, type = AdMobManager.AdMobData.Type.interstitial, impressions = true, nendApyKey_Andorid = "wall", nendSpotId_Android = "wall" },
+		},
 	};
 
 	/// <summary>Starts the game as Unity does: loads the first scene.</summary>
@@ -43,7 +59,11 @@ public static class GameHost
 			startup.AddComponent<Startup>().CommonObject = prefab;
 			startup.SetActive(true);
 		}
-		if (Scenes.TryGetValue(name, out Type[] objects)) Engine.BuildScene(objects);
+		if (Scenes.TryGetValue(name, out Type[] objects))
+		{
+			foreach (GameObject root in Engine.BuildScene(objects))
+				foreach (var values in SceneValues) if (root.GetComponent(values.Key) is Component c) values.Value(c);
+		}
 		else Debug.LogError("Host: no scene named " + name);
 	}
 

@@ -54,6 +54,7 @@ public static partial class GameServerStandIn
         builder.WebHost.UseUrls("http://127.0.0.1:" + port);
         app = builder.Build();
         app.MapPost("/crisis/api/{api}.php", Answer);
+        app.MapGet("/{**path}", Download);
         app.StartAsync().GetAwaiter().GetResult();
         return app.Urls.First();
     }

@@ -1,6 +1,6 @@
 // Stands in for i-mobile's Unity plugin (IMobileSdkAdsUnityPlugin): banner and full-screen ads. No ad network is
 // reached here: a started spot loads nothing and tells the observer objects so (imobileSdkAdsSpotDidFail), a
-// full-screen show finds no ad (imobileSdkAdsSpotIsNotReady), and banner views show nothing.
+// full-screen show finds no ad (imobileSdkAdsSpotIsNotReady), and a banner show makes no view (id -1).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,7 +12,6 @@ public class IMobileSdkAdsUnityPlugin
 
 	static readonly List<string> observers = new List<string>();
 	static readonly List<string> spots = new List<string>();
-	static int nextAdViewId;
 
 	public static void addObserver(string gameObjectName)
 	{
@@ -31,8 +30,12 @@ public class IMobileSdkAdsUnityPlugin
 
 	public static void show(string spotId) => Tell("imobileSdkAdsSpotIsNotReady", spotId);
 
-	/// <summary>Makes the banner view for the spot (empty: no ad is loaded) and returns its id.</summary>
-	public static int show(string spotId, AdType adType, AdAlignPosition alignPosition, AdValignPosition valignPosition) => nextAdViewId++;
+	/// <summary>Shows the spot's banner in a new view and returns its id: -1, no view, as no ad is ready.</summary>
+	public static int show(string spotId, AdType adType, AdAlignPosition alignPosition, AdValignPosition valignPosition)
+	{
+		Tell("imobileSdkAdsSpotIsNotReady", spotId);
+		return -1;
+	}
 
 	public static void setVisibility(int adViewId, bool visible) { }
 
