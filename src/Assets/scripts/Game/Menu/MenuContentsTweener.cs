@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// メニュー画面のコンテンツを左右下から出し入れするトゥイーン
-/// 動き終わったら OnFinished を呼ぶ (画面の OnFinishContentsPositionTweener など)
+/// 動き終わったらその向きのイベントを呼ぶ (画面の OnFinishContentsPositionTweener など)
 /// </summary>
 [RequireComponent(typeof(TweenPosition))]
 public class MenuContentsTweener : MonoBehaviour
@@ -18,7 +18,11 @@ public class MenuContentsTweener : MonoBehaviour
 	}
 
 	public float Duration = 0.3f;
-	public List<EventDelegate> OnFinished = new List<EventDelegate>();
+	public List<EventDelegate> OnFinishLeftToCenter = new List<EventDelegate>();
+	public List<EventDelegate> OnFinishCenterToLeft = new List<EventDelegate>();
+	public List<EventDelegate> OnFinishCenterToRight = new List<EventDelegate>();
+	public List<EventDelegate> OnFinishRightToCenter = new List<EventDelegate>();
+	public List<EventDelegate> OnFinishBottomToCenter = new List<EventDelegate>();
 
 	private TweenDirection direction;
 	public TweenDirection Direction { get { return direction; } }
@@ -64,6 +68,13 @@ public class MenuContentsTweener : MonoBehaviour
 
 	private void OnFinishTween()
 	{
-		EventDelegate.Execute(OnFinished);
+		switch (direction)
+		{
+		case TweenDirection.LeftToCenter:   EventDelegate.Execute(OnFinishLeftToCenter); break;
+		case TweenDirection.CenterToLeft:   EventDelegate.Execute(OnFinishCenterToLeft); break;
+		case TweenDirection.CenterToRight:  EventDelegate.Execute(OnFinishCenterToRight); break;
+		case TweenDirection.RightToCenter:  EventDelegate.Execute(OnFinishRightToCenter); break;
+		case TweenDirection.BottomToCenter: EventDelegate.Execute(OnFinishBottomToCenter); break;
+		}
 	}
 }
