@@ -23,7 +23,6 @@ public class MenuDialogTests : Run
 	/// <summary>Starts the game as a new user (or the saved one) and goes from the title to the menu scene.</summary>
 	void OpenMenu()
 	{
-		foreach (var t in new[] { typeof(FacebookController), typeof(MitchiriIAB) }) if (!GameHost.CommonObjectComponents.Contains(t)) GameHost.CommonObjectComponents.Add(t);
 		GameHost.Boot();
 		Application.LoadLevel("Title");
 		Wait(() => Application.loadedLevelName == "MainMenu");
