@@ -42,6 +42,13 @@ public static class MainMenuScene
 			bar.TitleTweeners = new TweenPosition[Enum.GetValues(typeof(MenuStatusBar.TitleId)).Length];
 			for (int i = 0; i < bar.TitleTweeners.Length; i++) bar.TitleTweeners[i] = Tween<TweenPosition>(Engine.CreateChild(c.gameObject, "Title" + (MenuStatusBar.TitleId)i), null, null);
 		},
+		[typeof(MenuShopDialogManager)] = c => Set(c, "ShopItemResource", Prefab("ShopItem", typeof(MenuShopItem), typeof(UIDragScrollView))),
+		[typeof(MenuShopItem)] = c =>
+		{
+			var button = (GameObject)Get(c, "buttonBuy");
+			button.AddComponent<BoxCollider>();
+			button.AddComponent<UISprite>();
+		},
 		[typeof(MenuHomeManager)] = c => ((MenuHomeManager)c).RootPanel.SetActive(false),
 		[typeof(MenuRankingManager)] = c =>
 		{
@@ -90,11 +97,13 @@ public static class MainMenuScene
 	static void Set(object holder, string field, object value) => holder.GetType().GetField(field, Fields).SetValue(holder, value);
 	const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-	/// <summary>A prefab carrying the components, its references filled.</summary>
+	/// <summary>A prefab carrying the components, with its scene data and its references filled.</summary>
 	static GameObject Prefab(string name, params Type[] components)
 	{
 		GameObject prefab = Engine.CreatePrefab(name, components);
 		Engine.FillReferences(prefab);
+		foreach (Component c in prefab.GetComponents<Component>())
+			foreach (var values in Values) if (values.Key.IsInstanceOfType(c)) values.Value(c);
 		return prefab;
 	}
 

@@ -64,4 +64,34 @@ public class MenuDialogTests : Run
 		Home();
 		Assert.Equal("", Find<MenuLoginBonusTableDialogManager>().LabelBonusMessage.text);
 	}
+
+	[Fact]
+	public void ShopSellsTheServersCoinsForGemsAndGemsEndUnpaidAtTheStore()
+	{
+		Home();
+		Find<MenuCockpitPanel>().OnClickSubMenuButton();
+		Find<MenuSubMenuOpenTypeDialogManager>().OnClickShopButton();
+		var shop = Find<MenuShopDialogManager>();
+		GameObject coins = null, gems = null;
+		Wait(() => (coins = GameObject.Find("nekocoin0")) != null && (gems = GameObject.Find("kinmaguro0")) != null);
+		UserShopList.CoinItemData offer = Global.Instance.User.Shop.Details.CoinItemList[0];
+		int coin = Global.Instance.User.Coin, gem = Global.Instance.User.Gem;
+
+		shop.OnClickBuyButton(coins);
+		var bought = Find<MenuShopBuyManager>();
+		Wait(() => bought.IsOpen());
+		Assert.Equal(offer.Quantity.ToString(), GameObjectUtil.FindChildObjectComponent<UILabel>(bought.gameObject, "quantity_").text);
+		Assert.Equal((coin + offer.Quantity, gem - offer.Price), (Global.Instance.User.Coin, Global.Instance.User.Gem));
+		Assert.Equal(Global.Instance.User.Coin.ToString(), Find<MenuStatusBar>().LabelCoin.text);
+
+		bought.OnClickCloseButton();
+		Find<MenuSubMenuOpenTypeDialogManager>().Open();
+		Find<MenuSubMenuOpenTypeDialogManager>().OnClickShopButton();
+		Wait(() => (gems = GameObject.Find("kinmaguro0")) != null);
+		shop.OnClickBuyButton(gems);
+		var message = Find<MenuDialogMessageBoxHandler>();
+		Wait(() => message.GetComponent<MenuBaseDialog>().IsOpen());
+		Assert.StartsWith(MasterData.Instance.ErrorMessage.FindMessage(MasterErrorMessage.MessageId.ConnectionError).Text, GameObjectUtil.FindChildObjectComponent<UILabel>(message.gameObject, "LabelMessage").text);
+		Assert.Equal(gem - offer.Price, Global.Instance.User.Gem);
+	}
 }

@@ -1,5 +1,6 @@
 // Stands in for OpenIAB (OnePF), the in-app billing library over the device's store. No store is reached here:
-// billing starts as supported, the store knows no product details, every purchase fails as not paid, and
+// billing starts as supported, the store lists the products the game maps to it (under their store ids, with
+// no price, the store's catalogue not being here), every purchase fails as not paid, and
 // nothing is owned, so nothing can be consumed. Answers come through OpenIABEventManager's events, as the
 // library gives them.
 using System;
@@ -58,6 +59,7 @@ namespace OnePF
 
 	public class SkuDetails
 	{
+		internal SkuDetails(string sku, string title) { Sku = sku; Title = title; Price = ""; }
 		public string Sku { get; private set; }
 		public string Title { get; private set; }
 		public string Price { get; private set; }
@@ -65,7 +67,7 @@ namespace OnePF
 
 	public class Inventory
 	{
-		readonly Dictionary<string, SkuDetails> skuMap = new Dictionary<string, SkuDetails>();
+		internal readonly Dictionary<string, SkuDetails> skuMap = new Dictionary<string, SkuDetails>();
 		public SkuDetails GetSkuDetails(string sku) => skuMap.TryGetValue(sku, out SkuDetails details) ? details : null;
 	}
 
@@ -90,11 +92,17 @@ namespace OnePF
 	{
 		/// <summary>The store's answer code for a purchase that was not paid (billing response ERROR).</summary>
 		public const int NotPaid = 6;
-		public static void mapSku(string sku, string storeName, string storeSku) { }
+		static readonly Dictionary<string, string> storeSkus = new Dictionary<string, string>();
+		public static void mapSku(string sku, string storeName, string storeSku) { if (storeName == OpenIAB_Android.STORE_GOOGLE) storeSkus[sku] = storeSku; }
 
 		public static void init(Options options) => OpenIABEventManager.BillingSupported();
 
-		public static void queryInventory(string[] skus) => OpenIABEventManager.QueryInventorySucceeded(new Inventory());
+		public static void queryInventory(string[] skus)
+		{
+			var inventory = new Inventory();
+			foreach (string sku in skus) if (storeSkus.TryGetValue(sku, out string storeSku)) inventory.skuMap[sku] = new SkuDetails(sku, storeSku);
+			OpenIABEventManager.QueryInventorySucceeded(inventory);
+		}
 
 		public static void purchaseProduct(string sku, string developerPayload = "")
 			=> OpenIABEventManager.PurchaseFailed(NotPaid, "Purchase of " + sku + " was not paid");
