@@ -11,27 +11,28 @@ public class ServiceTests : Run
 	public ServiceTests()
 	{
 		Environment.SetEnvironmentVariable("GAME_SERVER", Server);
+		GameServerStandIn.MaintenanceBody = null;
+		GameServerStandIn.RequiredVersion = null;
 		GameHost.Boot();
 	}
 
 	[Fact]
-	public void BgmPlaysIntroThenLoopsAndFollowsTheOptionVolumesWithSe()
+	public void TitleBgmPlaysIntroThenLoopsAndFollowsTheOptionVolumesWithSe()
 	{
-		var intro = new AudioClip { length = 0.5f };
-		var main = new AudioClip();
-		var se = new AudioClip();
-		TinyAudio.PlayBGMWithIntro(intro, main, true, true);
+		Engine.RunFrames(2);   // the maintenance screen starts its BGM: the intro, then the main part looping
 		AudioSource bgm = TinyAudio.GetController(TinyAudio.Type.BGM, "BGM").GetComponent<AudioSource>();
-		AudioSource seSource = TinyAudio.GetController(TinyAudio.Type.SE, "SE").GetComponent<AudioSource>();
-		Engine.RunFrames(40);
-		Assert.True(bgm.clip == main && bgm.loop && bgm.isPlaying);
+		AudioSource se = TinyAudio.GetController(TinyAudio.Type.SE, "SE").GetComponent<AudioSource>();
+		Assert.True(bgm.isPlaying && !bgm.loop);
+		Engine.RunFrames(70);
+		Assert.True(bgm.isPlaying && bgm.loop);
 
 		Global.Instance.Options.EnableBGM = false;   // the option dialog's BGM switch, saved and loaded again
 		SaveData.Instance.Save();
 		SaveData.Instance.Load();
-		TinyAudio.PlaySE(se);
-		Assert.Equal((0f, true, 1f), (bgm.volume, bgm.isPlaying, seSource.volume));
-		Assert.Contains(se, seSource.OneShots);
+		var clip = new AudioClip();
+		TinyAudio.PlaySE(clip);
+		Assert.Equal((0f, true, 1f), (bgm.volume, bgm.isPlaying, se.volume));
+		Assert.Contains(clip, se.OneShots);
 	}
 
 	[Fact]
@@ -99,16 +100,21 @@ public class ServiceTests : Run
 		byte[] image = { 0x89, 0x50, 0x4E, 0x47, 1 }, bundle = { 0x55, 0x6E, 0x69, 2 };
 		GameServerStandIn.Files["/avatar/1.png"] = image;
 		GameServerStandIn.Files["/crisis/assetbundle/title.php"] = bundle;
+		const string avatar = "http://graph.example/avatar/1.png";
 
-		TextureCacheManager textures = new GameObject("Cache").AddComponent<TextureCacheManager>();
-		textures.TextureLoad("http://graph.example/avatar/1.png");
+		TextureCacheManager textures = Global.Instance.CacheTextures;
+		textures.TextureLoad(avatar);
 		AssetBundleLoader.SetServerURL("http://assets.example/crisis/assetbundle/");
 		AssetBundleElement loaded = null;
 		AssetBundleLoader.Request("title", e => loaded = e);
-		Assert.True(Engine.RunUntil(() => loaded != null && textures.SearchByUrl("http://graph.example/avatar/1.png") != null, 600, 1));
-		Assert.Equal(image, textures.SearchByUrl("http://graph.example/avatar/1.png").Bytes);
+		Assert.True(Engine.RunUntil(() => loaded != null && textures.SearchByUrl(avatar) != null, 600, 1));
+		Assert.Equal(image, textures.SearchByUrl(avatar).Bytes);
 		Assert.True(loaded.isValid);
-		Assert.Equal(bundle, AssetBundleLoader.Instance.Get("title").Bytes);
+
+		GameServerStandIn.Files.Clear();   // from now on only the caches have them
+		AssetBundleLoader.Request("title", e => loaded = e);
+		Assert.Equal(bundle, loaded.assetBundle.Bytes);
+		Assert.Equal(image, textures.SearchByUrl(avatar).Bytes);
 	}
 
 	[Fact]
