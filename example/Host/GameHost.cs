@@ -17,6 +17,7 @@ public static class GameHost
 		typeof(Global),
 		typeof(MasterData),
 		typeof(SaveData),
+		typeof(FacebookController),
 	};
 
 	/// <summary>Per scene, the game's own classes that the scene carries (each on its own object).</summary>
@@ -24,6 +25,13 @@ public static class GameHost
 	{
 		[FirstScene] = new Type[] { typeof(UICamera), typeof(MaintenanceManager) },
 		["Title"] = new Type[] { typeof(TitleManager) },
+		["MainMenu"] = new Type[] { typeof(UICamera), typeof(MenuManager) },
+	};
+
+	/// <summary>Per scene, what its scene file holds beyond the classes (MenuScene.cs), set on the filled objects before they wake.</summary>
+	public static readonly Dictionary<string, Action<GameObject[]>> SceneData = new Dictionary<string, Action<GameObject[]>>
+	{
+		["MainMenu"] = MenuScene.Wire,
 	};
 
 	/// <summary>Starts the game as Unity does: loads the first scene.</summary>
@@ -45,8 +53,23 @@ public static class GameHost
 			startup.AddComponent<Startup>().CommonObject = prefab;
 			startup.SetActive(true);
 		}
-		if (Scenes.TryGetValue(name, out Type[] objects)) Engine.BuildScene(objects);
-		else Debug.LogError("Host: no scene named " + name);
+		if (!Scenes.TryGetValue(name, out Type[] objects)) Debug.LogError("Host: no scene named " + name);
+		else if (!SceneData.TryGetValue(name, out Action<GameObject[]> data)) Engine.BuildScene(objects);
+		else
+		{
+			var roots = new List<GameObject>();
+			foreach (Type t in objects)
+			{
+				var go = new GameObject(t.Name);
+				go.SetActive(false);
+				go.AddComponent(t);
+				roots.Add(go);
+			}
+			foreach (GameObject go in roots) Engine.FillReferences(go);
+			data(roots.ToArray());
+			foreach (GameObject go in roots) Engine.FillReferences(go);
+			foreach (GameObject go in roots) go.SetActive(true);
+		}
 	}
 
 	/// <summary>Runs frames until the game quits or the count is reached.</summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -15,6 +16,47 @@ public class MenuTests : Run
 	}
 
 	static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
+	static T One<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+	static void Until(Func<bool> condition, int frames = 3000) => Assert.True(Engine.RunUntil(condition, frames, 1), string.Join("\n", Engine.ScriptExceptions));
+
+	/// <summary>Waits until the tween has started and come to its end.</summary>
+	static void Played(UITweener tween)
+	{
+		Until(() => tween.enabled);
+		Until(() => !tween.enabled);
+	}
+
+	/// <summary>The open dialog of that kind, once it has opened.</summary>
+	static T Opened<T>(Func<T, bool> which = null) where T : MenuBaseDialog
+	{
+		T dialog = null;
+		Until(() => (dialog = UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(d => d.IsOpen() && (which == null || which(d)))) != null);
+		return dialog;
+	}
+
+	/// <summary>Starts the game and taps the maintenance screen's start button.</summary>
+	static void TapStart()
+	{
+		GameHost.Boot();
+		Engine.Frame();
+		One<MaintenanceManager>().OnClickStartButton();
+	}
+
+	/// <summary>From the maintenance screen's start button to the menu scene's home, closing the start-up dialogs.</summary>
+	static MenuManager EnterMenu()
+	{
+		TapStart();
+		Until(() => Application.loadedLevelName == "MainMenu");
+		MenuManager menu = One<MenuManager>();
+		Until(() =>
+		{
+			MenuBaseDialog open = UnityEngine.Object.FindObjectsOfType<MenuBaseDialog>().Where(d => d.IsOpen()).OrderBy(d => d is MenuLoginBonusTableDialogManager).FirstOrDefault();
+			if (open is MenuInformationManager information) information.OnClickClose();
+			else open?.OnClickCloseButton();
+			return menu.CurrentMenuId == MenuId.Home;
+		});
+		return menu;
+	}
 
 	[Fact]
 	public void MaintenanceScreenShowsTheServersNoticeAndItsStartButtonGoesToTheTitle()
@@ -22,10 +64,77 @@ public class MenuTests : Run
 		GameServerStandIn.MaintenanceBody = "ただいまメンテナンス中です";
 		GameHost.Boot();
 		UILabel notice = Find<UILabel>("MaintenanceLabel");
-		Assert.True(Engine.RunUntil(() => notice.text != "", 3000, 1));
+		Until(() => notice.text != "");
 		Assert.Equal("ただいまメンテナンス中です", notice.text);
 
-		UnityEngine.Object.FindObjectOfType<MaintenanceManager>().OnClickStartButton();
-		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Title", 600));
+		One<MaintenanceManager>().OnClickStartButton();
+		Until(() => Application.loadedLevelName == "Title", 600);
+	}
+
+	[Fact]
+	public void MenuStartLogsInLoadsTheDataAndShowsTheStartUpDialogsThenHome()
+	{
+		TapStart();
+		Opened<MenuInformationManager>().OnClickClose();
+		MenuLoginBonusDialogManager bonus = Opened<MenuLoginBonusDialogManager>();
+		Assert.Equal(" :  100", bonus.CoinCount.text);
+		bonus.OnClickCloseButton();
+		MenuBaseDialog weekly = Opened<MenuBaseDialog>(d => d.GetComponent<MenuWeeklyRankingManager>() != null);
+		Assert.Equal(Global.Instance.Ranking.Weekly.GetRankerDetail(0).UserName, weekly.GetComponentInChildren<MenuRankingItem>().labelUserName.text);
+		Assert.StartsWith("Player ", weekly.GetComponentInChildren<MenuRankingItem>().labelUserName.text);
+		weekly.OnClickCloseButton();
+		MenuManager menu = One<MenuManager>();
+		Until(() => menu.CurrentMenuId == MenuId.Home);
+		Assert.Equal("3000", Find<MenuStatusBar>("StatusBar").LabelCoin.text);
+	}
+
+	[Fact]
+	public void StageSelectThenItemSelectThenPlayStartLoadsTheStage()
+	{
+		MenuManager menu = EnterMenu();
+		int stamina = Global.Instance.User.Stamina.Value;
+		One<MenuCockpitPanel>().OnClickStartButton();
+		MenuMarshalingStageSelect stageSelect = One<MenuMarshalingStageSelect>();
+		Until(() => stageSelect.RootPanel.activeInHierarchy && menu.CurrentMenuId == MenuId.MarshalingStageSelect);
+		stageSelect.OnClickStageObject(stageSelect.GetComponentsInChildren<MenuMarshalingStageObject>().First(s => s.StageId == 1).gameObject);
+		Until(() => menu.CurrentMenuId == MenuId.MarshalingItemSelect);
+		Engine.RunFrames(60);
+
+		menu.GameStartRequest();
+		Until(() => Application.loadedLevelName == "Stage01");
+		Assert.Equal(stamina - 1, Global.Instance.User.Stamina.Value);
+		Assert.Equal(1, Global.Instance.GameArgument.Stage);
+	}
+
+	[Fact]
+	public void CharacterSelectBuysACatWithCoinsAndMakesItTheSavedLeader()
+	{
+		MenuManager menu = EnterMenu();
+		menu.NextMenuOpen(MenuId.CharacterSelect);
+		MenuCharaSelectManager select = One<MenuCharaSelectManager>();
+		GameObject tora = select.charaTreeRoot.transform.Find("Chara02").gameObject;
+		Until(() => tora.GetComponent<Collider>().enabled);
+		tora.SendMessage("OnClick");
+		MenuCharaSelectDialogManager dialog = select.charaSelectDialog;
+		Played(dialog.alphaTween);
+		dialog.OnButtonBuyOrLevelupCoin();
+		MenuCharaBuyOrLevelupConfirmDialog confirm = dialog.menuCharaBuyOrLevelupConfirmDialog;
+		Played(confirm.alphaTween);
+		confirm.OnButtonClickYes();
+		MenuCharaBuyDecidedDialog bought = confirm.menuCharaBuyDecidedDialog;
+		Played(bought.alphaTween);
+		Assert.Equal(MasterData.Instance.Characters.FindID(2).name + ConstData.GetString(ConstData.CONST_STRING.CHARA_UNLOCK_DECIDED), bought.labelCaption.text);
+		Assert.Equal(select.CharaSelectNetworkManager.ReturnCatCoin.ToString(), Find<MenuStatusBar>("StatusBar").LabelCoin.text);
+		Assert.True(select.CharaSelectNetworkManager.ReturnCatCoin < 3000);
+		bought.OnButtonClickOK();
+
+		Until(() => !bought.gameObject.activeSelf && tora.GetComponent<Collider>().enabled);
+		tora.SendMessage("OnClick");
+		Played(dialog.alphaTween);
+		dialog.OnButtonSelectDecide();
+		Until(() => !dialog.transRoot.gameObject.activeSelf);
+		select.OnClickReturnButton();
+		Until(() => menu.CurrentMenuId == MenuId.Home);
+		Assert.Equal(2, ZMonoSingleton<ZDatabase>.instance.ReadEncInt("LeaderCat", 0));
 	}
 }

@@ -1,0 +1,199 @@
+// The menu scene's data beyond its classes, as its scene file holds it: objects that share a game object,
+// the dialog each field names, tweens and the methods their ends call, button lists, screen settings.
+// One line each, only where a job's flow passes through it.
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using static DelegateUtility;
+
+public static class MenuScene
+{
+	public static void Wire(GameObject[] roots)
+	{
+		MenuManager manager = roots.Select(r => r.GetComponent<MenuManager>()).First(m => m != null);
+		manager.StartUpScene = MenuId.Home;
+		manager.gameObject.AddComponent<MenuNetworkPutPlayStart>();
+
+		// The scene's tweens wait to be played.
+		foreach (UITweener tween in All<UITweener>(roots)) tween.enabled = false;
+
+		// At the start only the home shows: the other screens' contents and every dialog are hidden.
+		foreach (MenuBaseDialog dialog in All<MenuBaseDialog>(roots)) dialog.RootDialog.SetActive(false);
+		Get<MenuCharaSelectManager>(manager, "CharacterSelectMenu").contentsRoot.SetActive(false);
+		Get<MenuTreasureManager>(manager, "Treasure").ContentsRoot.SetActive(false);
+		Get<MenuLaboratoryManager>(manager, "LaboratoryManager").ContentsRoot.SetActive(false);
+
+		// Each field of the base dialog type names a dialog of its own.
+		foreach (MonoBehaviour holder in All<MonoBehaviour>(roots))
+			foreach (FieldInfo f in Fields(holder.GetType()).Where(f => f.FieldType == typeof(MenuBaseDialog)))
+				f.SetValue(holder, Engine.CreateChild(holder.gameObject, f.Name, typeof(MenuBaseDialog)).GetComponent<MenuBaseDialog>());
+		Get<MenuBaseDialog>(manager, "messageDialogBox").gameObject.AddComponent<MenuDialogMessageBoxHandler>();
+
+		// The weekly ranking result: its list of ranking items (made from the item prefab) in a scroll view.
+		MenuWeeklyRankingManager weekly = Get<MenuBaseDialog>(manager, "dialogWeeklyRankingResult").gameObject.AddComponent<MenuWeeklyRankingManager>();
+		Set(weekly, "DetailResource", RankingItemPrefab());
+		RankingView(Get<MenuWeeklyRankingManager.ViewDetail>(weekly, "RankingViewDetail"), weekly.gameObject);
+
+		// Dialogs open and close at once: their open and close events end in OnOpenFinish / OnCloseFinish.
+		foreach (MenuBaseDialog dialog in All<MenuBaseDialog>(roots))
+		{
+			Calls(dialog.EventOpen, dialog, "OnOpenFinish");
+			Calls(dialog.EventClose, dialog, "OnCloseFinish");
+		}
+		Calls(weekly.GetComponent<MenuBaseDialog>().EventClose, weekly, "OnCloseFinish");
+		MenuBaseDialog box = Get<MenuBaseDialog>(manager, "messageDialogBox");
+		Calls(box.EventClose, box.GetComponent<MenuDialogMessageBoxHandler>(), "OnCloseFinish");
+
+		// The status bar's titles, one per title id, slide in and out.
+		MenuStatusBar statusBar = Get<MenuStatusBar>(manager, "StatusBar");
+		statusBar.TitleTweeners = Enum.GetNames(typeof(MenuStatusBar.TitleId)).Select(n => Tween<TweenPosition>(Child(statusBar.gameObject, "Title" + n))).ToArray();
+
+		// Stage select: the cat's sprite animation, the background sprite and its colour per level range,
+		// six stage buttons; it slides in and out, and hides when out.
+		MenuMarshalingStageSelect stageSelect = Get<MenuMarshalingStageSelect>(manager, "MarshalingStageSelectMenu");
+		stageSelect.RootPanel.SetActive(false);
+		Get<UISprite>(stageSelect, "spriteNekoImage").gameObject.AddComponent<UISpriteAnimation>();
+		Get<GameObject>(stageSelect, "backgroundObject").AddComponent<UISprite>();
+		Set(stageSelect, "backgroundColors", new Color32[] { new Color32(40, 40, 90, 255), new Color32(60, 30, 80, 255), new Color32(90, 30, 30, 255), new Color32(10, 10, 10, 255) });
+		Set(stageSelect, "StageObjects", Enumerable.Range(1, 6).Select(id => Stage(stageSelect.RootPanel, id)).ToArray());
+		Ends(stageSelect.ContentsPositionTweener, stageSelect, "OnFinishTweenOut", TweenDirections.CenterToLeft, TweenDirections.CenterToRight);
+
+		// Item select: the four card items to take along, the sally animation; it slides in and out.
+		MenuMarshalingItemSelect itemSelect = Get<MenuMarshalingItemSelect>(manager, "MarshalingItemSelectMenu");
+		itemSelect.RootPanel.SetActive(false);
+		Set(itemSelect, "Items", new[] { MasterCardItem.TYPE.NEKO_PLUS, MasterCardItem.TYPE.SCORE_UP, MasterCardItem.TYPE.ATK_UP, MasterCardItem.TYPE.COIN_UP }.Select(t => SelectItem(itemSelect.RootPanel, t)).ToArray());
+		MenuMarshalingStep2RiseSunshine sunshine = itemSelect.RiseSunshine;
+		foreach (string part in new[] { "Front", "Center", "Back", "Last" }) Tween<TweenPosition>(Get<GameObject>(sunshine, part));
+		Get<GameObject>(sunshine, "Last").AddComponent<MenuPatternAnimation>().Frames = new[] { new MenuPatternAnimation.Frame { SpriteName = "sally_01", FrameTime = 0.2f } };
+		Ends(itemSelect.ContentsPositionTweener, itemSelect, "OnFinishRightIn", TweenDirections.RightToCenter);
+		Ends(itemSelect.ContentsPositionTweener, itemSelect, "OnFinishRightOut", TweenDirections.CenterToRight);
+
+		// Power gauges: five paw marks of five power each.
+		foreach (MenuNikukyuPowerGauge gauge in All<MenuNikukyuPowerGauge>(roots))
+		{
+			gauge.OneUnitPower = 5;
+			gauge.MaxPower = 25;
+			gauge.OnSpriteName = "nikukyu_on";
+			gauge.OffSpriteName = "nikukyu_off";
+			gauge.Images = Enumerable.Range(1, 5).Select(i => Child(gauge.gameObject, "Paw" + i).AddComponent<UISprite>()).ToArray();
+		}
+
+		// Character select: the tree of the master's cats, each a button; the cat's dialog with its shot preview,
+		// then the buy confirmation and the bought dialog; each dialog's close returns to the screen.
+		MenuCharaSelectManager charaSelect = Get<MenuCharaSelectManager>(manager, "CharacterSelectMenu");
+		foreach (MasterCharacter.Detail cat in MasterData.Instance.Characters.details.Where(d => d.ID > 0))
+		{
+			GameObject icon = Child(charaSelect.charaTreeRoot, "Chara" + cat.ID.ToString("D2"));
+			icon.AddComponent<UIButton>();
+			icon.AddComponent<BoxCollider>();
+			icon.AddComponent<MenuCharaSelectTreeIcon>().charaId = cat.ID;
+			Engine.FillReferences(icon);
+		}
+		MenuCharaSelectDialogManager charaDialog = charaSelect.charaSelectDialog;
+		charaDialog.transRoot.gameObject.SetActive(false);
+		Child(Child(Child(charaDialog.shotPreview.gameObject, "Root"), "Field"), "Player");
+		Child(charaDialog.shotPreview.transform.Find("Root/Field").gameObject, "PlayerShot");
+		TweenDialog(charaDialog, charaDialog.alphaTween, charaSelect, "OnDialogClose");
+		TweenDialog(charaDialog.menuCharaBuyOrLevelupConfirmDialog, charaDialog.menuCharaBuyOrLevelupConfirmDialog.alphaTween, charaSelect, "OnDialogClose");
+		MenuCharaBuyDecidedDialog bought = charaDialog.menuCharaBuyOrLevelupConfirmDialog.menuCharaBuyDecidedDialog;
+		TweenDialog(bought, bought.alphaTween, charaSelect, "OnDialogClose");
+		Ends(charaSelect.ContentsPositionTweener, charaSelect, "OnFinishContentsPositionTweener", TweenDirections.RightToCenter, TweenDirections.CenterToRight);
+
+		// Login bonus: ten stamps that scale in; closing the bonus lets its table close too.
+		MenuLoginBonusTableDialogManager bonusTable = Get<MenuLoginBonusTableDialogManager>(manager, "dialogLoginBonusTable");
+		bonusTable.Stamps = Enumerable.Range(1, 10).Select(i => { GameObject g = Child(bonusTable.RootDialog, "Stamp" + i); Tween<TweenScale>(g); return g; }).ToArray();
+		Calls(bonusTable.BonusDialog.EventClose, bonusTable, "BuildCloseFlag", "Close");
+
+		// The prologue: background fade, window scale, TV slide, balloon scale; it reports its close to the manager.
+		MenuPrologueManager prologue = Get<MenuPrologueManager>(manager, "dialogPrologue");
+		Ends(Tween<TweenAlpha>(prologue.Background), prologue, "OnTweenFinich");
+		Tween<TweenScale>(prologue.ContentsRoot);
+		Ends(Tween<TweenPosition>(prologue.Tv), prologue, "OnTvTweenFinich");
+		Ends(Tween<TweenScale>(prologue.Fukidasi), prologue, "OnFukidasiTweenFinich");
+	}
+
+	/// <summary>A dialog that opens and closes with tweens, placed on the screen that opens it: hidden at the start,
+	/// its alpha tween's end calls its OnTweenFinish, and its OnClose delegate calls the method on the screen.</summary>
+	static void TweenDialog(MonoBehaviour dialog, TweenAlpha alphaTween, MonoBehaviour closeTarget, string closeMethod)
+	{
+		dialog.transform.SetParent(closeTarget.transform, false);
+		if (!(dialog is MenuCharaSelectDialogManager)) dialog.gameObject.SetActive(false);
+		Ends(alphaTween, dialog, "OnTweenFinish");
+		EventDelegate onClose = Get<EventDelegate>(dialog, "OnClose");
+		onClose.target = closeTarget;
+		onClose.methodName = closeMethod;
+	}
+
+	enum TweenDirections { LeftToCenter, CenterToLeft, CenterToRight, RightToCenter, BottomToCenter }
+
+	/// <summary>The screen's contents tweener calls the method when it ends moving in those directions.</summary>
+	static void Ends(MenuContentsTweener tweener, MonoBehaviour target, string method, params TweenDirections[] directions)
+	{
+		foreach (TweenDirections d in directions) Get<System.Collections.Generic.List<EventDelegate>>(tweener, "OnFinish" + d).Add(new EventDelegate(target, method));
+	}
+
+	static MenuMarshalingStageObject Stage(GameObject parent, int id)
+	{
+		MenuMarshalingStageObject stage = Child(parent, "Stage" + id).AddComponent<MenuMarshalingStageObject>();
+		Set(stage, "stageId", id);
+		Engine.FillReferences(stage.gameObject);
+		return stage;
+	}
+
+	static MenuMarshalingItemSelectItemObject SelectItem(GameObject parent, MasterCardItem.TYPE type)
+	{
+		MenuMarshalingItemSelectItemObject item = Child(parent, type.ToString()).AddComponent<MenuMarshalingItemSelectItemObject>();
+		Set(item, "itemType", type);
+		Engine.FillReferences(item.gameObject);
+		Get<TweenScale>(item, "scaleTweener").enabled = false;
+		return item;
+	}
+
+	/// <summary>A ranking list's item: rank, score, name, leader cat, avatar; a tap on it shows the profile.</summary>
+	static GameObject RankingItemPrefab()
+	{
+		GameObject prefab = Engine.CreatePrefab("RankingItem", typeof(MenuRankingItem), typeof(UIDragScrollView), typeof(BoxCollider));
+		Engine.FillReferences(prefab);
+		return prefab;
+	}
+
+	/// <summary>A ranking view: the scroll view, the grid for short lists and the wrapping content for long ones.</summary>
+	static void RankingView(object view, GameObject parent)
+	{
+		GameObject scrollView = Child(parent, "ScrollView");
+		scrollView.AddComponent<UIScrollView>();
+		Set(view, "ScrollView", scrollView);
+		Set(view, "RootGrid", Child(scrollView, "Grid").AddComponent<UIGrid>());
+		Set(view, "RootContent", Child(scrollView, "Content").AddComponent<UIWrapContent>());
+	}
+
+	static GameObject Child(GameObject parent, string name) => Engine.CreateChild(parent, name);
+
+	/// <summary>The dialog event calls the target's methods in order.</summary>
+	static void Calls(Actions actions, MonoBehaviour target, params string[] methods)
+	{
+		foreach (string m in methods) actions.Entries.Add(new DelegateUtility.Action { Target = target, Method = target.GetType().Name + "." + m });
+	}
+
+	static T[] All<T>(GameObject[] roots) => roots.SelectMany(r => r.GetComponentsInChildren<T>(true)).ToArray();
+
+	static FieldInfo[] Fields(Type type) =>
+		type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+			.Concat(type.BaseType != null && type.BaseType != typeof(MonoBehaviour) ? Fields(type.BaseType) : new FieldInfo[0])
+			.Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField), true)).ToArray();
+
+	static T Get<T>(object holder, string field) => (T)Fields(holder.GetType()).First(f => f.Name == field).GetValue(holder);
+	static void Set(object holder, string field, object value) => Fields(holder.GetType()).First(f => f.Name == field).SetValue(holder, value);
+
+	/// <summary>The tween of that kind on the object, not playing until called (as the scene holds it).</summary>
+	static T Tween<T>(GameObject go) where T : UITweener
+	{
+		T tween = go.GetComponent<T>() ?? go.AddComponent<T>();
+		tween.enabled = false;
+		return tween;
+	}
+
+	/// <summary>The tween's end calls the method.</summary>
+	static void Ends(UITweener tween, MonoBehaviour target, string method) => tween.onFinished.Add(new EventDelegate(target, method));
+}
