@@ -25,7 +25,7 @@ public static class GameHost
 	{
 		[FirstScene] = new Type[] { typeof(UICamera), typeof(MaintenanceManager) },
 		["Title"] = new Type[] { typeof(TitleManager) },
-		["MainMenu"] = new Type[] { typeof(UICamera), typeof(MenuManager) },
+		["MainMenu"] = new Type[] { typeof(UICamera), typeof(MenuManager), typeof(MenuHomeMeter), typeof(MenuOptionDialogManager) },
 	};
 
 	/// <summary>Per scene, what its scene file holds beyond the classes (MenuScene.cs), set on the filled objects before they wake.</summary>

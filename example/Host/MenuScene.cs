@@ -2,6 +2,7 @@
 // the dialog each field names, tweens and the methods their ends call, button lists, screen settings.
 // One line each, only where a job's flow passes through it.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -19,19 +20,37 @@ public static class MenuScene
 		foreach (UITweener tween in All<UITweener>(roots)) tween.enabled = false;
 
 		// At the start only the home shows: the other screens' contents and every dialog are hidden.
-		foreach (MenuBaseDialog dialog in All<MenuBaseDialog>(roots)) dialog.RootDialog.SetActive(false);
 		Get<MenuCharaSelectManager>(manager, "CharacterSelectMenu").contentsRoot.SetActive(false);
 		Get<MenuTreasureManager>(manager, "Treasure").ContentsRoot.SetActive(false);
 		Get<MenuLaboratoryManager>(manager, "LaboratoryManager").ContentsRoot.SetActive(false);
 
-		// Each field of the base dialog type names a dialog of its own.
+		// Each field of the base dialog type names a dialog of its own: the options dialog where it is the
+		// dialog to go back to, a dialog carrying its handler where it has one, else a plain one.
+		MenuOptionDialogManager options = roots.Select(r => r.GetComponent<MenuOptionDialogManager>()).First(o => o != null);
+		var dialogs = new Dictionary<string, Type>
+		{
+			["MenuManager.messageDialogBox"] = typeof(MenuDialogMessageBoxHandler),
+			["MenuManager.dialogWeeklyRankingResult"] = typeof(MenuWeeklyRankingManager),
+			["MenuManager.dialogReview"] = typeof(MenuReviewHandler),
+			["MenuManager.dialogShare"] = typeof(MenuShareHandler),
+		};
 		foreach (MonoBehaviour holder in All<MonoBehaviour>(roots))
 			foreach (FieldInfo f in Fields(holder.GetType()).Where(f => f.FieldType == typeof(MenuBaseDialog)))
-				f.SetValue(holder, Engine.CreateChild(holder.gameObject, f.Name, typeof(MenuBaseDialog)).GetComponent<MenuBaseDialog>());
-		Get<MenuBaseDialog>(manager, "messageDialogBox").gameObject.AddComponent<MenuDialogMessageBoxHandler>();
+			{
+				if (f.Name == "dialogOption" || f.Name == "m_dialogOption") { f.SetValue(holder, options); continue; }
+				GameObject dialog = Child(holder.gameObject, f.Name);
+				Type handler = dialogs.GetValueOrDefault(holder.GetType().Name + "." + f.Name);
+				if (f.Name == "DialogHowToPlay") handler = typeof(MenuHowToPlayManager);
+				else if (f.Name == "DialogCampaignList") handler = typeof(MenuCampaignDialogManager);
+				else dialog.AddComponent<MenuBaseDialog>();
+				if (handler != null) dialog.AddComponent(handler);
+				f.SetValue(holder, dialog.GetComponent<MenuBaseDialog>());
+				Engine.FillReferences(dialog);
+			}
+		foreach (MenuBaseDialog dialog in All<MenuBaseDialog>(roots)) dialog.RootDialog.SetActive(false);
 
 		// The weekly ranking result: its list of ranking items (made from the item prefab) in a scroll view.
-		MenuWeeklyRankingManager weekly = Get<MenuBaseDialog>(manager, "dialogWeeklyRankingResult").gameObject.AddComponent<MenuWeeklyRankingManager>();
+		MenuWeeklyRankingManager weekly = Get<MenuBaseDialog>(manager, "dialogWeeklyRankingResult").GetComponent<MenuWeeklyRankingManager>();
 		Set(weekly, "DetailResource", RankingItemPrefab());
 		RankingView(Get<MenuWeeklyRankingManager.ViewDetail>(weekly, "RankingViewDetail"), weekly.gameObject);
 
@@ -44,6 +63,14 @@ public static class MenuScene
 		Calls(weekly.GetComponent<MenuBaseDialog>().EventClose, weekly, "OnCloseFinish");
 		MenuBaseDialog box = Get<MenuBaseDialog>(manager, "messageDialogBox");
 		Calls(box.EventClose, box.GetComponent<MenuDialogMessageBoxHandler>(), "OnCloseFinish");
+
+		// Options: four on/off toggles, each showing one of two images.
+		foreach (string group in new[] { "GroupSE", "GroupBGM", "GroupPushNotification", "GroupFacebook" })
+		{
+			ToggleImageGroup toggle = Child(options.gameObject, group).AddComponent<ToggleImageGroup>();
+			Set(toggle, "Images", new[] { Child(toggle.gameObject, "Off"), Child(toggle.gameObject, "On") });
+			Set(options, group, toggle);
+		}
 
 		// The status bar's titles, one per title id, slide in and out.
 		MenuStatusBar statusBar = Get<MenuStatusBar>(manager, "StatusBar");
@@ -105,6 +132,14 @@ public static class MenuScene
 		bonusTable.Stamps = Enumerable.Range(1, 10).Select(i => { GameObject g = Child(bonusTable.RootDialog, "Stamp" + i); Tween<TweenScale>(g); return g; }).ToArray();
 		Calls(bonusTable.BonusDialog.EventClose, bonusTable, "BuildCloseFlag", "Close");
 
+		// How to play: a button per tutorial; the tutorial's window scales on its contents and reports its end.
+		MenuHowToPlayManager howToPlay = (MenuHowToPlayManager)options.DialogHowToPlay;
+		for (int i = 1; i <= 5; i++) Child(howToPlay.RootDialog, "ButtonTutorial" + i);
+		MenuTutorialManager tutorial = Get<MenuTutorialManager>(manager, "tutorialManager");
+		tutorial.gameObject.SetActive(false);
+		tutorial.scaleTween = Tween<TweenScale>(tutorial.ContentsRoot);
+		Ends(tutorial.scaleTween, tutorial, "OnTweenFinich");
+
 		// The prologue: background fade, window scale, TV slide, balloon scale; it reports its close to the manager.
 		MenuPrologueManager prologue = Get<MenuPrologueManager>(manager, "dialogPrologue");
 		Ends(Tween<TweenAlpha>(prologue.Background), prologue, "OnTweenFinich");
@@ -130,7 +165,7 @@ public static class MenuScene
 	/// <summary>The screen's contents tweener calls the method when it ends moving in those directions.</summary>
 	static void Ends(MenuContentsTweener tweener, MonoBehaviour target, string method, params TweenDirections[] directions)
 	{
-		foreach (TweenDirections d in directions) Get<System.Collections.Generic.List<EventDelegate>>(tweener, "OnFinish" + d).Add(new EventDelegate(target, method));
+		foreach (TweenDirections d in directions) Get<List<EventDelegate>>(tweener, "OnFinish" + d).Add(new EventDelegate(target, method));
 	}
 
 	static MenuMarshalingStageObject Stage(GameObject parent, int id)

@@ -137,4 +137,74 @@ public class MenuTests : Run
 		Until(() => menu.CurrentMenuId == MenuId.Home);
 		Assert.Equal(2, ZMonoSingleton<ZDatabase>.instance.ReadEncInt("LeaderCat", 0));
 	}
+
+	[Fact]
+	public void OptionsTurnTheBgmOffInTheAudioAndTheSavedData()
+	{
+		EnterMenu();
+		MenuOptionDialogManager options = One<MenuOptionDialogManager>();
+		options.Open();
+		Until(() => options.IsOpen());
+		Assert.Equal(1, options.GroupBGM.SelectIndex);
+
+		options.GroupBGM.SendMessage("OnClick");
+		Assert.False(Global.Instance.Options.EnableBGM);
+		Assert.Equal(0f, TinyAudio.GetController(TinyAudio.Type.BGM, "BGM").volume);
+		SaveData.Instance.SendMessage("OnApplicationPause", true);
+		Assert.False(ZMonoSingleton<ZDatabase>.instance.ReadEncBool("EnableBGM", true));
+	}
+
+	[Fact]
+	public void OptionLinksShowTheLawAndInformationPagesAndMailTheInquiryWithTheUsersCode()
+	{
+		EnterMenu();
+		MenuOptionDialogManager options = One<MenuOptionDialogManager>();
+		options.Open();
+		options.OnClickTermOfUse();
+		Until(() => options.DialogLaw.IsOpen());
+		Assert.Equal(OpenUrl.UrlTermOfUse, options.DialogLaw.GetComponentInChildren<WebViewObject>().Url);
+
+		options.OnClickInformation();
+		Until(() => options.DialogInformation.IsOpen());
+		Assert.Contains("get_page_notice_list", options.DialogInformation.GetComponentInChildren<WebViewObject>().Url);
+
+		options.OnClickInquiryButton();
+		Assert.Contains(Global.Instance.User.inquiryCode, Uri.UnescapeDataString(Application.OpenedUrls.Last()));
+		Assert.StartsWith("Q", Global.Instance.User.inquiryCode);
+	}
+
+	[Fact]
+	public void ProfileShowsTheLeaderCatsMasterNameAndItsLevelFromTheServer()
+	{
+		EnterMenu();
+		One<MenuHomeManager>().OnClickProfileButton();
+		MenuProfileDialogManager profile = Opened<MenuProfileDialogManager>();
+		Assert.Equal(MasterData.Instance.Characters.FindID(1).name, profile.transform.Find("labelLeaderNekoName").GetComponent<UILabel>().text);
+		Assert.Equal("レベル　" + Global.Instance.User.Characters.FindID(1).Level, profile.transform.Find("labelLeaderNekoLevel").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
+	public void HowToPlayOpensTheTutorialPagesAndThePrologueFromTheMasterTexts()
+	{
+		MenuManager menu = EnterMenu();
+		MenuOptionDialogManager options = One<MenuOptionDialogManager>();
+		options.Open();
+		options.OnClickHowtoPlay();
+		MenuHowToPlayManager howToPlay = Opened<MenuHowToPlayManager>();
+		howToPlay.OnClickButtonTutorial(howToPlay.transform.Find("RootDialog/ButtonTutorial1").gameObject);
+		MenuTutorialManager tutorial = One<MenuTutorialManager>();
+		Played(tutorial.scaleTween);
+		Assert.Equal(ConstData.GetString(ConstData.CONST_STRING.TUTORIAL_TEXT_01), tutorial.MessageLabel.text);
+		tutorial.OnNextButton();
+		Assert.Equal("2/3", tutorial.PageNoLabel.text);
+		tutorial.OnBackButton();
+		Until(() => !tutorial.gameObject.activeSelf);
+
+		howToPlay.OnClickButtonPrologue();
+		MenuPrologueManager prologue = One<MenuPrologueManager>();
+		Until(() => prologue.SkipButton.activeSelf);
+		Assert.Equal(ConstData.GetString((ConstData.CONST_STRING)14), prologue.FukidasiText.text);
+		prologue.OnSkipButton();
+		Until(() => !prologue.ContentsRoot.activeSelf);
+	}
 }
