@@ -34,7 +34,9 @@ public static class MenuScene
 			["MenuManager.dialogReview"] = typeof(MenuReviewHandler),
 			["MenuManager.dialogShare"] = typeof(MenuShareHandler),
 		};
-		foreach (MonoBehaviour holder in All<MonoBehaviour>(roots))
+		var done = new HashSet<MonoBehaviour>();
+		for (MonoBehaviour[] todo; (todo = All<MonoBehaviour>(roots).Where(done.Add).ToArray()).Length > 0;)
+		foreach (MonoBehaviour holder in todo)
 			foreach (FieldInfo f in Fields(holder.GetType()).Where(f => f.FieldType == typeof(MenuBaseDialog)))
 			{
 				if (f.Name == "dialogOption" || f.Name == "m_dialogOption") { f.SetValue(holder, options); continue; }
@@ -71,6 +73,13 @@ public static class MenuScene
 			Set(toggle, "Images", new[] { Child(toggle.gameObject, "Off"), Child(toggle.gameObject, "On") });
 			Set(options, group, toggle);
 		}
+
+		// Campaigns: the list item (its subject label) and the refusal dialog's text.
+		MenuCampaignDialogManager campaigns = (MenuCampaignDialogManager)options.DialogCampaignList;
+		GameObject campaignItem = Engine.CreatePrefab("CampaignItem", typeof(BoxCollider));
+		Engine.CreateChild(campaignItem, "LabelSubject", typeof(UILabel));
+		Set(campaigns, "CampainItem", campaignItem);
+		Child(Get<MenuBaseDialog>(Get<MenuCampaignInputManager>(campaigns, "dialogInput"), "DialogNG").RootDialog, "NGText").AddComponent<UILabel>();
 
 		// The status bar's titles, one per title id, slide in and out.
 		MenuStatusBar statusBar = Get<MenuStatusBar>(manager, "StatusBar");

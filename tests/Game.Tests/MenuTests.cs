@@ -207,4 +207,22 @@ public class MenuTests : Run
 		prologue.OnSkipButton();
 		Until(() => !prologue.ContentsRoot.activeSelf);
 	}
+
+	[Fact]
+	public void CampaignCodeThatIsWrongIsRefusedWithTheMastersMessage()
+	{
+		EnterMenu();
+		MenuOptionDialogManager options = One<MenuOptionDialogManager>();
+		options.Open();
+		options.OnClickCampaign();
+		MenuCampaignDialogManager campaigns = Opened<MenuCampaignDialogManager>();
+		campaigns.OnClickCampainItem(campaigns.GetComponentsInChildren<UIGrid>().Single().transform.GetChild(0).gameObject);
+		MenuCampaignInputManager input = Opened<MenuCampaignInputManager>();
+		input.transform.Find("CodeInput").GetComponent<UIInput>().value = "NOTACODE";
+		input.OnCodeChanged();
+		input.OnClickSendCode();
+		MenuBaseDialog refused = input.transform.Find("DialogNG").GetComponent<MenuBaseDialog>();
+		Until(() => refused.IsOpen());
+		Assert.Equal(MasterData.Instance.ErrorMessage.FindMessage(MasterErrorMessage.MessageId.CampaignCodeWrong).Text, refused.GetComponentInChildren<UILabel>().text);
+	}
 }
