@@ -11,19 +11,20 @@ public static class GameHost
 	/// <summary>The singletons of the common object that Startup instantiates (they live for the whole game).</summary>
 	public static readonly List<Type> CommonObjectComponents = new List<Type>
 	{
+		typeof(FacebookController),
+		typeof(MitchiriIAB),
 		typeof(BackKeyChecker),
 		typeof(AssetBundleLoader),
 		typeof(NetworkLoginManager),
 		typeof(Global),
 		typeof(MasterData),
 		typeof(SaveData),
-		typeof(FacebookController),
 	};
 
 	/// <summary>Per scene, the game's own classes that the scene carries (each on its own object).</summary>
 	public static readonly Dictionary<string, Type[]> Scenes = new Dictionary<string, Type[]>
 	{
-		[FirstScene] = new Type[] { typeof(UICamera), typeof(MaintenanceManager) },
+		[FirstScene] = new Type[] { typeof(UICamera), typeof(MaintenanceManager), typeof(AdMobManager) },
 		["Title"] = new Type[] { typeof(TitleManager) },
 		["MainMenu"] = new Type[] { typeof(UICamera), typeof(MenuManager), typeof(MenuHomeMeter), typeof(MenuOptionDialogManager) },
 	};
@@ -32,6 +33,18 @@ public static class GameHost
 	public static readonly Dictionary<string, Action<GameObject[]>> SceneData = new Dictionary<string, Action<GameObject[]>>
 	{
 		["MainMenu"] = MenuScene.Wire,
+	};
+
+	/// <summary>Values that scene objects get in Unity's Inspector and the game reads (scene data is not written), by type.</summary>
+	public static readonly Dictionary<Type, Action<Component>> SceneValues = new Dictionary<Type, Action<Component>>
+	{
+		// the ad spots per target: banners on i-mobile, the wall (stage clear, recommend) on nend, shown every few requests
+		[typeof(AdMobManager)] = c => ((AdMobManager)c).adMobData = new[]
+		{
+			new AdMobManager.AdMobData { target = AdMobManager.AdMobData.Target.menu, type = AdMobManager.AdMobData.Type.banner, iMobileSpotID_Android = "menu" },
+			new AdMobManager.AdMobData { target = AdMobManager.AdMobData.Target.result, type = AdMobManager.AdMobData.Type.banner, iMobileSpotID_Android = "result" },
+			new AdMobManager.AdMobData { target = AdMobManager.AdMobData.Target.wall, type = AdMobManager.AdMobData.Type.interstitial, impressions = true, nendApyKey_Andorid = "wall", nendSpotId_Android = "wall" },
+		},
 	};
 
 	/// <summary>Starts the game as Unity does: loads the first scene.</summary>
@@ -54,7 +67,11 @@ public static class GameHost
 			startup.SetActive(true);
 		}
 		if (!Scenes.TryGetValue(name, out Type[] objects)) Debug.LogError("Host: no scene named " + name);
-		else if (!SceneData.TryGetValue(name, out Action<GameObject[]> data)) Engine.BuildScene(objects);
+		else if (!SceneData.TryGetValue(name, out Action<GameObject[]> data))
+		{
+			foreach (GameObject root in Engine.BuildScene(objects))
+				foreach (var values in SceneValues) if (root.GetComponent(values.Key) is Component c) values.Value(c);
+		}
 		else
 		{
 			var roots = new List<GameObject>();
