@@ -26,6 +26,13 @@ public static class GameHost
 	{
 		[FirstScene] = new Type[] { typeof(UICamera), typeof(MaintenanceManager), typeof(AdMobManager) },
 		["Title"] = new Type[] { typeof(TitleManager) },
+		["MainMenu"] = new Type[] { typeof(UICamera), typeof(MenuManager), typeof(MenuHomeMeter), typeof(MenuOptionDialogManager) },
+	};
+
+	/// <summary>Per scene, what its scene file holds beyond the classes (MenuScene.cs), set on the filled objects before they wake.</summary>
+	public static readonly Dictionary<string, Action<GameObject[]>> SceneData = new Dictionary<string, Action<GameObject[]>>
+	{
+		["MainMenu"] = MenuScene.Wire,
 	};
 
 	/// <summary>Values that scene objects get in Unity's Inspector and the game reads (scene data is not written), by type.</summary>
@@ -59,12 +66,27 @@ public static class GameHost
 			startup.AddComponent<Startup>().CommonObject = prefab;
 			startup.SetActive(true);
 		}
-		if (Scenes.TryGetValue(name, out Type[] objects))
+		if (!Scenes.TryGetValue(name, out Type[] objects)) Debug.LogError("Host: no scene named " + name);
+		else if (!SceneData.TryGetValue(name, out Action<GameObject[]> data))
 		{
 			foreach (GameObject root in Engine.BuildScene(objects))
 				foreach (var values in SceneValues) if (root.GetComponent(values.Key) is Component c) values.Value(c);
 		}
-		else Debug.LogError("Host: no scene named " + name);
+		else
+		{
+			var roots = new List<GameObject>();
+			foreach (Type t in objects)
+			{
+				var go = new GameObject(t.Name);
+				go.SetActive(false);
+				go.AddComponent(t);
+				roots.Add(go);
+			}
+			foreach (GameObject go in roots) Engine.FillReferences(go);
+			data(roots.ToArray());
+			foreach (GameObject go in roots) Engine.FillReferences(go);
+			foreach (GameObject go in roots) go.SetActive(true);
+		}
 	}
 
 	/// <summary>Runs frames until the game quits or the count is reached.</summary>
