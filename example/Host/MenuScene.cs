@@ -89,6 +89,11 @@ public static class MenuScene
 		buyButton.AddComponent<UISprite>();
 		foreach (MenuShopDialogManager shop in All<MenuShopDialogManager>(roots)) Set(shop, "ShopItemResource", shopItem);
 
+		// Stamina: the status bar's stamina dialog leads to the recovery dialog, whose result dialog has its text.
+		MenuRecoveryStaminaDialogManager recovery = Get<MenuRecoveryStaminaDialogManager>(manager, "dialogStaminaAttention");
+		Set(Get<MenuStaminaDialogManager>(Get<MenuStatusBar>(manager, "StatusBar"), "staminaDialog"), "DialogAttention", recovery.gameObject);
+		Child(Get<MenuBaseDialog>(recovery, "m_resultDialog").RootDialog, "LabelText").AddComponent<UILabel>();
+
 		// The status bar's titles, one per title id, slide in and out.
 		MenuStatusBar statusBar = Get<MenuStatusBar>(manager, "StatusBar");
 		statusBar.TitleTweeners = Enum.GetNames(typeof(MenuStatusBar.TitleId)).Select(n => Tween<TweenPosition>(Child(statusBar.gameObject, "Title" + n))).ToArray();

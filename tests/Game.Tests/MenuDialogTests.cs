@@ -94,4 +94,29 @@ public class MenuDialogTests : Run
 		Assert.StartsWith(MasterData.Instance.ErrorMessage.FindMessage(MasterErrorMessage.MessageId.ConnectionError).Text, GameObjectUtil.FindChildObjectComponent<UILabel>(message.gameObject, "LabelMessage").text);
 		Assert.Equal(gem - offer.Price, Global.Instance.User.Gem);
 	}
+
+	[Fact]
+	public void StaminaRecoveryRefillsTheStaminaForTheServersGemPrice()
+	{
+		Home();
+		bool started = false;
+		menu.GetComponent<MenuNetworkPutPlayStart>().PutPlayStart(1, 1, 1, new MasterCardItem.TYPE[0], s => started = true, null);
+		Wait(() => started);
+		Restart();
+		Home();
+		int stamina = Global.Instance.User.Stamina.Value, gem = Global.Instance.User.Gem;
+		Assert.True(stamina < ConstData.STAMINA_RECOVER_MAX);
+
+		var bar = Find<MenuStatusBar>();
+		bar.OnClickStaminaButton();
+		var staminaDialog = Find<MenuStaminaDialogManager>();
+		Assert.Equal(stamina.ToString(), staminaDialog.LabelStaminaNow.text);
+		staminaDialog.OnClickButtonRecoveryStamina();
+		var recovery = Find<MenuRecoveryStaminaDialogManager>();
+		Wait(() => recovery.IsOpen());
+		recovery.OnClickButtonYes();
+		Wait(() => GameObject.Find("LabelText")?.GetComponent<UILabel>().text == "行動力を回復したにゃ！");
+		Assert.Equal((ConstData.STAMINA_RECOVER_MAX, gem - ConstData.STAMINA_RECOVER_GEM_PRICE), (Global.Instance.User.Stamina.Value, Global.Instance.User.Gem));
+		Assert.Equal(Global.Instance.User.Stamina.Value.ToString(), bar.LabelStamina.text);
+	}
 }
