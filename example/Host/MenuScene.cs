@@ -94,6 +94,13 @@ public static class MenuScene
 		Set(Get<MenuStaminaDialogManager>(Get<MenuStatusBar>(manager, "StatusBar"), "staminaDialog"), "DialogAttention", recovery.gameObject);
 		Child(Get<MenuBaseDialog>(recovery, "m_resultDialog").RootDialog, "LabelText").AddComponent<UILabel>();
 
+		// Mail box: the mail item, the receive button that takes taps only with mail.
+		MenuMailBoxDialogManager mailBox = Get<MenuMailBoxDialogManager>(Get<MenuStatusBar>(manager, "StatusBar"), "mailBoxDialog");
+		GameObject mailItem = Engine.CreatePrefab("MailItem", typeof(MenuMailBoxItem), typeof(BoxCollider));
+		Engine.FillReferences(mailItem);
+		Set(mailBox, "MessageItemNotification", mailItem);
+		Get<UISprite>(mailBox, "buttonItemRecieve").gameObject.AddComponent<BoxCollider>();
+
 		// The status bar's titles, one per title id, slide in and out.
 		MenuStatusBar statusBar = Get<MenuStatusBar>(manager, "StatusBar");
 		statusBar.TitleTweeners = Enum.GetNames(typeof(MenuStatusBar.TitleId)).Select(n => Tween<TweenPosition>(Child(statusBar.gameObject, "Title" + n))).ToArray();

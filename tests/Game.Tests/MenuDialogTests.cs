@@ -119,4 +119,42 @@ public class MenuDialogTests : Run
 		Assert.Equal((ConstData.STAMINA_RECOVER_MAX, gem - ConstData.STAMINA_RECOVER_GEM_PRICE), (Global.Instance.User.Stamina.Value, Global.Instance.User.Gem));
 		Assert.Equal(Global.Instance.User.Stamina.Value.ToString(), bar.LabelStamina.text);
 	}
+
+	static UILabel Label(Component holder, string name) => holder.transform.Find(name).GetComponent<UILabel>();
+
+	[Fact]
+	public void CampaignCodeSendsItsPresentToTheMailBoxWhereItIsReceivedThenDeleted()
+	{
+		Home();
+		var options = Find<MenuOptionDialogManager>();
+		options.Open();
+		options.OnClickCampaign();
+		var campaigns = Find<MenuCampaignDialogManager>();
+		Wait(() => campaigns.IsOpen());
+		campaigns.OnClickCampainItem(campaigns.GetComponentInChildren<UIGrid>().transform.GetChild(0).gameObject);
+		var input = Find<MenuCampaignInputManager>();
+		input.transform.Find("CodeInput").GetComponent<UIInput>().value = "MITCHIRI";
+		input.OnCodeChanged();
+		input.OnClickSendCode();
+		Wait(() => input.transform.Find("DialogOK").GetComponent<MenuBaseDialog>().IsOpen());
+		string campaign = Label(input, "CampainName").text;
+		int present = int.Parse(Label(input, "PresentNum").text), coin = Global.Instance.User.Coin;
+
+		Find<MenuStatusBar>().OnClickMessageBoxButton();
+		var mailBox = Find<MenuMailBoxDialogManager>();
+		Wait(() => mailBox.IsOpen());
+		Transform list = mailBox.GetComponentInChildren<UIGrid>().transform;
+		int mails = list.childCount;
+		Assert.Equal(Global.Instance.User.PostCount, mails);
+		mailBox.OnClickMailBoxItemOpenButton(list.Cast<Transform>().Single(m => Label(m, "labelSubject").text == campaign).gameObject);
+		var view = Find<MenuMailViewManager>();
+		Wait(() => view.IsOpen());
+		Assert.StartsWith("アイテムを受け取りましたにゃ！\n\n" + campaign, Label(view, "m_messageText").text);
+		Assert.Equal(coin + present, Global.Instance.User.Coin);
+
+		view.OnClickButtonDelete();
+		Wait(() => mailBox.IsOpen());
+		Assert.Equal(mails - 1, list.childCount);
+		Assert.DoesNotContain(list.Cast<Transform>(), m => Label(m, "labelSubject").text == campaign);
+	}
 }
