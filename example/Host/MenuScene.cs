@@ -101,6 +101,27 @@ public static class MenuScene
 		Set(mailBox, "MessageItemNotification", mailItem);
 		Get<UISprite>(mailBox, "buttonItemRecieve").gameObject.AddComponent<BoxCollider>();
 
+		// The home screen's rankings (friends', world's), shown once the home is: each a list of ranking items.
+		MenuHomeManager home = Get<MenuHomeManager>(manager, "HomeMenu");
+		home.RootPanel.SetActive(false);
+		MenuRankingManager rankings = roots.Select(r => r.GetComponent<MenuRankingManager>()).First(r => r != null);
+		rankings.transform.SetParent(home.RootPanel.transform, false);
+		Set(rankings, "DetailResource", RankingItemPrefab());
+		foreach (string view in new[] { "FriendViewDetail", "GlobalViewDetail" })
+		{
+			var detail = Get<MenuRankingManager.ViewDetail>(rankings, view);
+			RankingView(detail, rankings.gameObject);
+			detail.ScrollView.name = view;
+			detail.ButtonCaption = Child(rankings.gameObject, view + "Button").AddComponent<UILabel>();
+		}
+
+		// Tricks: the list of the master's tricks in a scroll view.
+		MenuTrickDialogManager tricks = roots.Select(r => r.GetComponent<MenuTrickDialogManager>()).First(t => t != null);
+		tricks.ScrollView.AddComponent<UIScrollView>();
+		tricks.ScrollViewGrid.AddComponent<UIGrid>();
+		tricks.RecourceTrickDetail = Engine.CreatePrefab("TrickDetail", typeof(MenuTrickDetail));
+		Engine.FillReferences(tricks.RecourceTrickDetail);
+
 		// The status bar's titles, one per title id, slide in and out.
 		MenuStatusBar statusBar = Get<MenuStatusBar>(manager, "StatusBar");
 		statusBar.TitleTweeners = Enum.GetNames(typeof(MenuStatusBar.TitleId)).Select(n => Tween<TweenPosition>(Child(statusBar.gameObject, "Title" + n))).ToArray();

@@ -157,4 +157,36 @@ public class MenuDialogTests : Run
 		Assert.Equal(mails - 1, list.childCount);
 		Assert.DoesNotContain(list.Cast<Transform>(), m => Label(m, "labelSubject").text == campaign);
 	}
+
+	[Fact]
+	public void HomeRankingsListTheServersFriendsThenTheWorldWithTheUsersOwnRank()
+	{
+		Home();
+		var rankings = Find<MenuRankingManager>();
+		MenuRankingItem[] Items(string view) => rankings.transform.Find(view + "/Grid").GetComponentsInChildren<MenuRankingItem>();
+		RankingData ranking = Global.Instance.Ranking;
+		Wait(() => Items("FriendViewDetail").Length > 0);
+		Assert.Equal(ranking.Friend.Count, Items("FriendViewDetail").Length);
+		Assert.Equal(NetworkLoginManager.Instance.UserId, Items("FriendViewDetail")[0].UserId);
+
+		rankings.OnClickGlobalRankingButton();
+		Wait(() => Items("GlobalViewDetail").Length > 0);
+		Assert.Equal(ranking.Global.Count, Items("GlobalViewDetail").Length);
+		Assert.Equal(ranking.Global.GetRankerDetail(0).Score.ToString(), Items("GlobalViewDetail")[0].labelScore.text);
+		Assert.Equal(ranking.Global.MyRank.Rank.ToString(), rankings.transform.Find("fixedProfileItem").GetComponent<MenuRankingItem>().labelRank.text);
+	}
+
+	[Fact]
+	public void DailyMissionShowsTheServersMissionAndTheTricksListTheMasters()
+	{
+		Home();
+		Assert.Equal(Global.Instance.User.DailyMissionText, Label(Find<MenuHomeManager>(), "labelDailyMission").text);
+		var tricks = Find<MenuTrickDialogManager>();
+		tricks.Open();
+		Wait(() => tricks.IsOpen());
+		MenuTrickDetail[] shown = tricks.ScrollViewGrid.GetComponentsInChildren<MenuTrickDetail>();
+		MasterTrick.Detail[] master = MasterData.Instance.Trick.Details;
+		Assert.Equal(master.Length, shown.Length);
+		Assert.Equal(master.Select(t => t.Caption), shown.Select(t => t.LabelCaption.text));
+	}
 }
