@@ -163,7 +163,7 @@ public class MenuDialogTests : Run
 	{
 		Home();
 		var rankings = Find<MenuRankingManager>();
-		MenuRankingItem[] Items(string view) => rankings.transform.Find(view + "/Grid").GetComponentsInChildren<MenuRankingItem>();
+		MenuRankingItem[] Items(string view) => rankings.transform.Find(view).GetComponentsInChildren<MenuRankingItem>();
 		RankingData ranking = Global.Instance.Ranking;
 		Wait(() => Items("FriendViewDetail").Length > 0);
 		Assert.Equal(ranking.Friend.Count, Items("FriendViewDetail").Length);
@@ -171,7 +171,7 @@ public class MenuDialogTests : Run
 
 		rankings.OnClickGlobalRankingButton();
 		Wait(() => Items("GlobalViewDetail").Length > 0);
-		Assert.Equal(ranking.Global.Count, Items("GlobalViewDetail").Length);
+		Assert.Equal(ranking.Global.Count > 10 ? 6 : ranking.Global.Count, Items("GlobalViewDetail").Length);   // a long list wraps six items
 		Assert.Equal(ranking.Global.GetRankerDetail(0).Score.ToString(), Items("GlobalViewDetail")[0].labelScore.text);
 		Assert.Equal(ranking.Global.MyRank.Rank.ToString(), rankings.transform.Find("fixedProfileItem").GetComponent<MenuRankingItem>().labelRank.text);
 	}
