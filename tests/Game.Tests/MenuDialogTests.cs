@@ -189,4 +189,19 @@ public class MenuDialogTests : Run
 		Assert.Equal(master.Length, shown.Length);
 		Assert.Equal(master.Select(t => t.Caption), shown.Select(t => t.LabelCaption.text));
 	}
+
+	[Fact]
+	public void SubMenuMarksWhatTheServerLeftNewAndLeadsToTheCharacterScreen()
+	{
+		Home();
+		Find<MenuCockpitPanel>().OnClickSubMenuButton();
+		var subMenu = Find<MenuSubMenuOpenTypeDialogManager>();
+		Wait(() => subMenu.IsOpen());
+		Assert.Equal(Global.Instance.User.RescuedNum >= ConstData.TREASURE_COUNT, subMenu.transform.Find("TreasureNewMark").gameObject.activeSelf);
+		Assert.Equal(Global.Instance.User.CardCollections.Details.Any(d => d.IsNew), subMenu.transform.Find("CardItemNewMark").gameObject.activeSelf);
+
+		subMenu.OnClickAnterRoomButton();
+		Wait(() => menu.CurrentMenuId == MenuId.CharacterSelect);
+		Assert.True(subMenu.IsClose());
+	}
 }
