@@ -74,6 +74,15 @@ public static class MenuScene
 			Set(options, group, toggle);
 		}
 
+		// Shop: its item (a coin or gold tuna pack with a buy button), made from the item prefab.
+		MenuShopDialogManager shop = Get<MenuShopDialogManager>(Get<MenuSubMenuOpenTypeDialogManager>(Get<MenuCockpitPanel>(manager, "CockpitPanel"), "SubMenuDialog"), "ShopDialog");
+		GameObject shopItem = Engine.CreatePrefab("ShopItem", typeof(MenuShopItem), typeof(UIDragScrollView));
+		Engine.FillReferences(shopItem);
+		GameObject buy = Get<GameObject>(shopItem.GetComponent<MenuShopItem>(), "buttonBuy");
+		buy.AddComponent<BoxCollider>();
+		buy.AddComponent<UISprite>();
+		Set(shop, "ShopItemResource", shopItem);
+
 		// Campaigns: the list item (its subject label) and the refusal dialog's text.
 		MenuCampaignDialogManager campaigns = (MenuCampaignDialogManager)options.DialogCampaignList;
 		GameObject campaignItem = Engine.CreatePrefab("CampaignItem", typeof(BoxCollider));

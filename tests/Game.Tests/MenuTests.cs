@@ -225,4 +225,23 @@ public class MenuTests : Run
 		Until(() => refused.IsOpen());
 		Assert.Equal(MasterData.Instance.ErrorMessage.FindMessage(MasterErrorMessage.MessageId.CampaignCodeWrong).Text, refused.GetComponentInChildren<UILabel>().text);
 	}
+
+	[Fact]
+	public void ShopBuysCoinsWithGoldTuna()
+	{
+		EnterMenu();
+		int coins = Global.Instance.User.Coin, gems = Global.Instance.User.Gem;
+		One<MenuCockpitPanel>().OnClickSubMenuButton();
+		Opened<MenuSubMenuOpenTypeDialogManager>().OnClickShopButton();
+		MenuShopDialogManager shop = Opened<MenuShopDialogManager>();
+		MenuShopItem coinPack = null;
+		Until(() => (coinPack = shop.GetComponentsInChildren<MenuShopItem>().FirstOrDefault(i => i.Type == MenuShopItem.ItemType.Coin)) != null);
+		UserShopList.CoinItemData pack = Global.Instance.User.Shop.FindCoinDataById(coinPack.Id);
+		shop.OnClickBuyButton(coinPack.gameObject);
+		Until(() => Global.Instance.User.Coin != coins);
+		Assert.Equal(coins + pack.Quantity, Global.Instance.User.Coin);
+		Assert.Equal((coins + pack.Quantity).ToString(), Find<MenuStatusBar>("StatusBar").LabelCoin.text);
+		Assert.Equal((gems - pack.Price).ToString(), Find<MenuStatusBar>("StatusBar").LabelGem.text);
+
+	}
 }
