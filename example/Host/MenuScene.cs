@@ -74,6 +74,10 @@ public static class MenuScene
 			Set(options, group, toggle);
 		}
 
+		// The status bar's titles, one per title id, slide in and out.
+		MenuStatusBar statusBar = Get<MenuStatusBar>(manager, "StatusBar");
+		statusBar.TitleTweeners = Enum.GetNames(typeof(MenuStatusBar.TitleId)).Select(n => Tween<TweenPosition>(Child(statusBar.gameObject, "Title" + n))).ToArray();
+
 		// Shop: its item (a coin or gold tuna pack with a buy button), made from the item prefab.
 		MenuShopDialogManager shop = Get<MenuShopDialogManager>(Get<MenuSubMenuOpenTypeDialogManager>(Get<MenuCockpitPanel>(manager, "CockpitPanel"), "SubMenuDialog"), "ShopDialog");
 		GameObject shopItem = Engine.CreatePrefab("ShopItem", typeof(MenuShopItem), typeof(UIDragScrollView));
@@ -83,16 +87,23 @@ public static class MenuScene
 		buy.AddComponent<UISprite>();
 		Set(shop, "ShopItemResource", shopItem);
 
+		// Mail box: its item (subject, icon, frame) made from the item prefab. Stamina: its recovery dialog, and the
+		// recovery result's text.
+		MenuMailBoxDialogManager mailBox = Get<MenuMailBoxDialogManager>(statusBar, "mailBoxDialog");
+		GameObject mailItem = Engine.CreatePrefab("MessageItem", typeof(MenuMailBoxItem), typeof(BoxCollider));
+		Engine.FillReferences(mailItem);
+		Set(mailBox, "MessageItemNotification", mailItem);
+		Get<UISprite>(mailBox, "buttonItemRecieve").gameObject.AddComponent<BoxCollider>();
+		MenuRecoveryStaminaDialogManager recovery = Get<MenuRecoveryStaminaDialogManager>(manager, "dialogStaminaAttention");
+		Set(Get<MenuStaminaDialogManager>(statusBar, "staminaDialog"), "DialogAttention", recovery.gameObject);
+		Child(Get<MenuBaseDialog>(recovery, "m_resultDialog").RootDialog, "LabelText").AddComponent<UILabel>();
+
 		// Campaigns: the list item (its subject label) and the refusal dialog's text.
 		MenuCampaignDialogManager campaigns = (MenuCampaignDialogManager)options.DialogCampaignList;
 		GameObject campaignItem = Engine.CreatePrefab("CampaignItem", typeof(BoxCollider));
 		Engine.CreateChild(campaignItem, "LabelSubject", typeof(UILabel));
 		Set(campaigns, "CampainItem", campaignItem);
 		Child(Get<MenuBaseDialog>(Get<MenuCampaignInputManager>(campaigns, "dialogInput"), "DialogNG").RootDialog, "NGText").AddComponent<UILabel>();
-
-		// The status bar's titles, one per title id, slide in and out.
-		MenuStatusBar statusBar = Get<MenuStatusBar>(manager, "StatusBar");
-		statusBar.TitleTweeners = Enum.GetNames(typeof(MenuStatusBar.TitleId)).Select(n => Tween<TweenPosition>(Child(statusBar.gameObject, "Title" + n))).ToArray();
 
 		// Stage select: the cat's sprite animation, the background sprite and its colour per level range,
 		// six stage buttons; it slides in and out, and hides when out.

@@ -46,6 +46,12 @@ public class MenuTests : Run
 	static MenuManager EnterMenu()
 	{
 		TapStart();
+		return Home();
+	}
+
+	/// <summary>The menu scene's home, once it is loaded and its start-up dialogs are closed.</summary>
+	static MenuManager Home()
+	{
 		Until(() => Application.loadedLevelName == "MainMenu");
 		MenuManager menu = One<MenuManager>();
 		Until(() =>
@@ -88,11 +94,9 @@ public class MenuTests : Run
 		Assert.Equal("3000", Find<MenuStatusBar>("StatusBar").LabelCoin.text);
 	}
 
-	[Fact]
-	public void StageSelectThenItemSelectThenPlayStartLoadsTheStage()
+	/// <summary>From home: the start button, stage 1 of the stage select, then the item select's sally.</summary>
+	static void PlayStart(MenuManager menu)
 	{
-		MenuManager menu = EnterMenu();
-		int stamina = Global.Instance.User.Stamina.Value;
 		One<MenuCockpitPanel>().OnClickStartButton();
 		MenuMarshalingStageSelect stageSelect = One<MenuMarshalingStageSelect>();
 		Until(() => stageSelect.RootPanel.activeInHierarchy && menu.CurrentMenuId == MenuId.MarshalingStageSelect);
@@ -102,6 +106,14 @@ public class MenuTests : Run
 
 		menu.GameStartRequest();
 		Until(() => Application.loadedLevelName == "Stage01");
+	}
+
+	[Fact]
+	public void StageSelectThenItemSelectThenPlayStartLoadsTheStage()
+	{
+		MenuManager menu = EnterMenu();
+		int stamina = Global.Instance.User.Stamina.Value;
+		PlayStart(menu);
 		Assert.Equal(stamina - 1, Global.Instance.User.Stamina.Value);
 		Assert.Equal(1, Global.Instance.GameArgument.Stage);
 	}
@@ -242,6 +254,39 @@ public class MenuTests : Run
 		Assert.Equal(coins + pack.Quantity, Global.Instance.User.Coin);
 		Assert.Equal((coins + pack.Quantity).ToString(), Find<MenuStatusBar>("StatusBar").LabelCoin.text);
 		Assert.Equal((gems - pack.Price).ToString(), Find<MenuStatusBar>("StatusBar").LabelGem.text);
+	}
 
+	[Fact]
+	public void StaminaRecoveryWithGoldTunaRefillsWhatAPlayUsed()
+	{
+		PlayStart(EnterMenu());
+		Application.LoadLevel("MainMenu");
+		Home();
+		int stamina = Global.Instance.User.Stamina.Value, gems = Global.Instance.User.Gem;
+		Find<MenuStatusBar>("StatusBar").OnClickStaminaButton();
+		MenuStaminaDialogManager staminaDialog = Opened<MenuStaminaDialogManager>();
+		Assert.Equal(stamina.ToString(), staminaDialog.LabelStaminaNow.text);
+		staminaDialog.OnClickButtonRecoveryStamina();
+		Opened<MenuRecoveryStaminaDialogManager>().OnClickButtonYes();
+		Until(() => Global.Instance.User.Stamina.Value > stamina);
+		Assert.Equal(5, Global.Instance.User.Stamina.Value);
+		Assert.Equal((gems - 5).ToString(), Find<MenuStatusBar>("StatusBar").LabelGem.text);
+	}
+
+	[Fact]
+	public void MailBoxReadsTheLoginBonusPostAndReceivesItsCoins()
+	{
+		EnterMenu();
+		int coins = Global.Instance.User.Coin;
+		Find<MenuStatusBar>("StatusBar").OnClickMessageBoxButton();
+		MenuMailBoxDialogManager mailBox = Opened<MenuMailBoxDialogManager>();
+		MenuMailBoxItem post = mailBox.GetComponentInChildren<MenuMailBoxItem>();
+		MessageData.Detail detail = Global.Instance.Message.FindById(post.Id);
+		mailBox.OnClickMailBoxItemOpenButton(post.gameObject);
+		MenuMailViewManager viewer = Opened<MenuMailViewManager>();
+		Assert.Contains(detail.Title + "\n\n" + detail.Message, viewer.transform.Find("m_messageText").GetComponent<UILabel>().text);
+		Assert.Equal(coins + Global.Instance.User.LoginData.BonusCount, Global.Instance.User.Coin);
+		viewer.OnClickButtonDelete();
+		Assert.Same(mailBox, Opened<MenuMailBoxDialogManager>());
 	}
 }
