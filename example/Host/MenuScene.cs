@@ -98,6 +98,21 @@ public static class MenuScene
 		Set(Get<MenuStaminaDialogManager>(statusBar, "staminaDialog"), "DialogAttention", recovery.gameObject);
 		Child(Get<MenuBaseDialog>(recovery, "m_resultDialog").RootDialog, "LabelText").AddComponent<UILabel>();
 
+		// Rankings on the home (shown once the home opens): friends' and global lists, each from the ranking item prefab, with their tab captions.
+		MenuRankingManager rankings = roots.Select(r => r.GetComponent<MenuRankingManager>()).First(m => m != null);
+		Set(rankings, "DetailResource", RankingItemPrefab());
+		Set(rankings, "FacebookLoginInviteResource", Engine.CreatePrefab("FacebookLoginInvite"));
+		foreach (string view in new[] { "FriendViewDetail", "GlobalViewDetail" })
+		{
+			object detail = Get<object>(rankings, view);
+			RankingView(detail, Child(rankings.gameObject, view));
+			Set(detail, "ButtonCaption", Child(rankings.gameObject, view + "Caption").AddComponent<UILabel>());
+		}
+		Get<UIDragScrollView>(rankings, "ScrollViewBackground").gameObject.AddComponent<UISprite>();
+		MenuHomeManager home = Get<MenuHomeManager>(manager, "HomeMenu");
+		home.RootPanel.SetActive(false);
+		rankings.transform.SetParent(home.RootPanel.transform, false);
+
 		// Campaigns: the list item (its subject label) and the refusal dialog's text.
 		MenuCampaignDialogManager campaigns = (MenuCampaignDialogManager)options.DialogCampaignList;
 		GameObject campaignItem = Engine.CreatePrefab("CampaignItem", typeof(BoxCollider));

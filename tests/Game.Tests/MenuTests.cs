@@ -289,4 +289,20 @@ public class MenuTests : Run
 		viewer.OnClickButtonDelete();
 		Assert.Same(mailBox, Opened<MenuMailBoxDialogManager>());
 	}
+
+	[Fact]
+	public void RankingsShowTheFriendsAndThenTheGlobalRankingFromTheServer()
+	{
+		EnterMenu();
+		MenuRankingManager rankings = One<MenuRankingManager>();
+		Transform friends = rankings.transform.Find("FriendViewDetail/ScrollView/Grid");
+		Until(() => friends.childCount > 0);
+		Assert.Equal(Global.Instance.Ranking.Friend.Count + 1, friends.childCount);   // and the Facebook login invitation
+		Assert.Equal(Global.Instance.Ranking.Friend.GetRankerDetail(0).Score.ToString(), friends.GetChild(0).GetComponent<MenuRankingItem>().labelScore.text);
+		rankings.OnClickGlobalRankingButton();
+		Transform global = rankings.transform.Find("GlobalViewDetail/ScrollView/Grid");
+		Until(() => global.gameObject.activeInHierarchy && global.childCount > 0);
+		Assert.Equal(Math.Min(Global.Instance.Ranking.Global.Count, 10), global.childCount);
+		Assert.Equal(Global.Instance.Ranking.Global.GetRankerDetail(0).UserName, global.GetChild(0).GetComponent<MenuRankingItem>().labelUserName.text);
+	}
 }
