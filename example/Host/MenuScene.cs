@@ -171,6 +171,18 @@ public static class MenuScene
 		TweenDialog(bought, bought.alphaTween, charaSelect, "OnDialogClose");
 		Ends(charaSelect.ContentsPositionTweener, charaSelect, "OnFinishContentsPositionTweener", TweenDirections.RightToCenter, TweenDirections.CenterToRight);
 
+		// Laboratory: the four card items' buttons, lab ware sprites (each scaling when chosen) and levels; the level-up
+		// confirmation and its result dialogs return to the laboratory.
+		MenuLaboratoryManager lab = Get<MenuLaboratoryManager>(manager, "LaboratoryManager");
+		lab.ItemButtonSprite = Enumerable.Range(0, 4).Select(i => Child(lab.ContentsRoot, "ItemButton" + i).AddComponent<UISprite>()).ToArray();
+		lab.ItemSpr = Enumerable.Range(0, 4).Select(i => { UISprite ware = Child(lab.ContentsRoot, "LabWare" + i).AddComponent<UISprite>(); Tween<TweenScale>(ware.gameObject); return ware; }).ToArray();
+		lab.ItemCurrentLavels = Enumerable.Range(0, 4).Select(i => Child(lab.ContentsRoot, "ItemLevel" + i).AddComponent<UILabel>()).ToArray();
+		lab.ItemCurrentMaxLavels = Enumerable.Range(0, 4).Select(i => Child(lab.ContentsRoot, "ItemLevelMax" + i)).ToArray();
+		TweenDialog(lab.LevelupConfirmDialog, lab.LevelupConfirmDialog.alphaTween, lab, "OnDialogClose");
+		MenuLaboratoryLevelupDecidedDialog levelUp = lab.LevelupConfirmDialog.menuItemLevelupDecidedDialog;
+		TweenDialog(levelUp, levelUp.alphaTween, lab, "OnDialogClose");
+		Ends(lab.ContentsPositionTweener, lab, "OnFinishContentsPositionTweener", TweenDirections.LeftToCenter, TweenDirections.CenterToLeft);
+
 		// Login bonus: ten stamps that scale in; closing the bonus lets its table close too.
 		MenuLoginBonusTableDialogManager bonusTable = Get<MenuLoginBonusTableDialogManager>(manager, "dialogLoginBonusTable");
 		bonusTable.Stamps = Enumerable.Range(1, 10).Select(i => { GameObject g = Child(bonusTable.RootDialog, "Stamp" + i); Tween<TweenScale>(g); return g; }).ToArray();

@@ -305,4 +305,23 @@ public class MenuTests : Run
 		Assert.Equal(Math.Min(Global.Instance.Ranking.Global.Count, 10), global.childCount);
 		Assert.Equal(Global.Instance.Ranking.Global.GetRankerDetail(0).UserName, global.GetChild(0).GetComponent<MenuRankingItem>().labelUserName.text);
 	}
+
+	[Fact]
+	public void SubMenuOpensTheLaboratoryWhichLevelsUpACardItemAsTheServerCharges()
+	{
+		MenuManager menu = EnterMenu();
+		One<MenuCockpitPanel>().OnClickSubMenuButton();
+		Opened<MenuSubMenuOpenTypeDialogManager>().OnClickCardItemListButton();
+		Until(() => menu.CurrentMenuId == MenuId.Laboratory);
+		MenuLaboratoryManager lab = One<MenuLaboratoryManager>();
+		lab.OnButtonSelectItem00();
+		Assert.Equal(MasterData.Instance.CardItems.FindID((int)MasterCardItem.TYPE.NEKO_PLUS).Name, lab.ItemName.text);
+		int level = Global.Instance.User.CardItems.FindType(MasterCardItem.TYPE.NEKO_PLUS).Level;
+		lab.OnButtonLevelup();
+		Played(lab.LevelupConfirmDialog.alphaTween);
+		lab.LevelupConfirmDialog.OnButtonClickOK();
+		Played(lab.LevelupConfirmDialog.menuItemLevelupDecidedDialog.alphaTween);
+		Assert.Equal(level + 1, Global.Instance.User.CardItems.FindType(MasterCardItem.TYPE.NEKO_PLUS).Level);
+		Assert.Equal(lab.menuLaboratoryNetworkManager.ReturnCatCoin.ToString(), Find<MenuStatusBar>("StatusBar").LabelCoin.text);
+	}
 }
