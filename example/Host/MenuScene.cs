@@ -183,6 +183,17 @@ public static class MenuScene
 		TweenDialog(levelUp, levelUp.alphaTween, lab, "OnDialogClose");
 		Ends(lab.ContentsPositionTweener, lab, "OnFinishContentsPositionTweener", TweenDirections.LeftToCenter, TweenDirections.CenterToLeft);
 
+		// Treasure: ten cats on the table, five dropping ones (each reports its drop's end), the three count digits,
+		// the balloon and the open button's tweens.
+		MenuTreasureManager treasure = Get<MenuTreasureManager>(manager, "Treasure");
+		treasure.Nekos = Enumerable.Range(0, 10).Select(i => Child(treasure.ContentsRoot, "Neko" + i)).ToArray();
+		treasure.DropNekos = Enumerable.Range(0, 5).Select(i => Child(treasure.ContentsRoot, "DropNeko" + i)).ToArray();
+		for (int i = 0; i < 5; i++) Ends(Tween<TweenPosition>(treasure.DropNekos[i]), treasure, "OnNekoDorpFinished0" + i);
+		treasure.NekoCounts = Enumerable.Range(0, 3).Select(i => Child(treasure.ContentsRoot, "NekoCount" + i).AddComponent<UISprite>()).ToArray();
+		Tween<TweenPosition>(treasure.Baloon);
+		Tween<TweenScale>(treasure.TakarabakoOpenButton.gameObject);
+		Ends(treasure.ContentsPositionTweener, treasure, "OnFinishContentsPositionTweener", TweenDirections.LeftToCenter, TweenDirections.CenterToLeft);
+
 		// Login bonus: ten stamps that scale in; closing the bonus lets its table close too.
 		MenuLoginBonusTableDialogManager bonusTable = Get<MenuLoginBonusTableDialogManager>(manager, "dialogLoginBonusTable");
 		bonusTable.Stamps = Enumerable.Range(1, 10).Select(i => { GameObject g = Child(bonusTable.RootDialog, "Stamp" + i); Tween<TweenScale>(g); return g; }).ToArray();

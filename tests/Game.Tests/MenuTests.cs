@@ -324,4 +324,20 @@ public class MenuTests : Run
 		Assert.Equal(level + 1, Global.Instance.User.CardItems.FindType(MasterCardItem.TYPE.NEKO_PLUS).Level);
 		Assert.Equal(lab.menuLaboratoryNetworkManager.ReturnCatCoin.ToString(), Find<MenuStatusBar>("StatusBar").LabelCoin.text);
 	}
+
+	[Fact]
+	public void TreasureShowsTheRescuedCountAndTheServerRefusesToOpenItBeforeThirtyCats()
+	{
+		MenuManager menu = EnterMenu();
+		One<MenuCockpitPanel>().OnClickSubMenuButton();
+		Opened<MenuSubMenuOpenTypeDialogManager>().OnClickTreasureButton();
+		Until(() => menu.CurrentMenuId == MenuId.Treasure);
+		MenuTreasureManager treasure = One<MenuTreasureManager>();
+		Assert.Equal("treasure_num_" + Global.Instance.User.RescuedNum % 10, treasure.NekoCounts[0].spriteName);
+
+		treasure.OnTakarabakoOpenButton();
+		MenuDialogMessageBoxHandler box = Opened<MenuBaseDialog>(d => d.GetComponent<MenuDialogMessageBoxHandler>() != null).GetComponent<MenuDialogMessageBoxHandler>();
+		Assert.EndsWith("(" + treasure.menuTreasureNetworkManager.ReturnStatus + ")", box.transform.Find("LabelMessage").GetComponent<UILabel>().text);
+		Assert.Equal((uint)GameServerStandIn.NotEnoughRescuedCats, treasure.menuTreasureNetworkManager.ReturnStatus);
+	}
 }
