@@ -26,7 +26,7 @@ public static class GameHost
 	{
 		[FirstScene] = new Type[] { typeof(UICamera), typeof(MaintenanceManager), typeof(AdMobManager) },
 		["Title"] = new Type[] { typeof(TitleManager) },
-		["MainMenu"] = new Type[] { typeof(UICamera), typeof(MenuManager), typeof(MenuHomeMeter), typeof(MenuOptionDialogManager), typeof(MenuRankingManager) },
+		["MainMenu"] = new Type[] { typeof(UICamera), typeof(MenuManager), typeof(MenuHomeMeter), typeof(MenuOptionDialogManager), typeof(MenuRankingManager), typeof(MenuTrickDialogManager) },
 	};
 
 	/// <summary>Per scene, what its scene file holds beyond the classes (MenuScene.cs), set on the filled objects before they wake.</summary>

@@ -113,6 +113,13 @@ public static class MenuScene
 		home.RootPanel.SetActive(false);
 		rankings.transform.SetParent(home.RootPanel.transform, false);
 
+		// Tricks: the list of the master's tricks, each from the trick prefab.
+		MenuTrickDialogManager tricks = roots.Select(r => r.GetComponent<MenuTrickDialogManager>()).First(t => t != null);
+		tricks.ScrollView.AddComponent<UIScrollView>();
+		tricks.ScrollViewGrid.AddComponent<UIGrid>();
+		tricks.RecourceTrickDetail = Engine.CreatePrefab("TrickDetail", typeof(MenuTrickDetail));
+		Engine.FillReferences(tricks.RecourceTrickDetail);
+
 		// Campaigns: the list item (its subject label) and the refusal dialog's text.
 		MenuCampaignDialogManager campaigns = (MenuCampaignDialogManager)options.DialogCampaignList;
 		GameObject campaignItem = Engine.CreatePrefab("CampaignItem", typeof(BoxCollider));

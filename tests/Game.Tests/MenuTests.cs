@@ -340,4 +340,20 @@ public class MenuTests : Run
 		Assert.EndsWith("(" + treasure.menuTreasureNetworkManager.ReturnStatus + ")", box.transform.Find("LabelMessage").GetComponent<UILabel>().text);
 		Assert.Equal((uint)GameServerStandIn.NotEnoughRescuedCats, treasure.menuTreasureNetworkManager.ReturnStatus);
 	}
+
+	[Fact]
+	public void HomeShowsTheServersDailyMissionAndTheTrickListShowsTheMastersTricks()
+	{
+		EnterMenu();
+		MenuHomeManager home = One<MenuHomeManager>();
+		Assert.StartsWith("ネコを", Global.Instance.User.DailyMissionText);
+		Assert.Equal(Global.Instance.User.DailyMissionText, home.transform.Find("labelDailyMission").GetComponent<UILabel>().text);
+		Assert.Equal(Global.Instance.User.DailyMissionProgress * 0.01f, home.transform.Find("dailyMissionProgress").GetComponent<UIProgressBar>().value);
+
+		MenuTrickDialogManager tricks = One<MenuTrickDialogManager>();
+		tricks.Open();
+		Until(() => tricks.ScrollViewGrid.transform.childCount > 0);
+		Assert.Equal(MasterData.Instance.Trick.Details.Length, tricks.ScrollViewGrid.transform.childCount);
+		Assert.Equal(MasterData.Instance.Trick.Details[0].Caption, tricks.ScrollViewGrid.GetComponentInChildren<MenuTrickDetail>().LabelCaption.text);
+	}
 }
