@@ -201,6 +201,15 @@ public static class MenuScene
 		Tween<TweenScale>(treasure.TakarabakoOpenButton.gameObject);
 		Ends(treasure.ContentsPositionTweener, treasure, "OnFinishContentsPositionTweener", TweenDirections.LeftToCenter, TweenDirections.CenterToLeft);
 
+		// Card collection: a page of six cards, each with its new mark, face and number.
+		MenuCardCollectionManager collection = Get<MenuCardCollectionManager>(manager, "CardCollectionMenu");
+		collection.contentsRoot.SetActive(false);
+		collection.card = Enumerable.Range(0, 6).Select(i => Child(collection.contentsRoot, "Card" + i)).ToArray();
+		collection.newIcons = collection.card.Select(c => Child(c, "New")).ToArray();
+		collection.charaIcons = collection.card.Select(c => Child(c, "Face").AddComponent<UITexture>()).ToArray();
+		collection.charaNos = collection.card.Select(c => Child(c, "No").AddComponent<UILabel>()).ToArray();
+		Ends(collection.ContentsPositionTweener, collection, "OnFinishContentsPositionTweener", TweenDirections.LeftToCenter, TweenDirections.CenterToLeft);
+
 		// Login bonus: ten stamps that scale in; closing the bonus lets its table close too.
 		MenuLoginBonusTableDialogManager bonusTable = Get<MenuLoginBonusTableDialogManager>(manager, "dialogLoginBonusTable");
 		bonusTable.Stamps = Enumerable.Range(1, 10).Select(i => { GameObject g = Child(bonusTable.RootDialog, "Stamp" + i); Tween<TweenScale>(g); return g; }).ToArray();

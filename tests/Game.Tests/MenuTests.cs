@@ -356,4 +356,20 @@ public class MenuTests : Run
 		Assert.Equal(MasterData.Instance.Trick.Details.Length, tricks.ScrollViewGrid.transform.childCount);
 		Assert.Equal(MasterData.Instance.Trick.Details[0].Caption, tricks.ScrollViewGrid.GetComponentInChildren<MenuTrickDetail>().LabelCaption.text);
 	}
+
+	[Fact]
+	public void CardCollectionShowsTheServersCardsByPageWithTheMastersPageBonus()
+	{
+		MenuManager menu = EnterMenu();
+		One<MenuCockpitPanel>().OnClickSubMenuButton();
+		Opened<MenuSubMenuOpenTypeDialogManager>().OnClickCardCollectionListButton();
+		MenuCardCollectionManager collection = One<MenuCardCollectionManager>();
+		int cards = 0;
+		Until(() => (cards = Global.Instance.User.CardCollections.Details.Length) > 0 && !collection.ContentsDisable.activeSelf);
+		Assert.Equal("1/" + (cards / 6 + (cards % 6 > 0 ? 1 : 0)), collection.pageNo.text);
+		MasterTreasureCompleteBonus.Detail bonus = MasterData.Instance.treasureCompleteBonus.FindPage(1);
+		Assert.Equal(bonus.bonusName + "×" + bonus.bonusNum + "がもらえるにゃ！", collection.transform.Find("completeBonusLabel_").GetComponent<UILabel>().text);
+		collection.OnPageNextButtonClick();
+		Assert.Equal("No.7", collection.charaNos[0].text);
+	}
 }
