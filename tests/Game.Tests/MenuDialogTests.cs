@@ -23,7 +23,6 @@ public class MenuDialogTests : Run
 	/// <summary>Starts the game as a new user (or the saved one) and goes from the title to the menu scene.</summary>
 	void OpenMenu()
 	{
-		foreach (var t in new[] { typeof(FacebookController), typeof(MitchiriIAB) }) if (!GameHost.CommonObjectComponents.Contains(t)) GameHost.CommonObjectComponents.Add(t);
 		GameHost.Boot();
 		Application.LoadLevel("Title");
 		Wait(() => Application.loadedLevelName == "MainMenu");
@@ -64,5 +63,73 @@ public class MenuDialogTests : Run
 		Restart();
 		Home();
 		Assert.Equal("", Find<MenuLoginBonusTableDialogManager>().LabelBonusMessage.text);
+	}
+
+	[Fact]
+	public void ShopSellsTheServersCoinsForGemsAndGemsEndUnpaidAtTheStore()
+	{
+		Home();
+		Find<MenuCockpitPanel>().OnClickSubMenuButton();
+		Find<MenuSubMenuOpenTypeDialogManager>().OnClickShopButton();
+		var shop = Find<MenuShopDialogManager>();
+		GameObject coins = null, gems = null;
+		Wait(() => (coins = GameObject.Find("nekocoin0")) != null && (gems = GameObject.Find("kinmaguro0")) != null);
+		UserShopList.CoinItemData offer = Global.Instance.User.Shop.Details.CoinItemList[0];
+		int coin = Global.Instance.User.Coin, gem = Global.Instance.User.Gem;
+
+		shop.OnClickBuyButton(coins);
+		var bought = Find<MenuShopBuyManager>();
+		Wait(() => bought.IsOpen());
+		Assert.Equal(offer.Quantity.ToString(), GameObjectUtil.FindChildObjectComponent<UILabel>(bought.gameObject, "quantity_").text);
+		Assert.Equal((coin + offer.Quantity, gem - offer.Price), (Global.Instance.User.Coin, Global.Instance.User.Gem));
+		Assert.Equal(Global.Instance.User.Coin.ToString(), Find<MenuStatusBar>().LabelCoin.text);
+
+		bought.OnClickCloseButton();
+		Find<MenuSubMenuOpenTypeDialogManager>().Open();
+		Find<MenuSubMenuOpenTypeDialogManager>().OnClickShopButton();
+		Wait(() => (gems = GameObject.Find("kinmaguro0")) != null);
+		shop.OnClickBuyButton(gems);
+		var message = Find<MenuDialogMessageBoxHandler>();
+		Wait(() => message.GetComponent<MenuBaseDialog>().IsOpen());
+		Assert.StartsWith(MasterData.Instance.ErrorMessage.FindMessage(MasterErrorMessage.MessageId.ConnectionError).Text, GameObjectUtil.FindChildObjectComponent<UILabel>(message.gameObject, "LabelMessage").text);
+		Assert.Equal(gem - offer.Price, Global.Instance.User.Gem);
+	}
+
+	static UILabel Label(Component holder, string name) => holder.transform.Find(name).GetComponent<UILabel>();
+
+	[Fact]
+	public void CampaignCodeSendsItsPresentToTheMailBoxWhereItIsReceivedThenDeleted()
+	{
+		Home();
+		var options = Find<MenuOptionDialogManager>();
+		options.Open();
+		options.OnClickCampaign();
+		var campaigns = Find<MenuCampaignDialogManager>();
+		Wait(() => campaigns.IsOpen());
+		campaigns.OnClickCampainItem(campaigns.GetComponentInChildren<UIGrid>().transform.GetChild(0).gameObject);
+		var input = Find<MenuCampaignInputManager>();
+		input.transform.Find("CodeInput").GetComponent<UIInput>().value = "MITCHIRI";
+		input.OnCodeChanged();
+		input.OnClickSendCode();
+		Wait(() => input.transform.Find("DialogOK").GetComponent<MenuBaseDialog>().IsOpen());
+		string campaign = Label(input, "CampainName").text;
+		int present = int.Parse(Label(input, "PresentNum").text), coin = Global.Instance.User.Coin;
+
+		Find<MenuStatusBar>().OnClickMessageBoxButton();
+		var mailBox = Find<MenuMailBoxDialogManager>();
+		Wait(() => mailBox.IsOpen());
+		Transform list = mailBox.GetComponentInChildren<UIGrid>().transform;
+		int mails = list.childCount;
+		Assert.Equal(Global.Instance.User.PostCount, mails);
+		mailBox.OnClickMailBoxItemOpenButton(list.Cast<Transform>().Single(m => Label(m, "labelSubject").text == campaign).gameObject);
+		var view = Find<MenuMailViewManager>();
+		Wait(() => view.IsOpen());
+		Assert.StartsWith("アイテムを受け取りましたにゃ！\n\n" + campaign, Label(view, "m_messageText").text);
+		Assert.Equal(coin + present, Global.Instance.User.Coin);
+
+		view.OnClickButtonDelete();
+		Wait(() => mailBox.IsOpen());
+		Assert.Equal(mails - 1, list.childCount);
+		Assert.DoesNotContain(list.Cast<Transform>(), m => Label(m, "labelSubject").text == campaign);
 	}
 }

@@ -239,24 +239,6 @@ public class MenuTests : Run
 	}
 
 	[Fact]
-	public void ShopBuysCoinsWithGoldTuna()
-	{
-		EnterMenu();
-		int coins = Global.Instance.User.Coin, gems = Global.Instance.User.Gem;
-		One<MenuCockpitPanel>().OnClickSubMenuButton();
-		Opened<MenuSubMenuOpenTypeDialogManager>().OnClickShopButton();
-		MenuShopDialogManager shop = Opened<MenuShopDialogManager>();
-		MenuShopItem coinPack = null;
-		Until(() => (coinPack = shop.GetComponentsInChildren<MenuShopItem>().FirstOrDefault(i => i.Type == MenuShopItem.ItemType.Coin)) != null);
-		UserShopList.CoinItemData pack = Global.Instance.User.Shop.FindCoinDataById(coinPack.Id);
-		shop.OnClickBuyButton(coinPack.gameObject);
-		Until(() => Global.Instance.User.Coin != coins);
-		Assert.Equal(coins + pack.Quantity, Global.Instance.User.Coin);
-		Assert.Equal((coins + pack.Quantity).ToString(), Find<MenuStatusBar>("StatusBar").LabelCoin.text);
-		Assert.Equal((gems - pack.Price).ToString(), Find<MenuStatusBar>("StatusBar").LabelGem.text);
-	}
-
-	[Fact]
 	public void StaminaRecoveryWithGoldTunaRefillsWhatAPlayUsed()
 	{
 		PlayStart(EnterMenu());
