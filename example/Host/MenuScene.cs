@@ -74,57 +74,58 @@ public static class MenuScene
 			Set(options, group, toggle);
 		}
 
-		// Campaigns: the list item (its subject label) and the refusal dialog's text.
-		MenuCampaignDialogManager campaigns = (MenuCampaignDialogManager)options.DialogCampaignList;
-		GameObject campaignItem = Engine.CreatePrefab("CampaignItem", typeof(BoxCollider));
-		Engine.CreateChild(campaignItem, "LabelSubject", typeof(UILabel));
-		Set(campaigns, "CampainItem", campaignItem);
-		Child(Get<MenuBaseDialog>(Get<MenuCampaignInputManager>(campaigns, "dialogInput"), "DialogNG").RootDialog, "NGText").AddComponent<UILabel>();
+		// The status bar's titles, one per title id, slide in and out.
+		MenuStatusBar statusBar = Get<MenuStatusBar>(manager, "StatusBar");
+		statusBar.TitleTweeners = Enum.GetNames(typeof(MenuStatusBar.TitleId)).Select(n => Tween<TweenPosition>(Child(statusBar.gameObject, "Title" + n))).ToArray();
 
-		// Shop: the item (its buy button takes taps and shows whether it can buy).
+		// Shop: its item (a coin or gold tuna pack with a buy button), made from the item prefab.
+		MenuShopDialogManager shop = Get<MenuShopDialogManager>(Get<MenuSubMenuOpenTypeDialogManager>(Get<MenuCockpitPanel>(manager, "CockpitPanel"), "SubMenuDialog"), "ShopDialog");
 		GameObject shopItem = Engine.CreatePrefab("ShopItem", typeof(MenuShopItem), typeof(UIDragScrollView));
 		Engine.FillReferences(shopItem);
-		GameObject buyButton = Get<GameObject>(shopItem.GetComponent<MenuShopItem>(), "buttonBuy");
-		buyButton.AddComponent<BoxCollider>();
-		buyButton.AddComponent<UISprite>();
-		foreach (MenuShopDialogManager shop in All<MenuShopDialogManager>(roots)) Set(shop, "ShopItemResource", shopItem);
+		GameObject buy = Get<GameObject>(shopItem.GetComponent<MenuShopItem>(), "buttonBuy");
+		buy.AddComponent<BoxCollider>();
+		buy.AddComponent<UISprite>();
+		Set(shop, "ShopItemResource", shopItem);
 
-		// Stamina: the status bar's stamina dialog leads to the recovery dialog, whose result dialog has its text.
-		MenuRecoveryStaminaDialogManager recovery = Get<MenuRecoveryStaminaDialogManager>(manager, "dialogStaminaAttention");
-		Set(Get<MenuStaminaDialogManager>(Get<MenuStatusBar>(manager, "StatusBar"), "staminaDialog"), "DialogAttention", recovery.gameObject);
-		Child(Get<MenuBaseDialog>(recovery, "m_resultDialog").RootDialog, "LabelText").AddComponent<UILabel>();
-
-		// Mail box: the mail item, the receive button that takes taps only with mail.
-		MenuMailBoxDialogManager mailBox = Get<MenuMailBoxDialogManager>(Get<MenuStatusBar>(manager, "StatusBar"), "mailBoxDialog");
-		GameObject mailItem = Engine.CreatePrefab("MailItem", typeof(MenuMailBoxItem), typeof(BoxCollider));
+		// Mail box: its item (subject, icon, frame) made from the item prefab. Stamina: its recovery dialog, and the
+		// recovery result's text.
+		MenuMailBoxDialogManager mailBox = Get<MenuMailBoxDialogManager>(statusBar, "mailBoxDialog");
+		GameObject mailItem = Engine.CreatePrefab("MessageItem", typeof(MenuMailBoxItem), typeof(BoxCollider));
 		Engine.FillReferences(mailItem);
 		Set(mailBox, "MessageItemNotification", mailItem);
 		Get<UISprite>(mailBox, "buttonItemRecieve").gameObject.AddComponent<BoxCollider>();
+		MenuRecoveryStaminaDialogManager recovery = Get<MenuRecoveryStaminaDialogManager>(manager, "dialogStaminaAttention");
+		Set(Get<MenuStaminaDialogManager>(statusBar, "staminaDialog"), "DialogAttention", recovery.gameObject);
+		Child(Get<MenuBaseDialog>(recovery, "m_resultDialog").RootDialog, "LabelText").AddComponent<UILabel>();
 
-		// The home screen's rankings (friends', world's), shown once the home is: each a list of ranking items.
-		MenuHomeManager home = Get<MenuHomeManager>(manager, "HomeMenu");
-		home.RootPanel.SetActive(false);
-		MenuRankingManager rankings = roots.Select(r => r.GetComponent<MenuRankingManager>()).First(r => r != null);
-		rankings.transform.SetParent(home.RootPanel.transform, false);
+		// Rankings on the home (shown once the home opens): friends' and global lists, each from the ranking item prefab, with their tab captions.
+		MenuRankingManager rankings = roots.Select(r => r.GetComponent<MenuRankingManager>()).First(m => m != null);
 		Set(rankings, "DetailResource", RankingItemPrefab());
+		Set(rankings, "FacebookLoginInviteResource", Engine.CreatePrefab("FacebookLoginInvite"));
 		foreach (string view in new[] { "FriendViewDetail", "GlobalViewDetail" })
 		{
-			var detail = Get<MenuRankingManager.ViewDetail>(rankings, view);
-			RankingView(detail, rankings.gameObject);
-			detail.ScrollView.name = view;
-			detail.ButtonCaption = Child(rankings.gameObject, view + "Button").AddComponent<UILabel>();
+			object detail = Get<object>(rankings, view);
+			RankingView(detail, Child(rankings.gameObject, view));
+			Set(detail, "ButtonCaption", Child(rankings.gameObject, view + "Caption").AddComponent<UILabel>());
 		}
+		Get<UIDragScrollView>(rankings, "ScrollViewBackground").gameObject.AddComponent<UISprite>();
+		MenuHomeManager home = Get<MenuHomeManager>(manager, "HomeMenu");
+		home.RootPanel.SetActive(false);
+		rankings.transform.SetParent(home.RootPanel.transform, false);
 
-		// Tricks: the list of the master's tricks in a scroll view.
+		// Tricks: the list of the master's tricks, each from the trick prefab.
 		MenuTrickDialogManager tricks = roots.Select(r => r.GetComponent<MenuTrickDialogManager>()).First(t => t != null);
 		tricks.ScrollView.AddComponent<UIScrollView>();
 		tricks.ScrollViewGrid.AddComponent<UIGrid>();
 		tricks.RecourceTrickDetail = Engine.CreatePrefab("TrickDetail", typeof(MenuTrickDetail));
 		Engine.FillReferences(tricks.RecourceTrickDetail);
 
-		// The status bar's titles, one per title id, slide in and out.
-		MenuStatusBar statusBar = Get<MenuStatusBar>(manager, "StatusBar");
-		statusBar.TitleTweeners = Enum.GetNames(typeof(MenuStatusBar.TitleId)).Select(n => Tween<TweenPosition>(Child(statusBar.gameObject, "Title" + n))).ToArray();
+		// Campaigns: the list item (its subject label) and the refusal dialog's text.
+		MenuCampaignDialogManager campaigns = (MenuCampaignDialogManager)options.DialogCampaignList;
+		GameObject campaignItem = Engine.CreatePrefab("CampaignItem", typeof(BoxCollider));
+		Engine.CreateChild(campaignItem, "LabelSubject", typeof(UILabel));
+		Set(campaigns, "CampainItem", campaignItem);
+		Child(Get<MenuBaseDialog>(Get<MenuCampaignInputManager>(campaigns, "dialogInput"), "DialogNG").RootDialog, "NGText").AddComponent<UILabel>();
 
 		// Stage select: the cat's sprite animation, the background sprite and its colour per level range,
 		// six stage buttons; it slides in and out, and hides when out.
@@ -176,6 +177,38 @@ public static class MenuScene
 		MenuCharaBuyDecidedDialog bought = charaDialog.menuCharaBuyOrLevelupConfirmDialog.menuCharaBuyDecidedDialog;
 		TweenDialog(bought, bought.alphaTween, charaSelect, "OnDialogClose");
 		Ends(charaSelect.ContentsPositionTweener, charaSelect, "OnFinishContentsPositionTweener", TweenDirections.RightToCenter, TweenDirections.CenterToRight);
+
+		// Laboratory: the four card items' buttons, lab ware sprites (each scaling when chosen) and levels; the level-up
+		// confirmation and its result dialogs return to the laboratory.
+		MenuLaboratoryManager lab = Get<MenuLaboratoryManager>(manager, "LaboratoryManager");
+		lab.ItemButtonSprite = Enumerable.Range(0, 4).Select(i => Child(lab.ContentsRoot, "ItemButton" + i).AddComponent<UISprite>()).ToArray();
+		lab.ItemSpr = Enumerable.Range(0, 4).Select(i => { UISprite ware = Child(lab.ContentsRoot, "LabWare" + i).AddComponent<UISprite>(); Tween<TweenScale>(ware.gameObject); return ware; }).ToArray();
+		lab.ItemCurrentLavels = Enumerable.Range(0, 4).Select(i => Child(lab.ContentsRoot, "ItemLevel" + i).AddComponent<UILabel>()).ToArray();
+		lab.ItemCurrentMaxLavels = Enumerable.Range(0, 4).Select(i => Child(lab.ContentsRoot, "ItemLevelMax" + i)).ToArray();
+		TweenDialog(lab.LevelupConfirmDialog, lab.LevelupConfirmDialog.alphaTween, lab, "OnDialogClose");
+		MenuLaboratoryLevelupDecidedDialog levelUp = lab.LevelupConfirmDialog.menuItemLevelupDecidedDialog;
+		TweenDialog(levelUp, levelUp.alphaTween, lab, "OnDialogClose");
+		Ends(lab.ContentsPositionTweener, lab, "OnFinishContentsPositionTweener", TweenDirections.LeftToCenter, TweenDirections.CenterToLeft);
+
+		// Treasure: ten cats on the table, five dropping ones (each reports its drop's end), the three count digits,
+		// the balloon and the open button's tweens.
+		MenuTreasureManager treasure = Get<MenuTreasureManager>(manager, "Treasure");
+		treasure.Nekos = Enumerable.Range(0, 10).Select(i => Child(treasure.ContentsRoot, "Neko" + i)).ToArray();
+		treasure.DropNekos = Enumerable.Range(0, 5).Select(i => Child(treasure.ContentsRoot, "DropNeko" + i)).ToArray();
+		for (int i = 0; i < 5; i++) Ends(Tween<TweenPosition>(treasure.DropNekos[i]), treasure, "OnNekoDorpFinished0" + i);
+		treasure.NekoCounts = Enumerable.Range(0, 3).Select(i => Child(treasure.ContentsRoot, "NekoCount" + i).AddComponent<UISprite>()).ToArray();
+		Tween<TweenPosition>(treasure.Baloon);
+		Tween<TweenScale>(treasure.TakarabakoOpenButton.gameObject);
+		Ends(treasure.ContentsPositionTweener, treasure, "OnFinishContentsPositionTweener", TweenDirections.LeftToCenter, TweenDirections.CenterToLeft);
+
+		// Card collection: a page of six cards, each with its new mark, face and number.
+		MenuCardCollectionManager collection = Get<MenuCardCollectionManager>(manager, "CardCollectionMenu");
+		collection.contentsRoot.SetActive(false);
+		collection.card = Enumerable.Range(0, 6).Select(i => Child(collection.contentsRoot, "Card" + i)).ToArray();
+		collection.newIcons = collection.card.Select(c => Child(c, "New")).ToArray();
+		collection.charaIcons = collection.card.Select(c => Child(c, "Face").AddComponent<UITexture>()).ToArray();
+		collection.charaNos = collection.card.Select(c => Child(c, "No").AddComponent<UILabel>()).ToArray();
+		Ends(collection.ContentsPositionTweener, collection, "OnFinishContentsPositionTweener", TweenDirections.LeftToCenter, TweenDirections.CenterToLeft);
 
 		// Login bonus: ten stamps that scale in; closing the bonus lets its table close too.
 		MenuLoginBonusTableDialogManager bonusTable = Get<MenuLoginBonusTableDialogManager>(manager, "dialogLoginBonusTable");

@@ -95,31 +95,6 @@ public class MenuDialogTests : Run
 		Assert.Equal(gem - offer.Price, Global.Instance.User.Gem);
 	}
 
-	[Fact]
-	public void StaminaRecoveryRefillsTheStaminaForTheServersGemPrice()
-	{
-		Home();
-		bool started = false;
-		menu.GetComponent<MenuNetworkPutPlayStart>().PutPlayStart(1, 1, 1, new MasterCardItem.TYPE[0], s => started = true, null);
-		Wait(() => started);
-		Restart();
-		Home();
-		int stamina = Global.Instance.User.Stamina.Value, gem = Global.Instance.User.Gem;
-		Assert.True(stamina < ConstData.STAMINA_RECOVER_MAX);
-
-		var bar = Find<MenuStatusBar>();
-		bar.OnClickStaminaButton();
-		var staminaDialog = Find<MenuStaminaDialogManager>();
-		Assert.Equal(stamina.ToString(), staminaDialog.LabelStaminaNow.text);
-		staminaDialog.OnClickButtonRecoveryStamina();
-		var recovery = Find<MenuRecoveryStaminaDialogManager>();
-		Wait(() => recovery.IsOpen());
-		recovery.OnClickButtonYes();
-		Wait(() => GameObject.Find("LabelText")?.GetComponent<UILabel>().text == "行動力を回復したにゃ！");
-		Assert.Equal((ConstData.STAMINA_RECOVER_MAX, gem - ConstData.STAMINA_RECOVER_GEM_PRICE), (Global.Instance.User.Stamina.Value, Global.Instance.User.Gem));
-		Assert.Equal(Global.Instance.User.Stamina.Value.ToString(), bar.LabelStamina.text);
-	}
-
 	static UILabel Label(Component holder, string name) => holder.transform.Find(name).GetComponent<UILabel>();
 
 	[Fact]
@@ -156,52 +131,5 @@ public class MenuDialogTests : Run
 		Wait(() => mailBox.IsOpen());
 		Assert.Equal(mails - 1, list.childCount);
 		Assert.DoesNotContain(list.Cast<Transform>(), m => Label(m, "labelSubject").text == campaign);
-	}
-
-	[Fact]
-	public void HomeRankingsListTheServersFriendsThenTheWorldWithTheUsersOwnRank()
-	{
-		Home();
-		var rankings = Find<MenuRankingManager>();
-		MenuRankingItem[] Items(string view) => rankings.transform.Find(view).GetComponentsInChildren<MenuRankingItem>();
-		RankingData ranking = Global.Instance.Ranking;
-		Wait(() => Items("FriendViewDetail").Length > 0);
-		Assert.Equal(ranking.Friend.Count, Items("FriendViewDetail").Length);
-		Assert.Equal(NetworkLoginManager.Instance.UserId, Items("FriendViewDetail")[0].UserId);
-
-		rankings.OnClickGlobalRankingButton();
-		Wait(() => Items("GlobalViewDetail").Length > 0);
-		Assert.Equal(ranking.Global.Count > 10 ? 6 : ranking.Global.Count, Items("GlobalViewDetail").Length);   // a long list wraps six items
-		Assert.Equal(ranking.Global.GetRankerDetail(0).Score.ToString(), Items("GlobalViewDetail")[0].labelScore.text);
-		Assert.Equal(ranking.Global.MyRank.Rank.ToString(), rankings.transform.Find("fixedProfileItem").GetComponent<MenuRankingItem>().labelRank.text);
-	}
-
-	[Fact]
-	public void DailyMissionShowsTheServersMissionAndTheTricksListTheMasters()
-	{
-		Home();
-		Assert.Equal(Global.Instance.User.DailyMissionText, Label(Find<MenuHomeManager>(), "labelDailyMission").text);
-		var tricks = Find<MenuTrickDialogManager>();
-		tricks.Open();
-		Wait(() => tricks.IsOpen());
-		MenuTrickDetail[] shown = tricks.ScrollViewGrid.GetComponentsInChildren<MenuTrickDetail>();
-		MasterTrick.Detail[] master = MasterData.Instance.Trick.Details;
-		Assert.Equal(master.Length, shown.Length);
-		Assert.Equal(master.Select(t => t.Caption), shown.Select(t => t.LabelCaption.text));
-	}
-
-	[Fact]
-	public void SubMenuMarksWhatTheServerLeftNewAndLeadsToTheCharacterScreen()
-	{
-		Home();
-		Find<MenuCockpitPanel>().OnClickSubMenuButton();
-		var subMenu = Find<MenuSubMenuOpenTypeDialogManager>();
-		Wait(() => subMenu.IsOpen());
-		Assert.Equal(Global.Instance.User.RescuedNum >= ConstData.TREASURE_COUNT, subMenu.transform.Find("TreasureNewMark").gameObject.activeSelf);
-		Assert.Equal(Global.Instance.User.CardCollections.Details.Any(d => d.IsNew), subMenu.transform.Find("CardItemNewMark").gameObject.activeSelf);
-
-		subMenu.OnClickAnterRoomButton();
-		Wait(() => menu.CurrentMenuId == MenuId.CharacterSelect);
-		Assert.True(subMenu.IsClose());
 	}
 }

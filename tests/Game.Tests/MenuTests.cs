@@ -46,6 +46,12 @@ public class MenuTests : Run
 	static MenuManager EnterMenu()
 	{
 		TapStart();
+		return Home();
+	}
+
+	/// <summary>The menu scene's home, once it is loaded and its start-up dialogs are closed.</summary>
+	static MenuManager Home()
+	{
 		Until(() => Application.loadedLevelName == "MainMenu");
 		MenuManager menu = One<MenuManager>();
 		Until(() =>
@@ -88,11 +94,9 @@ public class MenuTests : Run
 		Assert.Equal("3000", Find<MenuStatusBar>("StatusBar").LabelCoin.text);
 	}
 
-	[Fact]
-	public void StageSelectThenItemSelectThenPlayStartLoadsTheStage()
+	/// <summary>From home: the start button, stage 1 of the stage select, then the item select's sally.</summary>
+	static void PlayStart(MenuManager menu)
 	{
-		MenuManager menu = EnterMenu();
-		int stamina = Global.Instance.User.Stamina.Value;
 		One<MenuCockpitPanel>().OnClickStartButton();
 		MenuMarshalingStageSelect stageSelect = One<MenuMarshalingStageSelect>();
 		Until(() => stageSelect.RootPanel.activeInHierarchy && menu.CurrentMenuId == MenuId.MarshalingStageSelect);
@@ -102,6 +106,14 @@ public class MenuTests : Run
 
 		menu.GameStartRequest();
 		Until(() => Application.loadedLevelName == "Stage01");
+	}
+
+	[Fact]
+	public void StageSelectThenItemSelectThenPlayStartLoadsTheStage()
+	{
+		MenuManager menu = EnterMenu();
+		int stamina = Global.Instance.User.Stamina.Value;
+		PlayStart(menu);
 		Assert.Equal(stamina - 1, Global.Instance.User.Stamina.Value);
 		Assert.Equal(1, Global.Instance.GameArgument.Stage);
 	}
@@ -224,5 +236,122 @@ public class MenuTests : Run
 		MenuBaseDialog refused = input.transform.Find("DialogNG").GetComponent<MenuBaseDialog>();
 		Until(() => refused.IsOpen());
 		Assert.Equal(MasterData.Instance.ErrorMessage.FindMessage(MasterErrorMessage.MessageId.CampaignCodeWrong).Text, refused.GetComponentInChildren<UILabel>().text);
+	}
+
+	[Fact]
+	public void StaminaRecoveryWithGoldTunaRefillsWhatAPlayUsed()
+	{
+		PlayStart(EnterMenu());
+		Application.LoadLevel("MainMenu");
+		Home();
+		int stamina = Global.Instance.User.Stamina.Value, gems = Global.Instance.User.Gem;
+		Find<MenuStatusBar>("StatusBar").OnClickStaminaButton();
+		MenuStaminaDialogManager staminaDialog = Opened<MenuStaminaDialogManager>();
+		Assert.Equal(stamina.ToString(), staminaDialog.LabelStaminaNow.text);
+		staminaDialog.OnClickButtonRecoveryStamina();
+		Opened<MenuRecoveryStaminaDialogManager>().OnClickButtonYes();
+		Until(() => Global.Instance.User.Stamina.Value > stamina);
+		Assert.Equal(5, Global.Instance.User.Stamina.Value);
+		Assert.Equal((gems - 5).ToString(), Find<MenuStatusBar>("StatusBar").LabelGem.text);
+	}
+
+	[Fact]
+	public void MailBoxReadsTheLoginBonusPostAndReceivesItsCoins()
+	{
+		EnterMenu();
+		int coins = Global.Instance.User.Coin;
+		Find<MenuStatusBar>("StatusBar").OnClickMessageBoxButton();
+		MenuMailBoxDialogManager mailBox = Opened<MenuMailBoxDialogManager>();
+		MenuMailBoxItem post = mailBox.GetComponentInChildren<MenuMailBoxItem>();
+		MessageData.Detail detail = Global.Instance.Message.FindById(post.Id);
+		mailBox.OnClickMailBoxItemOpenButton(post.gameObject);
+		MenuMailViewManager viewer = Opened<MenuMailViewManager>();
+		Assert.Contains(detail.Title + "\n\n" + detail.Message, viewer.transform.Find("m_messageText").GetComponent<UILabel>().text);
+		Assert.Equal(coins + Global.Instance.User.LoginData.BonusCount, Global.Instance.User.Coin);
+		viewer.OnClickButtonDelete();
+		Assert.Same(mailBox, Opened<MenuMailBoxDialogManager>());
+	}
+
+	[Fact]
+	public void RankingsShowTheFriendsAndThenTheGlobalRankingFromTheServer()
+	{
+		EnterMenu();
+		MenuRankingManager rankings = One<MenuRankingManager>();
+		Transform friends = rankings.transform.Find("FriendViewDetail/ScrollView/Grid");
+		Until(() => friends.childCount > 0);
+		Assert.Equal(Global.Instance.Ranking.Friend.Count + 1, friends.childCount);   // and the Facebook login invitation
+		Assert.Equal(Global.Instance.Ranking.Friend.GetRankerDetail(0).Score.ToString(), friends.GetChild(0).GetComponent<MenuRankingItem>().labelScore.text);
+		rankings.OnClickGlobalRankingButton();
+		Transform global = rankings.transform.Find("GlobalViewDetail/ScrollView/Grid");
+		Until(() => global.gameObject.activeInHierarchy && global.childCount > 0);
+		Assert.Equal(Math.Min(Global.Instance.Ranking.Global.Count, 10), global.childCount);
+		Assert.Equal(Global.Instance.Ranking.Global.GetRankerDetail(0).UserName, global.GetChild(0).GetComponent<MenuRankingItem>().labelUserName.text);
+	}
+
+	[Fact]
+	public void SubMenuOpensTheLaboratoryWhichLevelsUpACardItemAsTheServerCharges()
+	{
+		MenuManager menu = EnterMenu();
+		One<MenuCockpitPanel>().OnClickSubMenuButton();
+		Opened<MenuSubMenuOpenTypeDialogManager>().OnClickCardItemListButton();
+		Until(() => menu.CurrentMenuId == MenuId.Laboratory);
+		MenuLaboratoryManager lab = One<MenuLaboratoryManager>();
+		lab.OnButtonSelectItem00();
+		Assert.Equal(MasterData.Instance.CardItems.FindID((int)MasterCardItem.TYPE.NEKO_PLUS).Name, lab.ItemName.text);
+		int level = Global.Instance.User.CardItems.FindType(MasterCardItem.TYPE.NEKO_PLUS).Level;
+		lab.OnButtonLevelup();
+		Played(lab.LevelupConfirmDialog.alphaTween);
+		lab.LevelupConfirmDialog.OnButtonClickOK();
+		Played(lab.LevelupConfirmDialog.menuItemLevelupDecidedDialog.alphaTween);
+		Assert.Equal(level + 1, Global.Instance.User.CardItems.FindType(MasterCardItem.TYPE.NEKO_PLUS).Level);
+		Assert.Equal(lab.menuLaboratoryNetworkManager.ReturnCatCoin.ToString(), Find<MenuStatusBar>("StatusBar").LabelCoin.text);
+	}
+
+	[Fact]
+	public void TreasureShowsTheRescuedCountAndTheServerRefusesToOpenItBeforeThirtyCats()
+	{
+		MenuManager menu = EnterMenu();
+		One<MenuCockpitPanel>().OnClickSubMenuButton();
+		Opened<MenuSubMenuOpenTypeDialogManager>().OnClickTreasureButton();
+		Until(() => menu.CurrentMenuId == MenuId.Treasure);
+		MenuTreasureManager treasure = One<MenuTreasureManager>();
+		Assert.Equal("treasure_num_" + Global.Instance.User.RescuedNum % 10, treasure.NekoCounts[0].spriteName);
+
+		treasure.OnTakarabakoOpenButton();
+		MenuDialogMessageBoxHandler box = Opened<MenuBaseDialog>(d => d.GetComponent<MenuDialogMessageBoxHandler>() != null).GetComponent<MenuDialogMessageBoxHandler>();
+		Assert.EndsWith("(" + treasure.menuTreasureNetworkManager.ReturnStatus + ")", box.transform.Find("LabelMessage").GetComponent<UILabel>().text);
+		Assert.Equal((uint)GameServerStandIn.NotEnoughRescuedCats, treasure.menuTreasureNetworkManager.ReturnStatus);
+	}
+
+	[Fact]
+	public void HomeShowsTheServersDailyMissionAndTheTrickListShowsTheMastersTricks()
+	{
+		EnterMenu();
+		MenuHomeManager home = One<MenuHomeManager>();
+		Assert.StartsWith("ネコを", Global.Instance.User.DailyMissionText);
+		Assert.Equal(Global.Instance.User.DailyMissionText, home.transform.Find("labelDailyMission").GetComponent<UILabel>().text);
+		Assert.Equal(Global.Instance.User.DailyMissionProgress * 0.01f, home.transform.Find("dailyMissionProgress").GetComponent<UIProgressBar>().value);
+
+		MenuTrickDialogManager tricks = One<MenuTrickDialogManager>();
+		tricks.Open();
+		Until(() => tricks.ScrollViewGrid.transform.childCount > 0);
+		Assert.Equal(MasterData.Instance.Trick.Details.Length, tricks.ScrollViewGrid.transform.childCount);
+		Assert.Equal(MasterData.Instance.Trick.Details[0].Caption, tricks.ScrollViewGrid.GetComponentInChildren<MenuTrickDetail>().LabelCaption.text);
+	}
+
+	[Fact]
+	public void CardCollectionShowsTheServersCardsByPageWithTheMastersPageBonus()
+	{
+		MenuManager menu = EnterMenu();
+		One<MenuCockpitPanel>().OnClickSubMenuButton();
+		Opened<MenuSubMenuOpenTypeDialogManager>().OnClickCardCollectionListButton();
+		MenuCardCollectionManager collection = One<MenuCardCollectionManager>();
+		int cards = 0;
+		Until(() => (cards = Global.Instance.User.CardCollections.Details.Length) > 0 && !collection.ContentsDisable.activeSelf);
+		Assert.Equal("1/" + (cards / 6 + (cards % 6 > 0 ? 1 : 0)), collection.pageNo.text);
+		MasterTreasureCompleteBonus.Detail bonus = MasterData.Instance.treasureCompleteBonus.FindPage(1);
+		Assert.Equal(bonus.bonusName + "×" + bonus.bonusNum + "がもらえるにゃ！", collection.transform.Find("completeBonusLabel_").GetComponent<UILabel>().text);
+		collection.OnPageNextButtonClick();
+		Assert.Equal("No.7", collection.charaNos[0].text);
 	}
 }
