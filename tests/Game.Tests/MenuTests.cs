@@ -282,10 +282,11 @@ public class MenuTests : Run
 		Assert.Equal(Global.Instance.Ranking.Friend.Count + 1, friends.childCount);   // and the Facebook login invitation
 		Assert.Equal(Global.Instance.Ranking.Friend.GetRankerDetail(0).Score.ToString(), friends.GetChild(0).GetComponent<MenuRankingItem>().labelScore.text);
 		rankings.OnClickGlobalRankingButton();
-		Transform global = rankings.transform.Find("GlobalViewDetail/ScrollView/Grid");
-		Until(() => global.gameObject.activeInHierarchy && global.childCount > 0);
-		Assert.Equal(Math.Min(Global.Instance.Ranking.Global.Count, 10), global.childCount);
-		Assert.Equal(Global.Instance.Ranking.Global.GetRankerDetail(0).UserName, global.GetChild(0).GetComponent<MenuRankingItem>().labelUserName.text);
+		Transform global = rankings.transform.Find("GlobalViewDetail/ScrollView");
+		Until(() => global.gameObject.activeInHierarchy && global.GetComponentsInChildren<MenuRankingItem>().Length > 0);
+		MenuRankingItem[] shown = global.GetComponentsInChildren<MenuRankingItem>();
+		Assert.Equal(Global.Instance.Ranking.Global.Count > 10 ? 6 : Global.Instance.Ranking.Global.Count, shown.Length);   // a list longer than ten wraps six items
+		Assert.Equal(Global.Instance.Ranking.Global.GetRankerDetail(0).UserName, shown[0].labelUserName.text);
 	}
 
 	[Fact]
