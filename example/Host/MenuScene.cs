@@ -210,6 +210,22 @@ public static class MenuScene
 		collection.charaNos = collection.card.Select(c => Child(c, "No").AddComponent<UILabel>()).ToArray();
 		Ends(collection.ContentsPositionTweener, collection, "OnFinishContentsPositionTweener", TweenDirections.LeftToCenter, TweenDirections.CenterToLeft);
 
+		// Card item list: a page of six cards numbered 1 to 6 (each a button); its detail, level-up and report dialogs
+		// open and close with alpha and scale tweens whose end calls their OnTweenFinish.
+		GameObject cardItems = Get<GameObject>(Get<MenuCardItemListManager>(manager, "ItemCardListMenu"), "contentsRoot");
+		cardItems.SetActive(false);
+		MenuCardItemListPageManager cardPage = Child(cardItems, "Page").AddComponent<MenuCardItemListPageManager>();
+		MonoBehaviour[] cardDialogs = { Child(cardItems, "Detail").AddComponent<MenuCardItemDetailDialog>(), Child(cardItems, "Levelup").AddComponent<MenuCardItemLevelupConfirmDialog>(), Child(cardItems, "Report").AddComponent<MenuCardItemReportDialog>() };
+		Set(cardPage, "mCardObject", Enumerable.Range(1, 6).Select(i => { GameObject card = Child(cardItems, "Card" + i); card.AddComponent<UISprite>(); card.AddComponent<BoxCollider>(); MenuCardItemMiniObject mini = card.AddComponent<MenuCardItemMiniObject>(); Set(mini, "mObjectNo", (byte)i); return mini; }).ToArray());
+		Engine.FillReferences(cardItems);
+		Get<UISprite>(cardDialogs[0], "buttonNext").gameObject.AddComponent<BoxCollider>();
+		foreach (MonoBehaviour dialog in cardDialogs)
+		{
+			Ends(Tween<TweenAlpha>(dialog.gameObject), dialog, "OnTweenFinish");
+			Tween<TweenScale>(dialog.gameObject);
+			dialog.gameObject.SetActive(false);
+		}
+
 		// Login bonus: ten stamps that scale in; closing the bonus lets its table close too.
 		MenuLoginBonusTableDialogManager bonusTable = Get<MenuLoginBonusTableDialogManager>(manager, "dialogLoginBonusTable");
 		bonusTable.Stamps = Enumerable.Range(1, 10).Select(i => { GameObject g = Child(bonusTable.RootDialog, "Stamp" + i); Tween<TweenScale>(g); return g; }).ToArray();

@@ -17,7 +17,7 @@ public static partial class GameServerStandIn
     const uint Cats = 24, CatUnlockPrice = 1000;
     const uint Cards = 30, CardsPerPage = 6;
     const uint PresentsPerDay = 5, DailyMissionCats = 30, DailyMissionReward = 300;
-    static readonly uint[] ItemIds = { 1, 2, 3, 4 };
+    static readonly uint[] ItemIds = { 0, 1, 2, 3, 4 };     // from the master's NONE row: the card item list reads the user's items by id
     const uint ItemPrice = 300, ItemLevelupPrice = 500, ItemLevelMax = 10;
 
     static readonly (string ProductId, uint Qunantity, uint Discount)[] GemShop =

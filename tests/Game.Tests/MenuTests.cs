@@ -355,4 +355,32 @@ public class MenuTests : Run
 		collection.OnPageNextButtonClick();
 		Assert.Equal("No.7", collection.charaNos[0].text);
 	}
+
+	[Fact]
+	public void CardItemListLevelsUpACardForTheMastersPriceAndShowsItsNewLevel()
+	{
+		EnterMenu().NextMenuOpen(MenuId.CardItemList);
+		MenuCardItemMiniObject card = Find<MenuCardItemMiniObject>("Card1");
+		UILabel cardLevel = card.transform.Find("mItemLevel").GetComponent<UILabel>();
+		int level = Global.Instance.User.CardItems.FindType(MasterCardItem.TYPE.NEKO_PLUS).Level, coins = Global.Instance.User.Coin;
+		Until(() => cardLevel.text == level.ToString());
+		MasterCardItem.Detail master = MasterData.Instance.CardItems.FindID(1);
+		card.ClickEvent_CardItem();
+		MenuCardItemDetailDialog detail = One<MenuCardItemDetailDialog>();
+		Played(detail.GetComponent<TweenAlpha>());
+		Assert.Equal(master.Name, detail.transform.Find("ItemCardName").GetComponent<UILabel>().text);
+
+		detail.ClickEvent_LevelUp();
+		MenuCardItemLevelupConfirmDialog confirm = One<MenuCardItemLevelupConfirmDialog>();
+		Played(confirm.GetComponent<TweenAlpha>());
+		Assert.Equal(master.LevelupPrice[level] + "ねこコインで", confirm.transform.Find("labelCaption").GetComponent<UILabel>().text);
+		confirm.OnButtonClickOK();
+		MenuCardItemReportDialog report = One<MenuCardItemReportDialog>();
+		Played(report.GetComponent<TweenAlpha>());
+		report.OnButtonClickOK();
+		Until(() => !report.gameObject.activeSelf);
+		Assert.Equal((level + 1).ToString(), cardLevel.text);
+		Assert.Equal(coins - master.LevelupPrice[level], Global.Instance.User.Coin);
+		Assert.Equal(Global.Instance.User.Coin.ToString(), Find<MenuStatusBar>("StatusBar").LabelCoin.text);
+	}
 }

@@ -46,7 +46,7 @@ public class NetworkTests : Run
 		Assert.Equal(5, user.Stamina.Value);
 		Assert.True(user.Characters.FindID(1).Unlock);
 		Assert.False(user.Characters.FindID(2).Unlock);
-		Assert.Equal(4, user.CardItems.Details.Count);
+		Assert.Equal(MasterData.Instance.CardItems.details.Length, user.CardItems.Details.Count);
 		Assert.False(login.DirtyFlags.Has(Network.DirtyFlag.Flag.UserData | Network.DirtyFlag.Flag.CatList | Network.DirtyFlag.Flag.StageList | Network.DirtyFlag.Flag.ItemList));
 		Assert.True(login.DirtyFlags.Has(Network.DirtyFlag.Flag.LoginBonus));
 	}
