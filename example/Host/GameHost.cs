@@ -2,6 +2,7 @@
 // themselves are not written), fills their references as scene data would, and runs the frame loop.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 public static class GameHost
@@ -27,9 +28,11 @@ public static class GameHost
 		[FirstScene] = new Type[] { typeof(UICamera), typeof(MaintenanceManager), typeof(AdMobManager) },
 		["Title"] = new Type[] { typeof(TitleManager) },
 		["MainMenu"] = new Type[] { typeof(UICamera), typeof(MenuManager), typeof(MenuHomeMeter), typeof(MenuOptionDialogManager), typeof(MenuRankingManager), typeof(MenuTrickDialogManager) },
+		["Stage01"] = new Type[] { typeof(GameMainController) },
 	};
 
-	/// <summary>Per scene, what its scene file holds beyond the classes (MenuScene.cs), set on the filled objects before they wake.</summary>
+	/// <summary>Per scene, what its scene file holds beyond the classes (MenuScene.cs), set on the filled objects before they wake.
+	/// A scene whose objects find their parts by name has its data file instead, Scenes/&lt;scene&gt;.json (see Engine.BuildScene).</summary>
 	public static readonly Dictionary<string, Action<GameObject[]>> SceneData = new Dictionary<string, Action<GameObject[]>>
 	{
 		["MainMenu"] = MenuScene.Wire,
@@ -66,7 +69,9 @@ public static class GameHost
 			startup.AddComponent<Startup>().CommonObject = prefab;
 			startup.SetActive(true);
 		}
+		string file = Path.Combine(AppContext.BaseDirectory, "Scenes", name + ".json");
 		if (!Scenes.TryGetValue(name, out Type[] objects)) Debug.LogError("Host: no scene named " + name);
+		else if (File.Exists(file)) Engine.BuildScene(objects, File.ReadAllText(file));
 		else if (!SceneData.TryGetValue(name, out Action<GameObject[]> data))
 		{
 			foreach (GameObject root in Engine.BuildScene(objects))

@@ -161,7 +161,7 @@ namespace UnityEngine
 			if (File.Exists(file))
 			{
 				JsonObject root = JsonNode.Parse(File.ReadAllText(file)).AsObject();
-				if (type == typeof(GameObject) || root.ContainsKey("components")) result = BuildPrefab(root, null);
+				if (type == typeof(GameObject) || root.ContainsKey("components")) result = Engine.BuildPrefab(root);
 				else
 				{
 					Type t = root["$type"] is JsonNode n ? Engine.FindType((string)n) : type;
@@ -177,21 +177,6 @@ namespace UnityEngine
 		}
 		public static T[] LoadAll<T>(string path) where T : Object => new T[0];
 		public static void UnloadUnusedAssets() { }
-
-		static GameObject BuildPrefab(JsonObject node, GameObject parent)
-		{
-			string name = (string)node["name"] ?? "Prefab";
-			GameObject go = parent == null ? Engine.CreatePrefab(name) : Engine.CreateChild(parent, name);
-			if (node["active"] is JsonNode a && !(bool)a) go.SetActive(false);
-			foreach (JsonNode c in (JsonArray)node["components"] ?? new JsonArray())
-			{
-				Type t = Engine.FindType((string)c) ?? throw new InvalidOperationException("Prefab component type not found: " + c);
-				go.AddComponent(t);
-			}
-			foreach (JsonNode child in (JsonArray)node["children"] ?? new JsonArray()) BuildPrefab(child.AsObject(), go);
-			if (parent == null) Engine.FillReferences(go);
-			return go;
-		}
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
