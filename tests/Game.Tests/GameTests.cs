@@ -89,7 +89,7 @@ public class GameTests : Run, IDisposable
 
 	/// <summary>Plays as a player would: stands under the lowest enemy that can be hit, out of the way of a boss
 	/// that dives, closes the tutorial and answers the game over dialog; until the condition holds.</summary>
-	static bool Play(GameMainController main, Func<bool> until, int seconds)
+	internal static bool Play(GameMainController main, Func<bool> until, int seconds)
 	{
 		for (int frame = 0; frame < seconds * 60; frame += 5)
 		{

@@ -109,14 +109,49 @@ public class MenuTests : Run
 	}
 
 	[Fact]
-	public void StageSelectThenItemSelectThenPlayStartLoadsTheStage()
+	public void FirstRunGoesFromMaintenanceThroughTheTitleAndMenuToAStageAndBackAndASecondRunIsTheSameUser()
 	{
 		MenuManager menu = EnterMenu();
+		uint user = NetworkLoginManager.Instance.UserId;
+		Assert.NotEqual(0u, user);
 		int stamina = Global.Instance.User.Stamina.Value;
-		PlayStart(menu);
+		One<MenuCockpitPanel>().OnClickStartButton();
+		MenuMarshalingStageSelect stageSelect = One<MenuMarshalingStageSelect>();
+		Until(() => stageSelect.RootPanel.activeInHierarchy && menu.CurrentMenuId == MenuId.MarshalingStageSelect);
+		stageSelect.OnClickStageObject(stageSelect.GetComponentsInChildren<MenuMarshalingStageObject>().First(s => s.StageId == 1).gameObject);
+		Until(() => menu.CurrentMenuId == MenuId.MarshalingItemSelect);
+		Engine.RunFrames(60);
+		menu.GameStartRequest();
+		Until(() => Application.loadedLevelName == "Stage01");
 		Assert.Equal(stamina - 1, Global.Instance.User.Stamina.Value);
 		Assert.Equal(1, Global.Instance.GameArgument.Stage);
+		Engine.RunFrames(3);
+		GameMainController main = GameMainController.GetInstance();
+		GameResultDialog result = main.hudManager.ResultDialog;
+		Func<string> state = () => Private(result, "state");
+		Assert.True(GameTests.Play(main, () =>
+		{
+			Input.ReleaseKey(KeyCode.Escape);
+			if (Private(main, "stateValue") is "STAGECLEAR" or "GAMEOVER") Input.PressKey(KeyCode.Escape);   // the player backs out of the ad at the stage's end
+			return result.RootHighScoreContents.activeSelf || result.RootRankUpContents.activeSelf || state() == "InputWaiting";
+		}, 300));
+		int score = main.hudManager.ResultScore;
+		Until(() => state() == "InputWaiting" || (result.RootHighScoreContents.activeSelf && Click(result.OnClickHighScoreOK)) || (result.RootRankUpContents.activeSelf && Click(result.OnClickRankUpOK)));
+		result.OnClickExitButton();
+
+		Home();
+		Assert.Equal(score.ToString(), Find<UILabel>("userScore").text);
+		Assert.Equal(score, (int)Global.Instance.User.HighScore);
+		Assert.Equal(Global.Instance.User.Coin.ToString(), Find<MenuStatusBar>("StatusBar").LabelCoin.text);
+
+		Restart();
+		EnterMenu();
+		Assert.Equal(user, NetworkLoginManager.Instance.UserId);
+		Assert.Equal(score.ToString(), Find<UILabel>("userScore").text);
 	}
+
+	static bool Click(Action tap) { tap(); return false; }
+	static string Private(object o, string field) => o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o).ToString();
 
 	[Fact]
 	public void CharacterSelectBuysACatWithCoinsAndMakesItTheSavedLeader()
