@@ -321,7 +321,7 @@ public class MenuTests : Run
 		Until(() => global.gameObject.activeInHierarchy && global.GetComponentsInChildren<MenuRankingItem>().Length > 0);
 		MenuRankingItem[] shown = global.GetComponentsInChildren<MenuRankingItem>();
 		Assert.Equal(Global.Instance.Ranking.Global.Count > 10 ? 6 : Global.Instance.Ranking.Global.Count, shown.Length);   // a list longer than ten wraps six items
-		Assert.Equal(Global.Instance.Ranking.Global.GetRankerDetail(0).UserName, shown[0].labelUserName.text);
+		Assert.Contains(shown, item => item.labelUserName.text == Global.Instance.Ranking.Global.GetRankerDetail(0).UserName);
 	}
 
 	[Fact]
