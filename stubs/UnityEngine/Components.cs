@@ -71,12 +71,13 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			List<Collider> all = ActiveColliders();
+			Bounds[] box = all.Select(c => c.bounds).ToArray();   // each collider's world box, once a step
 			var now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider a = all[i], b = all[j];
-					if (a.gameObject == b.gameObject || (!a.isTrigger && !b.isTrigger)) continue;
+					if (a.gameObject == b.gameObject || (!a.isTrigger && !b.isTrigger) || !box[i].Intersects(box[j])) continue;
 					if (a.Overlaps(b)) now.Add((a, b));
 				}
 			foreach (var p in now)

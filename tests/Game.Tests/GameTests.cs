@@ -87,8 +87,8 @@ public class GameTests : Run, IDisposable
 		Input.SetTouches();
 	}
 
-	/// <summary>Plays as a player would: stands under the lowest enemy that can be hit, out of the way of a boss
-	/// that dives, closes the tutorial and answers the game over dialog; until the condition holds.</summary>
+	/// <summary>Plays as a player would, until the condition holds: stands under the lowest enemy that can be hit,
+	/// moves out of the way of what comes down on the cats, closes the tutorial and answers the game over dialog.</summary>
 	static bool Play(GameMainController main, Func<bool> until, int seconds)
 	{
 		for (int frame = 0; frame < seconds * 60; frame += 5)
@@ -105,7 +105,11 @@ public class GameTests : Run, IDisposable
 			GameEnemyBase[] threats = enemies.Where(e => e.transform.position.y < leader.y + 240f && Mathf.Abs(e.transform.position.x - leader.x) < 120f).ToArray();
 			GameEnemyBase target = enemies.Where(e => e.hp > 0 && e.GetComponent<Collider>() != null && e.GetComponent<Collider>().enabled)
 				.OrderBy(e => e.transform.position.y).FirstOrDefault();
-			if (threats.Length > 0) MoveTo(main, new[] { 80f, 320f, 560f }.OrderByDescending(x => enemies.Where(e => e.transform.position.y < leader.y + 240f).Select(e => Mathf.Abs(e.transform.position.x - x)).DefaultIfEmpty(999f).Min()).First());
+			if (threats.Length > 0)
+			{
+				float[] near = enemies.Where(e => e.transform.position.y < leader.y + 240f && e.transform.position.y > leader.y - 80f).Select(e => e.transform.position.x).ToArray();
+				MoveTo(main, Enumerable.Range(0, 14).Select(i => 60f + 40f * i).OrderByDescending(x => near.Select(n => Mathf.Abs(n - x)).DefaultIfEmpty(999f).Min()).ThenBy(x => Mathf.Abs(x - leader.x)).First());
+			}
 			else if (target != null) MoveTo(main, target.transform.position.x);
 		}
 		return until();
@@ -123,9 +127,10 @@ public class GameTests : Run, IDisposable
 			pickedUp |= main.player.coin > 0;
 			return Field<object>(main.hudManager.ResultDialog, "state").ToString() == "InputWaiting";
 		}, 300));
-		Console.WriteLine("OUT: " + State(main) + " score=" + main.player.score + " kills=" + main.player.destoryEnemyNum + " boss=" + main.player.destoryBossNum + " coin=" + main.player.coin + " result=" + main.hudManager.ResultScore);
 		Assert.True(sawBoss && pickedUp);
-		Assert.True(main.player.destoryEnemyNum > 0 && main.player.score > 0);
+		Assert.Equal("STAGECLEAR", State(main));
+		Assert.Equal(2, main.player.destoryBossNum);
+		Assert.True(main.player.destoryEnemyNum > 2 && main.player.score > 0);
 
 		GameResultDialog result = main.hudManager.ResultDialog;
 		if (result.RootHighScoreContents.activeSelf) result.OnClickHighScoreOK();
@@ -139,29 +144,145 @@ public class GameTests : Run, IDisposable
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "MainMenu", 600));
 	}
 
-	[Theory]
-	[InlineData(1, false, "GameBoss01")]
-	[InlineData(1, true, "GameBoss02")]
-	[InlineData(2, false, "GameBoss03")]
-	[InlineData(2, true, "GameBoss04")]
-	[InlineData(3, true, "GameBoss05")]
-	[InlineData(4, true, "GameBoss08")]
-	[InlineData(5, true, "GameBoss09")]
-	[InlineData(6, false, "GameBoss10")]
-	[InlineData(6, true, "GameBoss11")]
-	public void Boss(int stage, bool final, string boss)
+	[Fact]
+	public void PauseHoldsThePlayReturnResumesItAndLeavingRetiresToTheMenu()
 	{
 		Login();
-		GameMainController main = EnterStage(1, stage, false);
-		if (final) main.stage.SetJump_StageBoss(); else main.stage.SetJump_MiddleBoss();
-		GameEnemyBase found = null;
-		Assert.True(Play(main, () => (found = (GameEnemyBase)UnityEngine.Object.FindObjectOfType(Engine.FindType(boss))) != null, 60));
-		for (int i = 0; i < 100 && found; i++)
+		GameMainController main = EnterStage(1, 1, true);
+		Assert.True(Play(main, () => main.IsStage() && main.player.playTime < 58f, 30));
+		main.hudManager.OnClickPauseButton();
+		float time = main.player.playTime;
+		Engine.RunFrames(120);
+		Assert.True(main.MainGamePause);
+		Assert.Equal(time, main.player.playTime);
+
+		main.hudManager.PauseDialog.OnClickReturnButton();
+		Engine.RunFrames(120);
+		Assert.False(main.MainGamePause);
+		Assert.True(main.player.playTime < time);
+
+		main.hudManager.OnClickPauseButton();
+		Engine.RunFrames(60);
+		main.hudManager.PauseDialog.OnClickTitleButton();
+		Engine.RunFrames(60);
+		main.hudManager.PauseDialog.PopUp_Title.OnYesButton();
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "MainMenu", 3000, 1));
+		Assert.Equal(1u, main.mPutPlayResultNetWorkController.Retire);
+	}
+
+	[Fact]
+	public void WhenTheLeaderIsHitTheGameIsOverAndItsResultIsUploaded()
+	{
+		Login();
+		GameMainController main = EnterStage(1, 1, true);
+		main.stage.SetJump_MiddleBoss();
+		main.TutorialManager.OnBackButton();
+		Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameBoss01>() != null && main.IsStage(), 3000));
+		GameBoss01 boss = UnityEngine.Object.FindObjectOfType<GameBoss01>();
+		Assert.True(Engine.RunUntil(() => { if (main.IsStage()) MoveTo(main, boss.transform.position.x); return State(main) == "GAMEOVER"; }, 6000));
+		Assert.True(Engine.RunUntil(() => Field<int>(main, "subState") == 2, 600));
+		main.hudManager.PopUp_GameOverDialog.OnOkButton();
+		Assert.True(Engine.RunUntil(() => Field<object>(main.hudManager.ResultDialog, "state").ToString() == "InputWaiting", 3000, 1));
+		Assert.Equal(0u, main.mPutPlayResultNetWorkController.WinFlag);
+		Assert.Equal(PutPlayResultNetworkController.DirtyFlag.None, main.mPutPlayResultNetWorkController.DirtyFlags);
+	}
+
+	[Fact]
+	public void TheFirstStageOpensTheTutorialWhosePagesLeadToTheReadyTelop()
+	{
+		Login();
+		GameMainController main = EnterStage(1, 1, true);
+		Assert.True(Engine.RunUntil(() => main.TutorialManager.IsOpen(), 60));
+		Assert.True(main.MainGamePause);
+		Assert.Equal("1/3", main.TutorialManager.PageNoLabel.text);
+		main.TutorialManager.OnNextButton();
+		main.TutorialManager.OnNextButton();
+		Assert.Equal("3/3", main.TutorialManager.PageNoLabel.text);
+		Assert.False(main.TutorialManager.NextButton.activeSelf);
+		main.TutorialManager.OnBackButton();
+		Assert.True(Engine.RunUntil(() => State(main) == "READY", 120));
+		Assert.False(main.MainGamePause);
+		Assert.True(Engine.RunUntil(() => main.IsStage(), 600));
+	}
+
+	[Fact]
+	public void AFlickDownOpensTheLeaderChangeWhereATapMakesAnotherCatTheLeader()
+	{
+		Login();
+		GameMainController main = EnterStage(1, 1, true);
+		Assert.True(Play(main, () => main.IsStage(), 30));
+		GamePlayerCharaBase leader = main.player.leaderPlayerChara;
+		Input.SetTouches(new Touch { position = new Vector2(320f, 400f), phase = TouchPhase.Began });
+		Engine.Frame();
+		Input.SetTouches(new Touch { position = new Vector2(320f, 250f), phase = TouchPhase.Moved });
+		Engine.Frame();
+		Input.SetTouches();
+		Engine.Frame();
+		Assert.True(Engine.RunUntil(() => main.player.isLeaderChangeMode && main.transLeaderChange.GetComponent<GamePlayerLeaderChange>().isOpen(), 60));
+		GamePlayerLeaderChangeChara other = main.transLeaderChange.GetComponentsInChildren<GamePlayerLeaderChangeChara>().First(c => c.linkPlayer != leader);
+		Engine.RunFrames(60);
+		Vector3 at = other.transform.position;
+		Input.SetTouches(new Touch { position = new Vector2(at.x, at.y), phase = TouchPhase.Began });
+		Engine.Frame();
+		Input.SetTouches();
+		Assert.True(Engine.RunUntil(() => !main.player.isLeaderChangeMode, 300));
+		Assert.Same(other.linkPlayer, main.player.leaderPlayerChara);
+		Assert.False(main.MainGamePause);
+	}
+
+	[Fact]
+	public void ItemsThatTheCatsCatchTakeTheirEffect()
+	{
+		Login();
+		GameMainController main = EnterStage(1, 1, true);
+		Assert.True(Play(main, () => main.IsStage(), 30));
+		GamePlayer player = main.player;
+		Catch(main, 1);
+		Assert.Equal(1, player.coin);
+		Catch(main, 5);
+		Assert.True(player.powerUpTime > 0f);
+		Catch(main, 8);
+		Assert.True(player.autoCaptureTime > 0f);
+		Catch(main, 10);
+		Assert.Equal(1ul, player.supporShotPower);
+		Assert.True(Engine.RunUntil(() => main.transEnemy.GetComponentsInChildren<GameEnemyBase>().Any(e => e.mEnemyType == GameEnemyBase.EnemyType.ZAKO), 3000));
+		int kills = player.destoryEnemyNum;
+		Catch(main, 11);
+		Assert.DoesNotContain(main.transEnemy.GetComponentsInChildren<GameEnemyBase>(), e => e.mEnemyType == GameEnemyBase.EnemyType.ZAKO && e.hp > 0 && !Field<bool>(e, "isDieFlag"));
+	}
+
+	/// <summary>Drops the item from above the leader and stays under it until a cat catches it.</summary>
+	static void Catch(GameMainController main, int item)
+	{
+		GameItemBase drop = GameItemBase.getUnuseItem(item).GetComponentInChildren<GameItemBase>(true);
+		drop.Use(main.player.leaderPlayerChara.transform.position + new Vector3(0f, 150f, 0f), false);
+		Assert.True(Engine.RunUntil(() => { if (!drop.isUnuse) MoveTo(main, drop.transform.position.x); return drop.isUnuse; }, 600));
+		Engine.RunFrames(60);
+	}
+
+	static readonly (int stage, bool final, Type boss)[] Bosses =
+	{
+		(1, false, typeof(GameBoss01)), (1, true, typeof(GameBoss02)), (2, false, typeof(GameBoss03)), (2, true, typeof(GameBoss04)),
+		(3, true, typeof(GameBoss05)), (4, true, typeof(GameBoss08)), (5, true, typeof(GameBoss09)), (6, false, typeof(GameBoss10)),
+		(6, true, typeof(GameBoss11)),
+	};
+
+	[Fact]
+	public void EachBossAppearsWithItsPartsAndIsFoughtUntilItIsBeatenOrGetsAway()
+	{
+		Login();
+		foreach ((int stage, bool final, Type type) in Bosses)
 		{
-			Play(main, () => !found, 1);
-			Console.WriteLine("OUT: " + boss + " t=" + i + " " + State(main) + " score=" + main.player.score + " boss=" + main.player.destoryBossNum + " chara=" + main.player.charaCount
-				+ " E:" + string.Join(",", main.transEnemy.GetComponentsInChildren<GameEnemyBase>().Select(e => e.name.Replace("(Clone)", "") + e.transform.position + "/" + e.hp + "/" + e.mEnemyType + "/" + Field<int>(e, "barrierHp"))));
+			GameMainController main = EnterStage(1, stage, false);
+			if (final) main.stage.SetJump_StageBoss(); else main.stage.SetJump_MiddleBoss();
+			GameEnemyBase boss = null;
+			Assert.True(Play(main, () => (boss = (GameEnemyBase)UnityEngine.Object.FindObjectOfType(type)) != null, 60));
+			Assert.NotEmpty(boss.GetComponentsInChildren<GameEnemyChildObjectBase>(true));
+			Play(main, () => !boss || State(main) == "GAMEOVER", 120);
+			bool beaten = main.player.destoryBossNum > 0 || State(main) == "BONUSGET" || State(main) == "STAGECLEAR";
+			bool gotAway = !beaten && (!boss || Field<tk2dTextMesh>(main.hudManager.PoUp_GameOverMessage, "dialogMessage").text == ConstData.GetString(ConstData.CONST_STRING.GAMEOVER_TEXT_01));
+			bool won = State(main) == "GAMEOVER" && !gotAway;
+			Assert.True(beaten || gotAway || won, type.Name + " still fights");
 		}
-		Console.WriteLine("OUT: " + boss + " END " + State(main) + " defeated=" + main.player.destoryBossNum);
 	}
 }
