@@ -89,7 +89,7 @@ public class GameTests : Run, IDisposable
 
 	/// <summary>Plays as a player would, until the condition holds: stands under the lowest enemy that can be hit,
 	/// moves out of the way of what comes down on the cats, closes the tutorial and answers the game over dialog.</summary>
-	static bool Play(GameMainController main, Func<bool> until, int seconds)
+	internal static bool Play(GameMainController main, Func<bool> until, int seconds)
 	{
 		for (int frame = 0; frame < seconds * 60; frame += 5)
 		{
