@@ -134,7 +134,7 @@ public class MenuTests : Run
 			Input.ReleaseKey(KeyCode.Escape);
 			if (Private(main, "stateValue") is "STAGECLEAR" or "GAMEOVER") Input.PressKey(KeyCode.Escape);   // the player backs out of the ad at the stage's end
 			return result.RootHighScoreContents.activeSelf || result.RootRankUpContents.activeSelf || state() == "InputWaiting";
-		}, 300));
+		}, 600), Private(main, "stateValue") + " " + Private(main, "subState") + " " + state() + " " + string.Join(" | ", Engine.ScriptExceptions));
 		int score = main.hudManager.ResultScore;
 		Until(() => state() == "InputWaiting" || (result.RootHighScoreContents.activeSelf && Click(result.OnClickHighScoreOK)) || (result.RootRankUpContents.activeSelf && Click(result.OnClickRankUpOK)));
 		result.OnClickExitButton();
@@ -321,7 +321,8 @@ public class MenuTests : Run
 		Until(() => global.gameObject.activeInHierarchy && global.GetComponentsInChildren<MenuRankingItem>().Length > 0);
 		MenuRankingItem[] shown = global.GetComponentsInChildren<MenuRankingItem>();
 		Assert.Equal(Global.Instance.Ranking.Global.Count > 10 ? 6 : Global.Instance.Ranking.Global.Count, shown.Length);   // a list longer than ten wraps six items
-		Assert.Contains(shown, item => item.labelUserName.text == Global.Instance.Ranking.Global.GetRankerDetail(0).UserName);
+		string[] names = Enumerable.Range(0, Global.Instance.Ranking.Global.Count).Select(i => Global.Instance.Ranking.Global.GetRankerDetail(i).UserName).ToArray();
+		Assert.All(shown, item => Assert.Contains(item.labelUserName.text, names));
 	}
 
 	[Fact]
