@@ -29,6 +29,7 @@ public static class GameHost
 		["Title"] = new Type[] { typeof(TitleManager) },
 		["MainMenu"] = new Type[] { typeof(UICamera), typeof(MenuManager), typeof(MenuHomeMeter), typeof(MenuOptionDialogManager), typeof(MenuRankingManager), typeof(MenuTrickDialogManager) },
 		["Stage01"] = new Type[] { typeof(GameMainController) },
+		["BonusStage"] = new Type[] { typeof(GameMainController) },
 	};
 
 	/// <summary>Per scene, what its scene file holds beyond the classes (MenuScene.cs), set on the filled objects before they wake.
