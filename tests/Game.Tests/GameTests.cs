@@ -26,11 +26,11 @@ public class GameTests : Run, IDisposable
 		base.Dispose();
 	}
 
-	static T Field<T>(object o, string name) =>
+	internal static T Field<T>(object o, string name) =>
 		(T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public)?.GetValue(o)
 		?? (T)typeof(GameMainController).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 
-	static string State(GameMainController main) => Field<object>(main, "stateValue").ToString();
+	internal static string State(GameMainController main) => Field<object>(main, "stateValue").ToString();
 
 	static void Call<T>(Action<NetworkHandleHolder<T>> request) where T : MonoBehaviour
 	{

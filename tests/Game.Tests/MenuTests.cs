@@ -115,26 +115,19 @@ public class MenuTests : Run
 		uint user = NetworkLoginManager.Instance.UserId;
 		Assert.NotEqual(0u, user);
 		int stamina = Global.Instance.User.Stamina.Value;
-		One<MenuCockpitPanel>().OnClickStartButton();
-		MenuMarshalingStageSelect stageSelect = One<MenuMarshalingStageSelect>();
-		Until(() => stageSelect.RootPanel.activeInHierarchy && menu.CurrentMenuId == MenuId.MarshalingStageSelect);
-		stageSelect.OnClickStageObject(stageSelect.GetComponentsInChildren<MenuMarshalingStageObject>().First(s => s.StageId == 1).gameObject);
-		Until(() => menu.CurrentMenuId == MenuId.MarshalingItemSelect);
-		Engine.RunFrames(60);
-		menu.GameStartRequest();
-		Until(() => Application.loadedLevelName == "Stage01");
+		PlayStart(menu);
 		Assert.Equal(stamina - 1, Global.Instance.User.Stamina.Value);
 		Assert.Equal(1, Global.Instance.GameArgument.Stage);
 		Engine.RunFrames(3);
 		GameMainController main = GameMainController.GetInstance();
 		GameResultDialog result = main.hudManager.ResultDialog;
-		Func<string> state = () => Private(result, "state");
+		Func<string> state = () => GameTests.Field<object>(result, "state").ToString();
 		Assert.True(GameTests.Play(main, () =>
 		{
 			Input.ReleaseKey(KeyCode.Escape);
-			if (Private(main, "stateValue") is "STAGECLEAR" or "GAMEOVER") Input.PressKey(KeyCode.Escape);   // the player backs out of the ad at the stage's end
+			if (GameTests.State(main) is "STAGECLEAR" or "GAMEOVER") Input.PressKey(KeyCode.Escape);   // the player backs out of the ad at the stage's end
 			return result.RootHighScoreContents.activeSelf || result.RootRankUpContents.activeSelf || state() == "InputWaiting";
-		}, 600), Private(main, "stateValue") + " " + Private(main, "subState") + " " + state() + " " + string.Join(" | ", Engine.ScriptExceptions));
+		}, 600), GameTests.State(main) + " " + GameTests.Field<int>(main, "subState") + " " + state() + " " + string.Join(" | ", Engine.ScriptExceptions));
 		int score = main.hudManager.ResultScore;
 		Until(() => state() == "InputWaiting" || (result.RootHighScoreContents.activeSelf && Click(result.OnClickHighScoreOK)) || (result.RootRankUpContents.activeSelf && Click(result.OnClickRankUpOK)));
 		result.OnClickExitButton();
@@ -151,7 +144,6 @@ public class MenuTests : Run
 	}
 
 	static bool Click(Action tap) { tap(); return false; }
-	static string Private(object o, string field) => o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o).ToString();
 
 	[Fact]
 	public void CharacterSelectBuysACatWithCoinsAndMakesItTheSavedLeader()
