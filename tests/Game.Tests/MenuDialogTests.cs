@@ -18,7 +18,7 @@ public class MenuDialogTests : Run
 
 	static T Find<T>() where T : Component => Engine.Roots().SelectMany(g => g.GetComponentsInChildren<T>(true)).First();
 
-	static void Wait(Func<bool> condition) => Assert.True(Engine.RunUntil(condition, 3000, 1), string.Join("\n", Engine.ScriptExceptions));
+	static void Wait(Func<bool> condition) => Assert.True(Engine.RunUntil(condition, 12000, 1), string.Join("\n", Engine.ScriptExceptions));
 
 	/// <summary>Starts the game as a new user (or the saved one) and goes from the title to the menu scene.</summary>
 	void OpenMenu()

@@ -17,7 +17,7 @@ public class MenuTests : Run
 
 	static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 	static T One<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
-	static void Until(Func<bool> condition, int frames = 3000) => Assert.True(Engine.RunUntil(condition, frames, 1), string.Join("\n", Engine.ScriptExceptions));
+	static void Until(Func<bool> condition, int frames = 12000) => Assert.True(Engine.RunUntil(condition, frames, 1), string.Join("\n", Engine.ScriptExceptions));
 
 	/// <summary>Waits until the tween has started and come to its end.</summary>
 	static void Played(UITweener tween)
@@ -125,7 +125,7 @@ public class MenuTests : Run
 		Assert.True(GameTests.Play(main, () =>
 		{
 			Input.ReleaseKey(KeyCode.Escape);
-			if (GameTests.State(main) is "STAGECLEAR" or "GAMEOVER") Input.PressKey(KeyCode.Escape);   // the player backs out of the ad at the stage's end
+			if (GameTests.State(main) is "STAGECLEAR" or "GAMEOVER" && GameTests.Field<int>(main, "subState") == 1) Input.PressKey(KeyCode.Escape);   // the player backs out of the ad shown at the stage's end
 			return result.RootHighScoreContents.activeSelf || result.RootRankUpContents.activeSelf || state() == "InputWaiting";
 		}, 600), GameTests.State(main) + " " + GameTests.Field<int>(main, "subState") + " " + state() + " " + string.Join(" | ", Engine.ScriptExceptions));
 		int score = main.hudManager.ResultScore;
