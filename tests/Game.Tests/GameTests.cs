@@ -40,7 +40,7 @@ public class GameTests : Run, IDisposable
 		Assert.Equal("Complete", outcome);
 	}
 
-	static void Login()
+	internal static void Login()
 	{
 		NetworkLoginManager login = NetworkLoginManager.Instance;
 		Call<NetworkLoginManager>(login.PostEntry);
@@ -53,7 +53,7 @@ public class GameTests : Run, IDisposable
 	}
 
 	/// <summary>Leaves the arguments of a play of the stage as the menu's play start does, and loads the stage scene.</summary>
-	static GameMainController EnterStage(int level, int stage, bool playStart)
+	internal static GameMainController EnterStage(int level, int stage, bool playStart, string scene = "Stage01")
 	{
 		if (playStart)
 		{
@@ -65,13 +65,13 @@ public class GameTests : Run, IDisposable
 		Global.Instance.GameArgument.Level = level;
 		Global.Instance.GameArgument.Stage = stage;
 		Global.Instance.GameArgument.CharacterId = 1;
-		Application.LoadLevel("Stage01");
+		Application.LoadLevel(scene);
 		Engine.RunFrames(3);
 		return GameMainController.GetInstance();
 	}
 
 	/// <summary>Drags a finger across the screen until the leader stands under x.</summary>
-	static void MoveTo(GameMainController main, float x)
+	internal static void MoveTo(GameMainController main, float x)
 	{
 		float finger = 320f;
 		Input.SetTouches(new Touch { position = new Vector2(finger, 200f), phase = TouchPhase.Began });

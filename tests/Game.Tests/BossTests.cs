@@ -1,0 +1,63 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static GameTests;
+
+/// <summary>The game scene's bonus stage and bosses, against the game server stand-in.</summary>
+public class BossTests : Run, IDisposable
+{
+	static readonly string Server = GameServerStandIn.Start();
+
+	public BossTests()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER", Server);
+		GameHost.Boot();
+		Engine.RethrowScriptExceptions = true;
+		UnityEngine.Random.seed = 7;
+		Login();
+	}
+
+	public new void Dispose()
+	{
+		Engine.RethrowScriptExceptions = false;
+		Input.SetTouches();
+		base.Dispose();
+	}
+
+	/// <summary>Stands under the block until the cats' shots break it.</summary>
+	static bool Break(GameMainController main, GameBonusEnemy block) =>
+		Engine.RunUntil(() => { if (main.IsStage()) MoveTo(main, block.transform.position.x); return block.hp <= 0; }, 1800);
+
+	/// <summary>The bonus stage is the game scene with the bonus hole and the warp screen. Nothing in the game's code
+	/// starts them (the bonus stage's own driver is not in it), so the test does as it would: the warp lines fade in and
+	/// run, the hole lets its blocks down and the cats' shots break them: the big one splits in four, the treasure drops
+	/// coins that the cats pick up; the lines fade away.</summary>
+	[Fact]
+	public void BonusStageLetsTheHolesBlocksDownForTheCatsToBreak()
+	{
+		GameMainController main = EnterStage(1, 1, true, "BonusStage");
+		GameBonusHole hole = UnityEngine.Object.FindObjectOfType<GameBonusHole>();
+		GameWarpScreen warp = UnityEngine.Object.FindObjectOfType<GameWarpScreen>();
+		Assert.True(Play(main, () => main.IsStage(), 30));
+		GameEffect_FieldLine line = warp.GetComponentInChildren<GameEffect_FieldLine>();
+		Vector3 at = line.transform.localPosition;
+		warp.SetWarpEffect(true);
+		Engine.RunFrames(40);
+		Assert.Equal(1f, line.GetComponent<tk2dSprite>().color.a);
+		Assert.NotEqual(at, line.transform.localPosition);
+
+		hole.OnInit();
+		hole.CreateBonusEnemy(GameBonusHole.BONUS_OBJECT_TYPE.BIG, 0);
+		GameBonusEnemy big = main.transEnemy.GetComponentsInChildren<GameBonusEnemy>().Single();
+		Assert.True(Break(main, big));
+		Assert.Equal(4, main.transEnemy.GetComponentsInChildren<GameBonusEnemy>().Count(b => b.bonueEnemyType == GameBonusEnemy.BONUS_ENEMY_TYPE.NOMAL && b.transform.position.y > 0f));
+		long coin = main.player.coin;
+		hole.CreateBonusEnemy(GameBonusHole.BONUS_OBJECT_TYPE.TREASURE, 0);
+		Assert.True(Break(main, main.transEnemy.GetComponentsInChildren<GameBonusEnemy>().Single(b => b.bonueEnemyType == GameBonusEnemy.BONUS_ENEMY_TYPE.TREASURE)));
+		Assert.True(Play(main, () => main.player.coin >= coin + 10, 20));
+		warp.SetWarpEffect(false);
+		Engine.RunFrames(40);
+		Assert.False(line.gameObject.activeSelf);
+	}
+}
