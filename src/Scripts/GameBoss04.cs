@@ -287,7 +287,7 @@ public class GameBoss04 : GameEnemyBase
         //腕の動作が終わるまで抜ける
         foreach (GameBossBigArm arm in bossArm)
         {
-            if (arm.mMoveType != GameBossBigArm.MOVE_TYPE.CENTER)
+            if (arm.mMoveType != GameBossBigArm.MOVE_TYPE.NONE)
             {
                 return;
             }
@@ -369,7 +369,7 @@ public class GameBoss04 : GameEnemyBase
         //腕の動作が終わるまで抜ける
         foreach (GameBossBigArm arm in bossArm)
         {
-            if (arm.mMoveType != GameBossBigArm.MOVE_TYPE.CENTER)
+            if (arm.mMoveType != GameBossBigArm.MOVE_TYPE.NONE)
             {
                 return;
             }

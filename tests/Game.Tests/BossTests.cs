@@ -60,4 +60,33 @@ public class BossTests : Run, IDisposable
 		Engine.RunFrames(40);
 		Assert.False(line.gameObject.activeSelf);
 	}
+
+	/// <summary>The stage whose middle or final boss it is jumps to that boss's phase; the boss comes with its parts and
+	/// is fought until it is beaten (its points are scored), gets away (the stage leaves its phase without a kill), or
+	/// hits the last cat (game over with the boss still there).</summary>
+	[Theory]
+	[InlineData(1)]
+	[InlineData(2)]
+	[InlineData(3)]
+	[InlineData(4)]
+	[InlineData(5)]
+	[InlineData(8)]
+	[InlineData(9)]
+	[InlineData(10)]
+	[InlineData(11)]
+	public void BossIsFoughtUntilItIsBeatenOrGetsAway(int number)
+	{
+		MasterStage.Detail stage = MasterData.Instance.Stages.Details.First(s => s.StageLv == 1 && (s.MiddleBossId == number || s.FinalBossId == number));
+		GameMainController main = EnterStage(1, stage.StageNo, false);
+		if (stage.FinalBossId == number) main.stage.SetJump_StageBoss(); else main.stage.SetJump_MiddleBoss();
+		Type type = Engine.FindType("GameBoss" + number.ToString("00"));
+		GameEnemyBase boss = null;
+		Assert.True(Play(main, () => (boss = (GameEnemyBase)UnityEngine.Object.FindObjectOfType(type)) != null, 60));
+		Assert.NotEmpty(boss.GetComponentsInChildren<GameEnemyChildObjectBase>());
+		int point = boss.mPoint;
+		Assert.True(Play(main, () => !main.stage.BossPhase || State(main) == "GAMEOVER", 120));
+		bool beaten = main.player.destoryBossNum == 1, gotAway = !beaten && !main.stage.BossPhase;
+		Console.WriteLine("OUT: boss " + number + (beaten ? " beaten" : gotAway ? " got away" : " hit the last cat") + " at " + Time.time + "s");
+		Assert.True(beaten ? main.player.score >= point : gotAway || main.player.charaCount == 1);
+	}
 }

@@ -30,7 +30,7 @@ public class GameTests : Run, IDisposable
 		(T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public)?.GetValue(o)
 		?? (T)typeof(GameMainController).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 
-	static string State(GameMainController main) => Field<object>(main, "stateValue").ToString();
+	internal static string State(GameMainController main) => Field<object>(main, "stateValue").ToString();
 
 	static void Call<T>(Action<NetworkHandleHolder<T>> request) where T : MonoBehaviour
 	{
@@ -258,31 +258,5 @@ public class GameTests : Run, IDisposable
 		drop.Use(main.player.leaderPlayerChara.transform.position + new Vector3(0f, 150f, 0f), false);
 		Assert.True(Engine.RunUntil(() => { if (!drop.isUnuse) MoveTo(main, drop.transform.position.x); return drop.isUnuse; }, 600));
 		Engine.RunFrames(60);
-	}
-
-	static readonly (int stage, bool final, Type boss)[] Bosses =
-	{
-		(1, false, typeof(GameBoss01)), (1, true, typeof(GameBoss02)), (2, false, typeof(GameBoss03)), (2, true, typeof(GameBoss04)),
-		(3, true, typeof(GameBoss05)), (4, true, typeof(GameBoss08)), (5, true, typeof(GameBoss09)), (6, false, typeof(GameBoss10)),
-		(6, true, typeof(GameBoss11)),
-	};
-
-	[Fact]
-	public void EachBossAppearsWithItsPartsAndIsFoughtUntilItIsBeatenOrGetsAway()
-	{
-		Login();
-		foreach ((int stage, bool final, Type type) in Bosses)
-		{
-			GameMainController main = EnterStage(1, stage, false);
-			if (final) main.stage.SetJump_StageBoss(); else main.stage.SetJump_MiddleBoss();
-			GameEnemyBase boss = null;
-			Assert.True(Play(main, () => (boss = (GameEnemyBase)UnityEngine.Object.FindObjectOfType(type)) != null, 60));
-			Assert.NotEmpty(boss.GetComponentsInChildren<GameEnemyChildObjectBase>(true));
-			Play(main, () => !boss || State(main) == "GAMEOVER", 120);
-			bool beaten = main.player.destoryBossNum > 0 || State(main) == "BONUSGET" || State(main) == "STAGECLEAR";
-			bool gotAway = !beaten && (!boss || Field<tk2dTextMesh>(main.hudManager.PoUp_GameOverMessage, "dialogMessage").text == ConstData.GetString(ConstData.CONST_STRING.GAMEOVER_TEXT_01));
-			bool won = State(main) == "GAMEOVER" && !gotAway;
-			Assert.True(beaten || gotAway || won, type.Name + " still fights");
-		}
 	}
 }
