@@ -12,6 +12,8 @@ public class BossTests : Run, IDisposable
 	public BossTests()
 	{
 		Environment.SetEnvironmentVariable("GAME_SERVER", Server);
+		GameServerStandIn.MaintenanceBody = null;
+		GameServerStandIn.RequiredVersion = null;
 		GameHost.Boot();
 		Engine.RethrowScriptExceptions = true;
 		UnityEngine.Random.seed = 7;
