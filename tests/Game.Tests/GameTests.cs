@@ -40,7 +40,7 @@ public class GameTests : Run, IDisposable
 		Assert.Equal("Complete", outcome);
 	}
 
-	static void Login()
+	internal static void Login()
 	{
 		NetworkLoginManager login = NetworkLoginManager.Instance;
 		Call<NetworkLoginManager>(login.PostEntry);
@@ -53,7 +53,7 @@ public class GameTests : Run, IDisposable
 	}
 
 	/// <summary>Leaves the arguments of a play of the stage as the menu's play start does, and loads the stage scene.</summary>
-	static GameMainController EnterStage(int level, int stage, bool playStart)
+	internal static GameMainController EnterStage(int level, int stage, bool playStart, string scene = "Stage01")
 	{
 		if (playStart)
 		{
@@ -65,13 +65,13 @@ public class GameTests : Run, IDisposable
 		Global.Instance.GameArgument.Level = level;
 		Global.Instance.GameArgument.Stage = stage;
 		Global.Instance.GameArgument.CharacterId = 1;
-		Application.LoadLevel("Stage01");
+		Application.LoadLevel(scene);
 		Engine.RunFrames(3);
 		return GameMainController.GetInstance();
 	}
 
 	/// <summary>Drags a finger across the screen until the leader stands under x.</summary>
-	static void MoveTo(GameMainController main, float x)
+	internal static void MoveTo(GameMainController main, float x)
 	{
 		float finger = 320f;
 		Input.SetTouches(new Touch { position = new Vector2(finger, 200f), phase = TouchPhase.Began });
@@ -258,31 +258,5 @@ public class GameTests : Run, IDisposable
 		drop.Use(main.player.leaderPlayerChara.transform.position + new Vector3(0f, 150f, 0f), false);
 		Assert.True(Engine.RunUntil(() => { if (!drop.isUnuse) MoveTo(main, drop.transform.position.x); return drop.isUnuse; }, 600));
 		Engine.RunFrames(60);
-	}
-
-	static readonly (int stage, bool final, Type boss)[] Bosses =
-	{
-		(1, false, typeof(GameBoss01)), (1, true, typeof(GameBoss02)), (2, false, typeof(GameBoss03)), (2, true, typeof(GameBoss04)),
-		(3, true, typeof(GameBoss05)), (4, true, typeof(GameBoss08)), (5, true, typeof(GameBoss09)), (6, false, typeof(GameBoss10)),
-		(6, true, typeof(GameBoss11)),
-	};
-
-	[Fact]
-	public void EachBossAppearsWithItsPartsAndIsFoughtUntilItIsBeatenOrGetsAway()
-	{
-		Login();
-		foreach ((int stage, bool final, Type type) in Bosses)
-		{
-			GameMainController main = EnterStage(1, stage, false);
-			if (final) main.stage.SetJump_StageBoss(); else main.stage.SetJump_MiddleBoss();
-			GameEnemyBase boss = null;
-			Assert.True(Play(main, () => (boss = (GameEnemyBase)UnityEngine.Object.FindObjectOfType(type)) != null, 60));
-			Assert.NotEmpty(boss.GetComponentsInChildren<GameEnemyChildObjectBase>(true));
-			Play(main, () => !boss || State(main) == "GAMEOVER", 120);
-			bool beaten = main.player.destoryBossNum > 0 || State(main) == "BONUSGET" || State(main) == "STAGECLEAR";
-			bool gotAway = !beaten && (!boss || Field<tk2dTextMesh>(main.hudManager.PoUp_GameOverMessage, "dialogMessage").text == ConstData.GetString(ConstData.CONST_STRING.GAMEOVER_TEXT_01));
-			bool won = State(main) == "GAMEOVER" && !gotAway;
-			Assert.True(beaten || gotAway || won, type.Name + " still fights");
-		}
 	}
 }
