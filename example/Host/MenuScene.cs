@@ -200,6 +200,29 @@ public static class MenuScene
 		Tween<TweenPosition>(treasure.Baloon);
 		Tween<TweenScale>(treasure.TakarabakoOpenButton.gameObject);
 		Ends(treasure.ContentsPositionTweener, treasure, "OnFinishContentsPositionTweener", TweenDirections.LeftToCenter, TweenDirections.CenterToLeft);
+		// The treasure's opening: its background fades (the end calls OnTweenFinich), its contents scale, the box moves,
+		// shakes in its root, lights and whites out, then the telop; its card, coin and page bonus popups are hidden at
+		// the start, fade their background (the end calls OnTweenFinich) and scale and fade their contents; the coin
+		// popup's close calls the screen's OnDialogClose (the screen sets the other two).
+		MenuTreasureItemGet itemGet = treasure.itemGet;
+		itemGet.ContentsRoot.SetActive(false);
+		Ends(Tween<TweenAlpha>(itemGet.Background), itemGet, "OnTweenFinich");
+		Tween<TweenScale>(itemGet.ContentsRoot);
+		itemGet.Takarabako.AddComponent<UISprite>();
+		itemGet.Light.AddComponent<UISprite>();
+		Tween<TweenPosition>(itemGet.TakarabakoRoot);
+		Tween<TweenAlpha>(itemGet.Whiteout);
+		Tween<TweenPosition>(itemGet.Telop.gameObject);
+		foreach (MonoBehaviour popup in new MonoBehaviour[] { treasure.cardCollectionPopup, treasure.coinGetPopup, treasure.cardCollectionBonusPopup })
+		{
+			GameObject contents = Get<GameObject>(popup, popup is MenuTreasureCoinGetPopup ? "contentsRoot" : "contextsRoot"), background = Get<GameObject>(popup, "Background");
+			Ends(Tween<TweenAlpha>(background), popup, "OnTweenFinich");
+			Tween<TweenScale>(contents);
+			Tween<TweenAlpha>(contents);
+			contents.SetActive(false);
+			background.SetActive(false);
+		}
+		treasure.coinGetPopup.OnClose = new EventDelegate(treasure, "OnDialogClose");
 
 		// Card collection: a page of six cards, each with its new mark, face and number.
 		MenuCardCollectionManager collection = Get<MenuCardCollectionManager>(manager, "CardCollectionMenu");

@@ -352,6 +352,44 @@ public class MenuTests : Run
 		Assert.Equal((uint)GameServerStandIn.NotEnoughRescuedCats, treasure.menuTreasureNetworkManager.ReturnStatus);
 	}
 
+	/// <summary>The server's record of this user after many plays: cats for ten treasures and every card but the first
+	/// page's last, so that a treasure's card completes that page.</summary>
+	static void RescuedEnoughForTheLastCardOfPageOne()
+	{
+		var players = (System.Collections.IEnumerable)typeof(GameServerStandIn).GetField("players", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+		object player = players.Cast<object>().Single(p => (uint)p.GetType().GetField("Id").GetValue(p) == NetworkLoginManager.Instance.UserId);
+		player.GetType().GetField("CatRescuedNum").SetValue(player, 300u);
+		var cards = (System.Collections.Generic.HashSet<uint>)player.GetType().GetField("CardsOpen").GetValue(player);
+		foreach (int card in Enumerable.Range(1, 30).Where(c => c != 6)) cards.Add((uint)card);
+	}
+
+	[Fact]
+	public void TreasureWithThePagesLastCardOpensThatPagesCardCollectionBonus()
+	{
+		EnterMenu();
+		RescuedEnoughForTheLastCardOfPageOne();
+		Restart();
+		MenuManager menu = EnterMenu();
+		One<MenuCockpitPanel>().OnClickSubMenuButton();
+		Opened<MenuSubMenuOpenTypeDialogManager>().OnClickTreasureButton();
+		Until(() => menu.CurrentMenuId == MenuId.Treasure);
+		MenuTreasureManager treasure = One<MenuTreasureManager>();
+		MenuCardCollectionBonusPopup bonus = treasure.cardCollectionBonusPopup;
+		for (int opened = 0; opened < 10 && !bonus.contextsRoot.activeSelf; opened++)   // a treasure holds the card or, else, coins
+		{
+			Until(() => treasure.TakarabakoOpenButton.gameObject.activeInHierarchy);
+			treasure.OnTakarabakoOpenButton();
+			Until(() => treasure.cardCollectionPopup.contextsRoot.activeSelf || treasure.coinGetPopup.contentsRoot.activeSelf);
+			Engine.RunFrames(60);
+			if (treasure.cardCollectionPopup.contextsRoot.activeSelf) treasure.cardCollectionPopup.BackButtonClick();
+			else treasure.coinGetPopup.OKButtonClick();
+			Until(() => !treasure.cardCollectionPopup.contextsRoot.activeSelf && !treasure.coinGetPopup.contentsRoot.activeSelf);
+		}
+		Assert.True(bonus.contextsRoot.activeSelf);
+		Assert.Equal("カード図鑑  1ページ目", bonus.PageNumMessageLabel.text);
+		Assert.Equal(MasterData.Instance.treasureCompleteBonus.FindPage(1).bonusNum.ToString(), bonus.GetItemNumLabel.text);
+	}
+
 	[Fact]
 	public void HomeShowsTheServersDailyMissionAndTheTrickListShowsTheMastersTricks()
 	{
