@@ -243,8 +243,8 @@ public class MenuRankingManager : MonoBehaviour {
 						Manager.ConnectingIndicatorStop();
 						
 						//globalランキングを更新して表示を切り替える
-						UpdateGlobalRanking();
 						SwitchView(ViewType.Global);
+						UpdateGlobalRanking();
 					}, 
 					//error
 					(NetworkLoginManager manager) => {

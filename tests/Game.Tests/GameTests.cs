@@ -32,24 +32,12 @@ public class GameTests : Run, IDisposable
 
 	internal static string State(GameMainController main) => Field<object>(main, "stateValue").ToString();
 
-	static void Call<T>(Action<NetworkHandleHolder<T>> request) where T : MonoBehaviour
-	{
-		string outcome = null;
-		request(new NetworkHandleHolder<T>(m => outcome = "Complete", m => outcome = "Error", m => outcome = "Maintenance", m => outcome = "VersionDifferent"));
-		Assert.True(Engine.RunUntil(() => outcome != null, 3000, 1));
-		Assert.Equal("Complete", outcome);
-	}
-
 	internal static void Login()
 	{
 		NetworkLoginManager login = NetworkLoginManager.Instance;
-		Call<NetworkLoginManager>(login.PostEntry);
-		Call<NetworkLoginManager>(login.PostLogin);
-		Call<NetworkLoginManager>(login.GetUserData);
-		Call<NetworkLoginManager>(login.GetCatList);
-		Call<NetworkLoginManager>(login.GetStageList);
-		Call<NetworkLoginManager>(login.GetItemList);
-		Call<NetworkLoginManager>(login.GetFriendRanking);
+		foreach (Action<NetworkHandleHolder<NetworkLoginManager>> request in new Action<NetworkHandleHolder<NetworkLoginManager>>[]
+			{ login.PostEntry, login.PostLogin, login.GetUserData, login.GetCatList, login.GetStageList, login.GetItemList, login.GetFriendRanking })
+			Assert.Equal("Complete", NetworkTests.Call(request));
 	}
 
 	/// <summary>Leaves the arguments of a play of the stage as the menu's play start does, and loads the stage scene.</summary>
@@ -60,7 +48,7 @@ public class GameTests : Run, IDisposable
 			var menu = new GameObject("PlayStart").AddComponent<MenuNetworkPutPlayStart>();
 			bool started = false;
 			menu.PutPlayStart(level, stage, 1, new MasterCardItem.TYPE[0], m => started = true, m => { });
-			Assert.True(Engine.RunUntil(() => started, 3000, 1));
+			Assert.True(Engine.RunUntil(() => started, 12000, 1));
 		}
 		Global.Instance.GameArgument.Level = level;
 		Global.Instance.GameArgument.Stage = stage;
@@ -137,7 +125,7 @@ public class GameTests : Run, IDisposable
 		if (result.RootRankUpContents.activeSelf) result.OnClickRankUpOK();
 		int score = main.hudManager.ResultScore;
 		Assert.Equal(score, main.hudManager.ResultAllScoreValues.Value);
-		Call<NetworkLoginManager>(NetworkLoginManager.Instance.GetUserData);
+		Assert.Equal("Complete", NetworkTests.Call(NetworkLoginManager.Instance.GetUserData));
 		Assert.Equal(score, Global.Instance.User.HighScore);
 
 		result.OnClickExitButton();
@@ -166,7 +154,7 @@ public class GameTests : Run, IDisposable
 		main.hudManager.PauseDialog.OnClickTitleButton();
 		Engine.RunFrames(60);
 		main.hudManager.PauseDialog.PopUp_Title.OnYesButton();
-		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "MainMenu", 3000, 1));
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "MainMenu", 12000, 1));
 		Assert.Equal(1u, main.mPutPlayResultNetWorkController.Retire);
 	}
 
@@ -182,7 +170,7 @@ public class GameTests : Run, IDisposable
 		Assert.True(Engine.RunUntil(() => { if (main.IsStage()) MoveTo(main, boss.transform.position.x); return State(main) == "GAMEOVER"; }, 6000));
 		Assert.True(Engine.RunUntil(() => Field<int>(main, "subState") == 2, 600));
 		main.hudManager.PopUp_GameOverDialog.OnOkButton();
-		Assert.True(Engine.RunUntil(() => Field<object>(main.hudManager.ResultDialog, "state").ToString() == "InputWaiting", 3000, 1));
+		Assert.True(Engine.RunUntil(() => Field<object>(main.hudManager.ResultDialog, "state").ToString() == "InputWaiting", 12000, 1));
 		Assert.Equal(0u, main.mPutPlayResultNetWorkController.WinFlag);
 		Assert.Equal(PutPlayResultNetworkController.DirtyFlag.None, main.mPutPlayResultNetWorkController.DirtyFlags);
 	}

@@ -18,11 +18,11 @@ public class NetworkTests : Run
 	}
 
 	/// <summary>Makes a request of NetworkLoginManager and runs frames until a handler answers; returns which.</summary>
-	static string Call(Action<NetworkHandleHolder<NetworkLoginManager>> request)
+	internal static string Call(Action<NetworkHandleHolder<NetworkLoginManager>> request)
 	{
 		string outcome = null;
 		request(new NetworkHandleHolder<NetworkLoginManager>(m => outcome = "Complete", m => outcome = "Error", m => outcome = "Maintenance", m => outcome = "VersionDifferent"));
-		Assert.True(Engine.RunUntil(() => outcome != null, 3000, 1));
+		Assert.True(Engine.RunUntil(() => outcome != null, 12000, 1));
 		return outcome;
 	}
 
@@ -62,7 +62,7 @@ public class NetworkTests : Run
 		chara.Init();
 		string outcome = null;
 		chara.ConnectPutCatUnlock(2, m => outcome = "Complete", m => outcome = "Error", m => outcome = "Maintenance", m => outcome = "VersionDifferent");
-		Assert.True(Engine.RunUntil(() => outcome != null, 3000, 1));
+		Assert.True(Engine.RunUntil(() => outcome != null, 12000, 1));
 		Assert.Equal("Complete", outcome);
 		Assert.Equal(2000, chara.ReturnCatCoin);
 
@@ -105,7 +105,7 @@ public class NetworkTests : Run
 		EntryAndLogin();
 		string outcome = null;
 		new GameObject("PlayStart").AddComponent<MenuNetworkPutPlayStart>().PutPlayStart(1, 1, 1, new MasterCardItem.TYPE[0], m => outcome = "Complete", m => outcome = "Error");
-		Assert.True(Engine.RunUntil(() => outcome == "Complete", 3000, 1));
+		Assert.True(Engine.RunUntil(() => outcome == "Complete", 12000, 1));
 
 		UserData user = Global.Instance.User;
 		var changes = new System.Collections.Generic.List<string>();

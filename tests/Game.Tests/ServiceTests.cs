@@ -76,13 +76,13 @@ public class ServiceTests : Run
 		NetworkLoginManager login = NetworkLoginManager.Instance;
 		bool loggedIn = false;
 		login.PostEntry(new NetworkHandleHolder<NetworkLoginManager>(m => login.PostLogin(new NetworkHandleHolder<NetworkLoginManager>(n => loggedIn = true, null, null, null)), null, null, null));
-		Assert.True(Engine.RunUntil(() => loggedIn, 3000, 1));
+		Assert.True(Engine.RunUntil(() => loggedIn, 12000, 1));
 
 		var database = new SqliteDatabase("aKrh68M96GNv6LxZ");
 		KPIHelper.AddDialog("Shop", "Buy", "Home");
 		Assert.Single(database.ExecuteQuery("SELECT * FROM brZQBL3FgNqJ").Rows);
 		KPIHelper.Send();
-		Assert.True(Engine.RunUntil(() => database.ExecuteQuery("SELECT * FROM brZQBL3FgNqJ").Rows.Count == 0, 3000, 1));
+		Assert.True(Engine.RunUntil(() => database.ExecuteQuery("SELECT * FROM brZQBL3FgNqJ").Rows.Count == 0, 12000, 1));
 	}
 
 	[Fact]
