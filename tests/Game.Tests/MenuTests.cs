@@ -65,16 +65,17 @@ public class MenuTests : Run
 	}
 
 	[Fact]
-	public void MaintenanceScreenShowsTheServersNoticeAndItsStartButtonGoesToTheTitle()
+	public void InMaintenanceTheStartComesBackFromTheMenusLoginToTheMaintenanceScreenWithTheServersNotice()
 	{
+		EnterMenu();
+		Restart();
 		GameServerStandIn.MaintenanceBody = "ただいまメンテナンス中です";
-		GameHost.Boot();
+		TapStart();
+		Until(() => Application.loadedLevelName == "MainMenu");
+		Until(() => Application.loadedLevelName == "Maintenance");
 		UILabel notice = Find<UILabel>("MaintenanceLabel");
 		Until(() => notice.text != "");
 		Assert.Equal("ただいまメンテナンス中です", notice.text);
-
-		One<MaintenanceManager>().OnClickStartButton();
-		Until(() => Application.loadedLevelName == "Title", 600);
 	}
 
 	[Fact]
