@@ -78,21 +78,7 @@ public static class GameHost
 			foreach (GameObject root in Engine.BuildScene(objects))
 				foreach (var values in SceneValues) if (root.GetComponent(values.Key) is Component c) values.Value(c);
 		}
-		else
-		{
-			var roots = new List<GameObject>();
-			foreach (Type t in objects)
-			{
-				var go = new GameObject(t.Name);
-				go.SetActive(false);
-				go.AddComponent(t);
-				roots.Add(go);
-			}
-			foreach (GameObject go in roots) Engine.FillReferences(go);
-			data(roots.ToArray());
-			foreach (GameObject go in roots) Engine.FillReferences(go);
-			foreach (GameObject go in roots) go.SetActive(true);
-		}
+		else Engine.BuildScene(objects, null, data);
 	}
 
 	/// <summary>Runs frames until the game quits or the count is reached.</summary>

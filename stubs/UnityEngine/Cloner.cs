@@ -159,22 +159,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Builds a scene's objects: one root per type, all filled before any of them wakes.</summary>
-		public static GameObject[] BuildScene(params Type[] managers)
-		{
-			var roots = new List<GameObject>();
-			foreach (Type t in managers)
-			{
-				var go = new GameObject(t.Name);
-				go.SetActive(false);
-				go.AddComponent(t);
-				roots.Add(go);
-			}
-			foreach (GameObject go in roots) FillReferences(go);
-			foreach (GameObject go in roots) go.SetActive(true);
-			return roots.ToArray();
-		}
-
 		static int Depth(Transform t) { int d = 0; for (; t.parent != null; t = t.parent) d++; return d; }
 
 		static object Make(Component holder, Type t, string name, Queue<Component> queue)

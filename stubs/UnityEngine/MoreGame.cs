@@ -41,9 +41,10 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Builds a scene's objects: one root per type; where the scene's data (a JSON object of root name to object
-		/// data) has the root, its children, components and field values are built from it; then all are filled and woken.
+		/// data) has the root, its children, components and field values are built from it; then all are filled, the
+		/// host's wiring (if any) is applied to the roots and what it added is filled, and all are woken.
 		/// </summary>
-		public static GameObject[] BuildScene(Type[] managers, string data)
+		public static GameObject[] BuildScene(Type[] managers, string data = null, Action<GameObject[]> wire = null)
 		{
 			JsonObject scene = data == null ? new JsonObject() : JsonNode.Parse(data).AsObject();
 			var roots = new List<GameObject>();
@@ -62,6 +63,11 @@ namespace UnityEngine
 				ApplyFields(go, fields);
 			}
 			foreach (GameObject go in roots) FillReferences(go);
+			if (wire != null)
+			{
+				wire(roots.ToArray());
+				foreach (GameObject go in roots) FillReferences(go);
+			}
 			foreach (GameObject go in roots) go.SetActive(true);
 			return roots.ToArray();
 		}

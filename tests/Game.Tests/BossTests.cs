@@ -5,27 +5,9 @@ using Xunit;
 using static GameTests;
 
 /// <summary>The game scene's bonus stage and bosses, against the game server stand-in.</summary>
-public class BossTests : Run, IDisposable
+public class BossTests : GameRun
 {
-	static readonly string Server = GameServerStandIn.Start();
-
-	public BossTests()
-	{
-		Environment.SetEnvironmentVariable("GAME_SERVER", Server);
-		GameServerStandIn.MaintenanceBody = null;
-		GameServerStandIn.RequiredVersion = null;
-		GameHost.Boot();
-		Engine.RethrowScriptExceptions = true;
-		UnityEngine.Random.seed = 7;
-		Login();
-	}
-
-	public new void Dispose()
-	{
-		Engine.RethrowScriptExceptions = false;
-		Input.SetTouches();
-		base.Dispose();
-	}
+	public BossTests() => Login();
 
 	/// <summary>Stands under the block until the cats' shots break it.</summary>
 	static bool Break(GameMainController main, GameBonusEnemy block) =>

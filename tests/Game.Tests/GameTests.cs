@@ -4,16 +4,11 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The game scene (GameMainController and what it holds) playing stages, against the game server stand-in.</summary>
-public class GameTests : Run, IDisposable
+/// <summary>A run of the game scene: the game started, script exceptions thrown into the test, a fixed random seed.</summary>
+public abstract class GameRun : ServerRun, IDisposable
 {
-	static readonly string Server = GameServerStandIn.Start();
-
-	public GameTests()
+	protected GameRun()
 	{
-		Environment.SetEnvironmentVariable("GAME_SERVER", Server);
-		GameServerStandIn.MaintenanceBody = null;
-		GameServerStandIn.RequiredVersion = null;
 		GameHost.Boot();
 		Engine.RethrowScriptExceptions = true;
 		UnityEngine.Random.seed = 7;
@@ -25,7 +20,11 @@ public class GameTests : Run, IDisposable
 		Input.SetTouches();
 		base.Dispose();
 	}
+}
 
+/// <summary>The game scene (GameMainController and what it holds) playing stages, against the game server stand-in.</summary>
+public class GameTests : GameRun
+{
 	internal static T Field<T>(object o, string name) =>
 		(T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public)?.GetValue(o)
 		?? (T)typeof(GameMainController).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
@@ -48,7 +47,7 @@ public class GameTests : Run, IDisposable
 			var menu = new GameObject("PlayStart").AddComponent<MenuNetworkPutPlayStart>();
 			bool started = false;
 			menu.PutPlayStart(level, stage, 1, new MasterCardItem.TYPE[0], m => started = true, m => { });
-			Assert.True(Engine.RunUntil(() => started, 12000, 1));
+			Until(() => started);
 		}
 		Global.Instance.GameArgument.Level = level;
 		Global.Instance.GameArgument.Stage = stage;
@@ -154,7 +153,7 @@ public class GameTests : Run, IDisposable
 		main.hudManager.PauseDialog.OnClickTitleButton();
 		Engine.RunFrames(60);
 		main.hudManager.PauseDialog.PopUp_Title.OnYesButton();
-		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "MainMenu", 12000, 1));
+		Until(() => Application.loadedLevelName == "MainMenu");
 		Assert.Equal(1u, main.mPutPlayResultNetWorkController.Retire);
 	}
 
@@ -170,7 +169,7 @@ public class GameTests : Run, IDisposable
 		Assert.True(Engine.RunUntil(() => { if (main.IsStage()) MoveTo(main, boss.transform.position.x); return State(main) == "GAMEOVER"; }, 6000));
 		Assert.True(Engine.RunUntil(() => Field<int>(main, "subState") == 2, 600));
 		main.hudManager.PopUp_GameOverDialog.OnOkButton();
-		Assert.True(Engine.RunUntil(() => Field<object>(main.hudManager.ResultDialog, "state").ToString() == "InputWaiting", 12000, 1));
+		Until(() => Field<object>(main.hudManager.ResultDialog, "state").ToString() == "InputWaiting");
 		Assert.Equal(0u, main.mPutPlayResultNetWorkController.WinFlag);
 		Assert.Equal(PutPlayResultNetworkController.DirtyFlag.None, main.mPutPlayResultNetWorkController.DirtyFlags);
 	}

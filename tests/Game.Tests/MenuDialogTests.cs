@@ -4,28 +4,18 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The menu scene's dialogs as a player reaches them (the host's "MainMenu", then the screens' own taps), against the game server stand-in.</summary>
-public class MenuDialogTests : Run
+public class MenuDialogTests : ServerRun
 {
-	static readonly string Server = GameServerStandIn.Start();
 	MenuManager menu;
 
-	public MenuDialogTests()
-	{
-		Environment.SetEnvironmentVariable("GAME_SERVER", Server);
-		GameServerStandIn.MaintenanceBody = null;
-		GameServerStandIn.RequiredVersion = null;
-	}
-
 	static T Find<T>() where T : Component => Engine.Roots().SelectMany(g => g.GetComponentsInChildren<T>(true)).First();
-
-	static void Wait(Func<bool> condition) => Assert.True(Engine.RunUntil(condition, 12000, 1), string.Join("\n", Engine.ScriptExceptions));
 
 	/// <summary>Starts the game as a new user (or the saved one) and goes from the title to the menu scene.</summary>
 	void OpenMenu()
 	{
 		GameHost.Boot();
 		Application.LoadLevel("Title");
-		Wait(() => Application.loadedLevelName == "MainMenu");
+		Until(() => Application.loadedLevelName == "MainMenu");
 		menu = Find<MenuManager>();
 	}
 
@@ -35,7 +25,7 @@ public class MenuDialogTests : Run
 		OpenMenu();
 		var bonus = Find<MenuLoginBonusDialogManager>();
 		bool bonusShown = !Global.Instance.User.LoginData.IsBonusAvailable;
-		Wait(() =>
+		Until(() =>
 		{
 			foreach (MenuBaseDialog d in Engine.Roots().SelectMany(g => g.GetComponentsInChildren<MenuBaseDialog>()).Where(d => d.IsOpen()).ToList())
 				if (d is MenuInformationManager info) info.OnClickClose();
@@ -52,9 +42,9 @@ public class MenuDialogTests : Run
 		var table = Find<MenuLoginBonusTableDialogManager>();
 		var bonus = Find<MenuLoginBonusDialogManager>();
 		var info = Find<MenuInformationManager>();
-		Wait(() => info.IsOpen());
+		Until(() => info.IsOpen());
 		info.OnClickClose();
-		Wait(() => bonus.IsOpen());
+		Until(() => bonus.IsOpen());
 		UserLoginData login = Global.Instance.User.LoginData;
 		Assert.Equal("ログインボーナス" + login.DaysCount + "回目！", table.LabelBonusMessage.text);
 		Assert.True(table.Stamps[login.DaysCount - 1].activeSelf);
@@ -73,13 +63,13 @@ public class MenuDialogTests : Run
 		Find<MenuSubMenuOpenTypeDialogManager>().OnClickShopButton();
 		var shop = Find<MenuShopDialogManager>();
 		GameObject coins = null, gems = null;
-		Wait(() => (coins = GameObject.Find("nekocoin0")) != null && (gems = GameObject.Find("kinmaguro0")) != null);
+		Until(() => (coins = GameObject.Find("nekocoin0")) != null && (gems = GameObject.Find("kinmaguro0")) != null);
 		UserShopList.CoinItemData offer = Global.Instance.User.Shop.Details.CoinItemList[0];
 		int coin = Global.Instance.User.Coin, gem = Global.Instance.User.Gem;
 
 		shop.OnClickBuyButton(coins);
 		var bought = Find<MenuShopBuyManager>();
-		Wait(() => bought.IsOpen());
+		Until(() => bought.IsOpen());
 		Assert.Equal(offer.Quantity.ToString(), GameObjectUtil.FindChildObjectComponent<UILabel>(bought.gameObject, "quantity_").text);
 		Assert.Equal((coin + offer.Quantity, gem - offer.Price), (Global.Instance.User.Coin, Global.Instance.User.Gem));
 		Assert.Equal(Global.Instance.User.Coin.ToString(), Find<MenuStatusBar>().LabelCoin.text);
@@ -87,10 +77,10 @@ public class MenuDialogTests : Run
 		bought.OnClickCloseButton();
 		Find<MenuSubMenuOpenTypeDialogManager>().Open();
 		Find<MenuSubMenuOpenTypeDialogManager>().OnClickShopButton();
-		Wait(() => (gems = GameObject.Find("kinmaguro0")) != null);
+		Until(() => (gems = GameObject.Find("kinmaguro0")) != null);
 		shop.OnClickBuyButton(gems);
 		var message = Find<MenuDialogMessageBoxHandler>();
-		Wait(() => message.GetComponent<MenuBaseDialog>().IsOpen());
+		Until(() => message.GetComponent<MenuBaseDialog>().IsOpen());
 		Assert.StartsWith(MasterData.Instance.ErrorMessage.FindMessage(MasterErrorMessage.MessageId.ConnectionError).Text, GameObjectUtil.FindChildObjectComponent<UILabel>(message.gameObject, "LabelMessage").text);
 		Assert.Equal(gem - offer.Price, Global.Instance.User.Gem);
 	}
@@ -105,30 +95,30 @@ public class MenuDialogTests : Run
 		options.Open();
 		options.OnClickCampaign();
 		var campaigns = Find<MenuCampaignDialogManager>();
-		Wait(() => campaigns.IsOpen());
+		Until(() => campaigns.IsOpen());
 		campaigns.OnClickCampainItem(campaigns.GetComponentInChildren<UIGrid>().transform.GetChild(0).gameObject);
 		var input = Find<MenuCampaignInputManager>();
 		input.transform.Find("CodeInput").GetComponent<UIInput>().value = "MITCHIRI";
 		input.OnCodeChanged();
 		input.OnClickSendCode();
-		Wait(() => input.transform.Find("DialogOK").GetComponent<MenuBaseDialog>().IsOpen());
+		Until(() => input.transform.Find("DialogOK").GetComponent<MenuBaseDialog>().IsOpen());
 		string campaign = Label(input, "CampainName").text;
 		int present = int.Parse(Label(input, "PresentNum").text), coin = Global.Instance.User.Coin;
 
 		Find<MenuStatusBar>().OnClickMessageBoxButton();
 		var mailBox = Find<MenuMailBoxDialogManager>();
-		Wait(() => mailBox.IsOpen());
+		Until(() => mailBox.IsOpen());
 		Transform list = mailBox.GetComponentInChildren<UIGrid>().transform;
 		int mails = list.childCount;
 		Assert.Equal(Global.Instance.User.PostCount, mails);
 		mailBox.OnClickMailBoxItemOpenButton(list.Cast<Transform>().Single(m => Label(m, "labelSubject").text == campaign).gameObject);
 		var view = Find<MenuMailViewManager>();
-		Wait(() => view.IsOpen());
+		Until(() => view.IsOpen());
 		Assert.StartsWith("アイテムを受け取りましたにゃ！\n\n" + campaign, Label(view, "m_messageText").text);
 		Assert.Equal(coin + present, Global.Instance.User.Coin);
 
 		view.OnClickButtonDelete();
-		Wait(() => mailBox.IsOpen());
+		Until(() => mailBox.IsOpen());
 		Assert.Equal(mails - 1, list.childCount);
 		Assert.DoesNotContain(list.Cast<Transform>(), m => Label(m, "labelSubject").text == campaign);
 	}

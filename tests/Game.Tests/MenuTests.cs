@@ -4,20 +4,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The maintenance and menu scenes as a player reaches them, against the game server stand-in.</summary>
-public class MenuTests : Run
+public class MenuTests : ServerRun
 {
-	static readonly string Server = GameServerStandIn.Start();
-
-	public MenuTests()
-	{
-		Environment.SetEnvironmentVariable("GAME_SERVER", Server);
-		GameServerStandIn.MaintenanceBody = null;
-		GameServerStandIn.RequiredVersion = null;
-	}
 
 	static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 	static T One<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
-	static void Until(Func<bool> condition, int frames = 12000) => Assert.True(Engine.RunUntil(condition, frames, 1), string.Join("\n", Engine.ScriptExceptions));
 
 	/// <summary>Waits until the tween has started and come to its end.</summary>
 	static void Played(UITweener tween)

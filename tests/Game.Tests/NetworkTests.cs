@@ -3,16 +3,12 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The game's network layer (NetworkLoginManager, MenuNetworkBase) against the game server stand-in on loopback.</summary>
-public class NetworkTests : Run
+public class NetworkTests : ServerRun
 {
-	static readonly string Server = GameServerStandIn.Start();
 	readonly NetworkLoginManager login;
 
 	public NetworkTests()
 	{
-		Environment.SetEnvironmentVariable("GAME_SERVER", Server);
-		GameServerStandIn.MaintenanceBody = null;
-		GameServerStandIn.RequiredVersion = null;
 		GameHost.Boot();
 		login = NetworkLoginManager.Instance;
 	}
@@ -22,7 +18,7 @@ public class NetworkTests : Run
 	{
 		string outcome = null;
 		request(new NetworkHandleHolder<NetworkLoginManager>(m => outcome = "Complete", m => outcome = "Error", m => outcome = "Maintenance", m => outcome = "VersionDifferent"));
-		Assert.True(Engine.RunUntil(() => outcome != null, 12000, 1));
+		Until(() => outcome != null);
 		return outcome;
 	}
 
@@ -62,7 +58,7 @@ public class NetworkTests : Run
 		chara.Init();
 		string outcome = null;
 		chara.ConnectPutCatUnlock(2, m => outcome = "Complete", m => outcome = "Error", m => outcome = "Maintenance", m => outcome = "VersionDifferent");
-		Assert.True(Engine.RunUntil(() => outcome != null, 12000, 1));
+		Until(() => outcome != null);
 		Assert.Equal("Complete", outcome);
 		Assert.Equal(2000, chara.ReturnCatCoin);
 
@@ -105,7 +101,7 @@ public class NetworkTests : Run
 		EntryAndLogin();
 		string outcome = null;
 		new GameObject("PlayStart").AddComponent<MenuNetworkPutPlayStart>().PutPlayStart(1, 1, 1, new MasterCardItem.TYPE[0], m => outcome = "Complete", m => outcome = "Error");
-		Assert.True(Engine.RunUntil(() => outcome == "Complete", 12000, 1));
+		Until(() => outcome == "Complete");
 
 		UserData user = Global.Instance.User;
 		var changes = new System.Collections.Generic.List<string>();

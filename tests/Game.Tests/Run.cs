@@ -25,3 +25,19 @@ public abstract class Run : IDisposable
 		if (Directory.Exists(PrefsFolder)) Directory.Delete(PrefsFolder, true);
 	}
 }
+
+/// <summary>A run against the game server stand-in on loopback, open and at the game's version.</summary>
+public abstract class ServerRun : Run
+{
+	static readonly string Server = GameServerStandIn.Start();
+
+	protected ServerRun()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER", Server);
+		GameServerStandIn.MaintenanceBody = null;
+		GameServerStandIn.RequiredVersion = null;
+	}
+
+	/// <summary>Runs frames until the condition holds (the server's answers take real time); fails with the scripts' exceptions.</summary>
+	protected static void Until(Func<bool> condition, int frames = 12000) => Assert.True(Engine.RunUntil(condition, frames, 1), string.Join("\n", Engine.ScriptExceptions));
+}

@@ -4,15 +4,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The platform services (audio, billing, Facebook, ads, KPI, notifications, downloads, achievements) through the game's classes.</summary>
-public class ServiceTests : Run
+public class ServiceTests : ServerRun
 {
-	static readonly string Server = GameServerStandIn.Start();
 
 	public ServiceTests()
 	{
-		Environment.SetEnvironmentVariable("GAME_SERVER", Server);
-		GameServerStandIn.MaintenanceBody = null;
-		GameServerStandIn.RequiredVersion = null;
 		GameHost.Boot();
 	}
 
@@ -76,13 +72,13 @@ public class ServiceTests : Run
 		NetworkLoginManager login = NetworkLoginManager.Instance;
 		bool loggedIn = false;
 		login.PostEntry(new NetworkHandleHolder<NetworkLoginManager>(m => login.PostLogin(new NetworkHandleHolder<NetworkLoginManager>(n => loggedIn = true, null, null, null)), null, null, null));
-		Assert.True(Engine.RunUntil(() => loggedIn, 12000, 1));
+		Until(() => loggedIn);
 
 		var database = new SqliteDatabase("aKrh68M96GNv6LxZ");
 		KPIHelper.AddDialog("Shop", "Buy", "Home");
 		Assert.Single(database.ExecuteQuery("SELECT * FROM brZQBL3FgNqJ").Rows);
 		KPIHelper.Send();
-		Assert.True(Engine.RunUntil(() => database.ExecuteQuery("SELECT * FROM brZQBL3FgNqJ").Rows.Count == 0, 12000, 1));
+		Until(() => database.ExecuteQuery("SELECT * FROM brZQBL3FgNqJ").Rows.Count == 0);
 	}
 
 	[Fact]
