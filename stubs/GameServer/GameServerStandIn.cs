@@ -40,7 +40,7 @@ public static partial class GameServerStandIn
     /// <summary>Not null: the server is in maintenance, with this notice.</summary>
     public static string MaintenanceBody;
 
-    /// <summary>Not null: a request naming another application version is refused.</summary>
+    /// <summary>Not null: a request naming another application version is refused (not the store URL, which an old version asks for).</summary>
     public static string RequiredVersion;
 
     static WebApplication app;
@@ -103,7 +103,7 @@ public static partial class GameServerStandIn
             try
             {
                 if (MaintenanceBody != null && api != "get_maintenance_info") throw new Refused(InMaintenance);
-                if (RequiredVersion != null && call.Form.ContainsKey("version") && call["version"] != RequiredVersion) throw new Refused(VersionMismatch);
+                if (RequiredVersion != null && api != "get_store_url" && call.Form.ContainsKey("version") && call["version"] != RequiredVersion) throw new Refused(VersionMismatch);
                 if (!withoutUser.Contains(api)) call.Player = Authenticate(call["user_id"], call["api_key"]);
                 fields = handler(call);
             }

@@ -27,6 +27,7 @@ public class MenuDialogTests : ServerRun
 		bool bonusShown = !Global.Instance.User.LoginData.IsBonusAvailable;
 		Until(() =>
 		{
+			MenuTests.SkipPrologue(menu);
 			foreach (MenuBaseDialog d in Engine.Roots().SelectMany(g => g.GetComponentsInChildren<MenuBaseDialog>()).Where(d => d.IsOpen()).ToList())
 				if (d is MenuInformationManager info) info.OnClickClose();
 				else if (d is MenuLoginBonusTableDialogManager table) { if (bonusShown && bonus.IsClose()) { table.BuildCloseFlag(); table.OnClickCloseButton(); } }
@@ -42,7 +43,7 @@ public class MenuDialogTests : ServerRun
 		var table = Find<MenuLoginBonusTableDialogManager>();
 		var bonus = Find<MenuLoginBonusDialogManager>();
 		var info = Find<MenuInformationManager>();
-		Until(() => info.IsOpen());
+		Until(() => { MenuTests.SkipPrologue(menu); return info.IsOpen(); });
 		info.OnClickClose();
 		Until(() => bonus.IsOpen());
 		UserLoginData login = Global.Instance.User.LoginData;

@@ -47,12 +47,44 @@ public class MenuTests : ServerRun
 		MenuManager menu = One<MenuManager>();
 		Until(() =>
 		{
+			SkipPrologue(menu);
 			MenuBaseDialog open = UnityEngine.Object.FindObjectsOfType<MenuBaseDialog>().Where(d => d.IsOpen()).OrderBy(d => d is MenuLoginBonusTableDialogManager).FirstOrDefault();
 			if (open is MenuInformationManager information) information.OnClickClose();
 			else open?.OnClickCloseButton();
 			return menu.CurrentMenuId == MenuId.Home;
 		});
 		return menu;
+	}
+
+	internal static MenuPrologueManager Prologue(MenuManager menu) => GameTests.Field<MenuPrologueManager>(menu, "dialogPrologue");
+
+	/// <summary>Skips the prologue that a player who has cleared no stage sees at the menu's start, once its first page shows.</summary>
+	internal static void SkipPrologue(MenuManager menu)
+	{
+		if (Prologue(menu).IsNowOpen) Prologue(menu).OnSkipButton();
+	}
+
+	const string StoreUrl = "market://details?id=jp.pritazo.mitchiribowl";
+
+	[Fact]
+	public void ANewPlayersEntryInMaintenanceGoesToTheMaintenanceScreenAndWithAnOldVersionOpensTheStoresPage()
+	{
+		GameServerStandIn.MaintenanceBody = "ただいまメンテナンス中です";
+		TapStart();
+		Until(() => Application.loadedLevelName == "Title");
+		Until(() => Application.loadedLevelName == "Maintenance");
+		UILabel notice = Find<UILabel>("MaintenanceLabel");
+		Until(() => notice.text != "");
+		Assert.Equal("ただいまメンテナンス中です", notice.text);
+
+		GameServerStandIn.MaintenanceBody = null;
+		GameServerStandIn.RequiredVersion = "9.9.9";
+		int opened = Application.OpenedUrls.Count;
+		One<MaintenanceManager>().OnClickStartButton();
+		Until(() => Application.OpenedUrls.Count > opened);
+		Assert.Equal(StoreUrl, Application.OpenedUrls.Last());
+		Engine.RunFrames(30);
+		Assert.Equal("Title", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -67,12 +99,29 @@ public class MenuTests : ServerRun
 		UILabel notice = Find<UILabel>("MaintenanceLabel");
 		Until(() => notice.text != "");
 		Assert.Equal("ただいまメンテナンス中です", notice.text);
+
+		GameServerStandIn.MaintenanceBody = null;   // and with an old version, the menu's answer opens the store's page that the title asked for
+		GameServerStandIn.RequiredVersion = "9.9.9";
+		Global.Instance.StoreURL = null;
+		One<MaintenanceManager>().OnClickStartButton();
+		MenuBaseDialog versionDifferent = Opened<MenuBaseDialog>(d => d.GetComponent<MenuDialogMessageBoxHandler>() != null);
+		versionDifferent.GetComponent<MenuDialogMessageBoxHandler>().OnClickOK();
+		Until(() => Application.OpenedUrls.LastOrDefault() == StoreUrl);
 	}
 
 	[Fact]
 	public void MenuStartLogsInLoadsTheDataAndShowsTheStartUpDialogsThenHome()
 	{
 		TapStart();
+		Until(() => Application.loadedLevelName == "MainMenu");
+		MenuPrologueManager prologue = Prologue(One<MenuManager>());   // a first run: the prologue's pages, then the start-up dialogs
+		for (int page = 1; page <= 5; page++)
+		{
+			Until(() => prologue.IsNowOpen && prologue.NextButton.activeSelf);
+			Assert.Equal((page + "/5", ConstData.GetString((ConstData.CONST_STRING)(13 + page))), (prologue.PageNoText.text, prologue.FukidasiText.text));
+			prologue.OnNextButton();
+		}
+		Until(() => !prologue.ContentsRoot.activeSelf);
 		Opened<MenuInformationManager>().OnClickClose();
 		MenuLoginBonusDialogManager bonus = Opened<MenuLoginBonusDialogManager>();
 		Assert.Equal(" :  100", bonus.CoinCount.text);
@@ -120,6 +169,7 @@ public class MenuTests : ServerRun
 			if (GameTests.State(main) is "STAGECLEAR" or "GAMEOVER" && GameTests.Field<int>(main, "subState") == 1) Input.PressKey(KeyCode.Escape);   // the player backs out of the ad shown at the stage's end
 			return result.RootHighScoreContents.activeSelf || result.RootRankUpContents.activeSelf || state() == "InputWaiting";
 		}, 600), GameTests.State(main) + " " + GameTests.Field<int>(main, "subState") + " " + state() + " " + string.Join(" | ", Engine.ScriptExceptions));
+		Assert.Equal("STAGECLEAR", GameTests.State(main));
 		int score = main.hudManager.ResultScore;
 		Until(() => state() == "InputWaiting" || (result.RootHighScoreContents.activeSelf && Click(result.OnClickHighScoreOK)) || (result.RootRankUpContents.activeSelf && Click(result.OnClickRankUpOK)));
 		result.OnClickExitButton();
@@ -128,9 +178,13 @@ public class MenuTests : ServerRun
 		Assert.Equal(score.ToString(), Find<UILabel>("userScore").text);
 		Assert.Equal(score, (int)Global.Instance.User.HighScore);
 		Assert.Equal(Global.Instance.User.Coin.ToString(), Find<MenuStatusBar>("StatusBar").LabelCoin.text);
-
 		Restart();
-		EnterMenu();
+		TapStart();
+		Until(() => Application.loadedLevelName == "MainMenu");
+		menu = One<MenuManager>();
+		Until(() => Prologue(menu).IsNowOpen || menu.CurrentMenuId == MenuId.Home || UnityEngine.Object.FindObjectsOfType<MenuBaseDialog>().Any(d => d.IsOpen()));
+		Assert.False(Prologue(menu).IsNowOpen);   // stage 1 cleared: the start-up dialogs come without the prologue
+		Home();
 		Assert.Equal(user, NetworkLoginManager.Instance.UserId);
 		Assert.Equal(score.ToString(), Find<UILabel>("userScore").text);
 	}

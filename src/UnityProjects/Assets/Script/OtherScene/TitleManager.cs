@@ -11,6 +11,12 @@ public class TitleManager : MonoBehaviour {
 
 	void Start() {
 		SingletonMonoBehaviour<SaveData>.Instance.Load();
+		// the store's page is what a version difference opens, here and in the menu
+		SingletonMonoBehaviour<NetworkLoginManager>.Instance.GetStoreURL(
+			new NetworkHandleHolder<NetworkLoginManager>((manager) => Proceed(), (manager) => Proceed()));
+	}
+
+	void Proceed() {
 		if (string.IsNullOrEmpty(SingletonMonoBehaviour<NetworkLoginManager>.Instance.UUID)) {
 			RequestPostEntry();
 		} else {
@@ -20,6 +26,7 @@ public class TitleManager : MonoBehaviour {
 
 	void Update() {
 		if (state == State.LoadNextScene) {
+			SingletonMonoBehaviour<Global>.Instance.User.NowLogined = true;
 			Application.LoadLevelAsync("MainMenu");
 			state = State.SceneEnd;
 		}
@@ -34,6 +41,15 @@ public class TitleManager : MonoBehaviour {
 			},
 			(manager) => { //Failure
 				Debug.Log("Title : PostEntry Error " + manager.RequestStatus);
+			},
+			(manager) => { //Maintenance
+				MaintenanceUtil.GoMaintenance();
+			},
+			(manager) => { //VersionDifferent: the store's page, staying on the title
+				string storeURL = SingletonMonoBehaviour<Global>.Instance.StoreURL;
+				if (string.IsNullOrEmpty(storeURL) == false) {
+					Application.OpenURL(storeURL);
+				}
 			}));
 	}
 }
