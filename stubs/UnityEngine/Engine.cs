@@ -150,6 +150,12 @@ namespace UnityEngine
 		}
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
+		/// <summary>The app goes to the background (true) or comes back (false): the scene's scripts get OnApplicationPause, as Unity's player sends it.</summary>
+		public static void Pause(bool paused)
+		{
+			foreach (MonoBehaviour mb in Object.FindObjectsOfType<MonoBehaviour>()) Invoke(mb, "OnApplicationPause", paused, true);
+		}
+
 		/// <summary>Ends everything: a new run of the player (scene, time, coroutines, PlayerPrefs read anew, the game's statics).</summary>
 		public static void Reset()
 		{

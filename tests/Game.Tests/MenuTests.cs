@@ -178,6 +178,13 @@ public class MenuTests : ServerRun
 		Assert.Equal(score.ToString(), Find<UILabel>("userScore").text);
 		Assert.Equal(score, (int)Global.Instance.User.HighScore);
 		Assert.Equal(Global.Instance.User.Coin.ToString(), Find<MenuStatusBar>("StatusBar").LabelCoin.text);
+		UILabel staminaShown = Find<MenuStatusBar>("StatusBar").LabelStamina;
+		Assert.Equal((stamina - 1).ToString(), staminaShown.text);
+		UserStaminaData recovery = Global.Instance.User.Stamina;   // the time of one recovery passes: the stamina the play used comes back without a login
+		recovery.RecoveryBaseDateTime = recovery.RecoveryBaseDateTime.AddSeconds(-recovery.RecoveryRequireSeconds);
+		Engine.Frame();
+		Assert.Equal(stamina.ToString(), staminaShown.text);
+
 		Restart();
 		TapStart();
 		Until(() => Application.loadedLevelName == "MainMenu");
@@ -312,15 +319,33 @@ public class MenuTests : ServerRun
 	}
 
 	[Fact]
-	public void StaminaRecoveryWithGoldTunaRefillsWhatAPlayUsed()
+	public void StaminaNotFullIsNotifiedInTheBackgroundCountsDownAndGoldTunaRefillsWhatAPlayUsed()
 	{
 		PlayStart(EnterMenu());
 		Application.LoadLevel("MainMenu");
-		Home();
+		MenuManager menu = Home();
 		int stamina = Global.Instance.User.Stamina.Value, gems = Global.Instance.User.Gem;
+		TinyLocalNotification.Scheduled.Clear();
+		Engine.Pause(true);   // to the background with the push option on: "stamina full" at the seconds until full
+		Assert.InRange(TinyLocalNotification.Scheduled.Single().Value.DelaySeconds, 1, 1200);
+		Assert.Equal(Global.Instance.User.Stamina.RecoveryRemainTotalSeconds, TinyLocalNotification.Scheduled.Single().Value.DelaySeconds);
+		Engine.Pause(false);
+		MenuOptionDialogManager options = One<MenuOptionDialogManager>();
+		options.Open();
+		options.GroupPushNotification.SendMessage("OnClick");   // the option off: none
+		TinyLocalNotification.Scheduled.Clear();
+		Engine.Pause(true);
+		Assert.Empty(TinyLocalNotification.Scheduled);
+		Engine.Pause(false);
+		options.OnClickCloseButton();
+		Until(() => menu.CurrentMenuId == MenuId.Home && !options.IsOpen());
+
 		Find<MenuStatusBar>("StatusBar").OnClickStaminaButton();
 		MenuStaminaDialogManager staminaDialog = Opened<MenuStaminaDialogManager>();
 		Assert.Equal(stamina.ToString(), staminaDialog.LabelStaminaNow.text);
+		string countdown = staminaDialog.LabelRemainTime.text;   // "あと19:46で…" falls as the seconds pass
+		Until(() => staminaDialog.LabelRemainTime.text != countdown);
+		Assert.True(string.CompareOrdinal(staminaDialog.LabelRemainTime.text, countdown) < 0, staminaDialog.LabelRemainTime.text);
 		staminaDialog.OnClickButtonRecoveryStamina();
 		Opened<MenuRecoveryStaminaDialogManager>().OnClickButtonYes();
 		Until(() => Global.Instance.User.Stamina.Value > stamina);

@@ -30,4 +30,19 @@ public class Global : SingletonMonoBehaviour<Global>
 		GameArgument.Initialize();
 		Settings.Initialize();
 	}
+
+	// 行動力の自然回復
+	void Update()
+	{
+		User.Stamina.UpdateSpontaneousRecovery();
+	}
+
+	// バックグラウンドへ: 行動力が満タンになる時刻にローカル通知 (同じIDで置き換え)
+	void OnApplicationPause(bool pause)
+	{
+		if (pause && Options.EnablePushNotification && !User.Stamina.IsMax())
+		{
+			LocalNotificationService.Add(1, "みっちりねこ くらいしす", "行動力が満タンになったにゃ！", User.Stamina.RecoveryRemainTotalSeconds);
+		}
+	}
 }
