@@ -64,18 +64,24 @@ public class MenuTests : ServerRun
 		if (Prologue(menu).IsNowOpen) Prologue(menu).OnSkipButton();
 	}
 
+	/// <summary>With the server in maintenance, the start goes as far as that scene and back to the maintenance screen, which shows the server's notice.</summary>
+	static void StartInMaintenanceComesBackFrom(string scene)
+	{
+		GameServerStandIn.MaintenanceBody = "ただいまメンテナンス中です";
+		TapStart();
+		Until(() => Application.loadedLevelName == scene);
+		Until(() => Application.loadedLevelName == "Maintenance");
+		UILabel notice = Find<UILabel>("MaintenanceLabel");
+		Until(() => notice.text != "");
+		Assert.Equal("ただいまメンテナンス中です", notice.text);
+	}
+
 	const string StoreUrl = "market://details?id=jp.pritazo.mitchiribowl";
 
 	[Fact]
 	public void ANewPlayersEntryInMaintenanceGoesToTheMaintenanceScreenAndWithAnOldVersionOpensTheStoresPage()
 	{
-		GameServerStandIn.MaintenanceBody = "ただいまメンテナンス中です";
-		TapStart();
-		Until(() => Application.loadedLevelName == "Title");
-		Until(() => Application.loadedLevelName == "Maintenance");
-		UILabel notice = Find<UILabel>("MaintenanceLabel");
-		Until(() => notice.text != "");
-		Assert.Equal("ただいまメンテナンス中です", notice.text);
+		StartInMaintenanceComesBackFrom("Title");   // the entry
 
 		GameServerStandIn.MaintenanceBody = null;
 		GameServerStandIn.RequiredVersion = "9.9.9";
@@ -88,17 +94,11 @@ public class MenuTests : ServerRun
 	}
 
 	[Fact]
-	public void InMaintenanceTheStartComesBackFromTheMenusLoginToTheMaintenanceScreenWithTheServersNotice()
+	public void AKnownPlayersMenuLoginInMaintenanceGoesBackToTheMaintenanceScreenAndWithAnOldVersionOpensTheStoresPage()
 	{
 		EnterMenu();
 		Restart();
-		GameServerStandIn.MaintenanceBody = "ただいまメンテナンス中です";
-		TapStart();
-		Until(() => Application.loadedLevelName == "MainMenu");
-		Until(() => Application.loadedLevelName == "Maintenance");
-		UILabel notice = Find<UILabel>("MaintenanceLabel");
-		Until(() => notice.text != "");
-		Assert.Equal("ただいまメンテナンス中です", notice.text);
+		StartInMaintenanceComesBackFrom("MainMenu");   // the menu's login
 
 		GameServerStandIn.MaintenanceBody = null;   // and with an old version, the menu's answer opens the store's page that the title asked for
 		GameServerStandIn.RequiredVersion = "9.9.9";
