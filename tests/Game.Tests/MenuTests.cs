@@ -240,14 +240,16 @@ public class MenuTests : ServerRun
 	}
 
 	[Fact]
-	public void CampaignCodeThatIsWrongIsRefusedWithTheMastersMessage()
+	public void CampaignListHoldsTheRunningCampaignNotTheEndedOneAndAWrongCodeIsRefusedWithTheMastersMessage()
 	{
 		EnterMenu();
 		MenuOptionDialogManager options = One<MenuOptionDialogManager>();
 		options.Open();
 		options.OnClickCampaign();
 		MenuCampaignDialogManager campaigns = Opened<MenuCampaignDialogManager>();
-		campaigns.OnClickCampainItem(campaigns.GetComponentsInChildren<UIGrid>().Single().transform.GetChild(0).gameObject);
+		Transform list = campaigns.GetComponentsInChildren<UIGrid>().Single().transform;
+		Assert.Equal(new[] { "はじめましてキャンペーン" }, list.Cast<Transform>().Select(item => item.Find("LabelSubject").GetComponent<UILabel>().text));   // and not the ended "おわったキャンペーン"
+		campaigns.OnClickCampainItem(list.GetChild(0).gameObject);
 		MenuCampaignInputManager input = Opened<MenuCampaignInputManager>();
 		input.transform.Find("CodeInput").GetComponent<UIInput>().value = "NOTACODE";
 		input.OnCodeChanged();

@@ -351,7 +351,7 @@ public partial class NetworkLoginManager : SingletonMonoBehaviour<NetworkLoginMa
             DateTime UseDeclatedTime = System.DateTime.Parse(campaignListNode.LimitFrom);
             DateTime NowTime = System.DateTime.Now;
             int diff_val = DateTime.Compare(UseDeclatedTime, NowTime);
-            int diff_val2 = DateTime.Compare(NowTime, UseDeclatedTime);
+            int diff_val2 = DateTime.Compare(System.DateTime.Parse(campaignListNode.LimitTo), NowTime);
             if (diff_val <= 0 && diff_val2 > 0)
             {
                 campaignInfo.CampaignId = campaignListNode.CampaignId;
