@@ -73,6 +73,9 @@ public static class MenuScene
 			Set(toggle, "Images", new[] { Child(toggle.gameObject, "Off"), Child(toggle.gameObject, "On") });
 			Set(options, group, toggle);
 		}
+		// Options: the achievements button (its sign-in label follows it), the purchase info's paid and free gold tuna counts.
+		Child(options.RootDialog, "ButtonAchievement");
+		foreach (string count in new[] { "PurchaseItemNum", "FreeItemNum" }) Child(options.DialogPurchaseItemInfo.RootDialog, count).AddComponent<UILabel>();
 
 		// The status bar's titles, one per title id, slide in and out.
 		MenuStatusBar statusBar = Get<MenuStatusBar>(manager, "StatusBar");

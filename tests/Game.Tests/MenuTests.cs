@@ -170,12 +170,13 @@ public class MenuTests : ServerRun
 	}
 
 	[Fact]
-	public void OptionsTurnTheBgmOffInTheAudioAndTheSavedData()
+	public void OptionsShowTheSignInWhileSignedOutAndTurnTheBgmOffInTheAudioAndTheSavedData()
 	{
 		EnterMenu();
 		MenuOptionDialogManager options = One<MenuOptionDialogManager>();
 		options.Open();
 		Until(() => options.IsOpen());
+		Assert.Equal("Sign In", GameTests.Field<UILabel>(options, "GoogleLabel").text);
 		Assert.Equal(1, options.GroupBGM.SelectIndex);
 
 		options.GroupBGM.SendMessage("OnClick");
@@ -186,7 +187,7 @@ public class MenuTests : ServerRun
 	}
 
 	[Fact]
-	public void OptionLinksShowTheLawAndInformationPagesAndMailTheInquiryWithTheUsersCode()
+	public void OptionLinksShowTheLawAndInformationPagesMailTheInquiryWithTheUsersCodeAndShowTheServersGoldTuna()
 	{
 		EnterMenu();
 		MenuOptionDialogManager options = One<MenuOptionDialogManager>();
@@ -202,6 +203,12 @@ public class MenuTests : ServerRun
 		options.OnClickInquiryButton();
 		Assert.Contains(Global.Instance.User.inquiryCode, Uri.UnescapeDataString(Application.OpenedUrls.Last()));
 		Assert.StartsWith("Q", Global.Instance.User.inquiryCode);
+
+		options.Open();
+		options.OnClickPurchaseItemInfo();
+		Until(() => options.DialogPurchaseItemInfo.IsOpen());
+		Transform info = options.DialogPurchaseItemInfo.RootDialog.transform;
+		Assert.Equal(("0", "10"), (info.Find("PurchaseItemNum").GetComponent<UILabel>().text, info.Find("FreeItemNum").GetComponent<UILabel>().text));   // the server's paid and free gold tuna
 	}
 
 	[Fact]
