@@ -40,6 +40,7 @@ public static class MenuScene
 			foreach (FieldInfo f in Fields(holder.GetType()).Where(f => f.FieldType == typeof(MenuBaseDialog)))
 			{
 				if (f.Name == "dialogOption" || f.Name == "m_dialogOption") { f.SetValue(holder, options); continue; }
+				if (f.Name == "dialog") { f.SetValue(holder, holder.GetComponent<MenuBaseDialog>()); continue; }   // the review's and share's own dialog
 				GameObject dialog = Child(holder.gameObject, f.Name);
 				Type handler = dialogs.GetValueOrDefault(holder.GetType().Name + "." + f.Name);
 				if (f.Name == "DialogHowToPlay") handler = typeof(MenuHowToPlayManager);
@@ -91,7 +92,7 @@ public static class MenuScene
 		Set(shop, "ShopItemResource", shopItem);
 
 		// Mail box: its item (subject, icon, frame) made from the item prefab. Stamina: its recovery dialog, and the
-		// recovery result's text.
+		// texts of the recovery's and the share's results.
 		MenuMailBoxDialogManager mailBox = Get<MenuMailBoxDialogManager>(statusBar, "mailBoxDialog");
 		GameObject mailItem = Engine.CreatePrefab("MessageItem", typeof(MenuMailBoxItem), typeof(BoxCollider));
 		Engine.FillReferences(mailItem);
@@ -100,6 +101,7 @@ public static class MenuScene
 		MenuRecoveryStaminaDialogManager recovery = Get<MenuRecoveryStaminaDialogManager>(manager, "dialogStaminaAttention");
 		Set(Get<MenuStaminaDialogManager>(statusBar, "staminaDialog"), "DialogAttention", recovery.gameObject);
 		Child(Get<MenuBaseDialog>(recovery, "m_resultDialog").RootDialog, "LabelText").AddComponent<UILabel>();
+		Child(Get<MenuBaseDialog>(Get<MenuBaseDialog>(manager, "dialogShare").GetComponent<MenuShareHandler>(), "resultDialog").RootDialog, "LabelText").AddComponent<UILabel>();
 
 		// Rankings on the home (shown once the home opens): friends' and global lists, each from the ranking item prefab, with their tab captions.
 		MenuRankingManager rankings = roots.Select(r => r.GetComponent<MenuRankingManager>()).First(m => m != null);

@@ -22,7 +22,7 @@ public static partial class GameServerStandIn
         ["post_logout_facebook"] = c => { ByDevice(c).FacebookId = ""; return null; },
         ["get_user_data"] = c => Snapshot(c.Player),
         ["get_user_data2"] = c => Snapshot(c.Player),
-        ["get_stage_list"] = c => new { StageList = c.Player.Stages.Keys.Select(k => k.Level).Distinct().OrderBy(l => l).SelectMany(l => Enumerable.Range(1, 6).Select(id => (Level: l, Stage: (ushort)id)))
+        ["get_stage_list"] = c => new { StageList = c.Player.Stages.Keys.Select(k => k.Level).Distinct().OrderBy(l => l).SelectMany(l => Enumerable.Range(1, StagesPerLevel).Select(id => (Level: l, Stage: (ushort)id)))
             .Select(k => new { k.Level, StageId = k.Stage, Unlock = (ushort)(c.Player.Stages.ContainsKey(k) ? 1 : 0), Clear = (ushort)(c.Player.Stages.TryGetValue(k, out var v) && v.Clear ? 1 : 0), Score = c.Player.Stages.GetValueOrDefault(k).Score }) },
         ["get_cat_list"] = c => new { CatList = Enumerable.Range(1, (int)Cats).Select(i => new { CatId = (uint)i, Unlock = (ushort)(c.Player.UnlockedCats.ContainsKey((uint)i) ? 1 : 0), Level = c.Player.UnlockedCats.GetValueOrDefault((uint)i, (ushort)1) }) },
         ["get_item_list"] = c => Snapshot(c.Player),

@@ -13,7 +13,7 @@ public static partial class GameServerStandIn
     const int EnergyRecoverySeconds = 1200;
     const uint EnergyRecoveryGemPrice = 5;
     const uint TreasureCatPrice = 30;          // rescued cats paid for one treasure
-    const ushort Levels = 3, StagesPerLevel = 10;
+    const ushort Levels = 3, StagesPerLevel = 6;
     const uint Cats = 24, CatUnlockPrice = 1000;
     const uint Cards = 30, CardsPerPage = 6;
     const uint PresentsPerDay = 5, DailyMissionCats = 30, DailyMissionReward = 300;

@@ -14,6 +14,7 @@ public class DataTests : Run
 		MasterStage.Detail stage = master.Stages.FindLvNo(1, 1);
 		Assert.Equal("ボス マザーシップ", master.Bosses.FindID(stage.FinalBossId).Name);
 		Assert.Equal(new[] { 101, 101, 102, 0 }, master.AppearEnemyData.SerchNoFromStageData(1, 1, 1).EnemyId[..4]);
+		Assert.All(new[] { 2, 3 }, level => Assert.NotNull(master.AppearEnemyData.SerchNoFromStageData(level, 6, master.Stages.FindLvNo(level, 6).EnemyGroupNum_Max)));   // the levels the server serves
 		Assert.Equal(MenuDialogMessageBoxHandler.DialogButtons.YesNo, master.ErrorMessage.FindMessage(MasterErrorMessage.MessageId.FacebookIdConfirm).Buttons);
 		Assert.Equal(10, ConstData.GetIntNum(ConstData.INT_NUM.PLAYER_LEVEL_MAX));
 		Assert.Equal(99, master.StageProminence.FindLaps(500).stageLaps);

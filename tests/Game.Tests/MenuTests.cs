@@ -40,14 +40,16 @@ public class MenuTests : ServerRun
 		return Home();
 	}
 
-	/// <summary>The menu scene's home, once it is loaded and its start-up dialogs are closed.</summary>
-	static MenuManager Home()
+	/// <summary>The menu scene's home, once it is loaded and its start-up dialogs are closed; or, given a dialog's handler
+	/// type, the start-up dialog that carries it, once it is open.</summary>
+	static MenuManager Home(Type upTo = null)
 	{
 		Until(() => Application.loadedLevelName == "MainMenu");
 		MenuManager menu = One<MenuManager>();
 		Until(() =>
 		{
 			MenuBaseDialog open = UnityEngine.Object.FindObjectsOfType<MenuBaseDialog>().Where(d => d.IsOpen()).OrderBy(d => d is MenuLoginBonusTableDialogManager).FirstOrDefault();
+			if (upTo != null && open?.GetComponent(upTo) != null) return true;
 			if (open is MenuInformationManager information) information.OnClickClose();
 			else open?.OnClickCloseButton();
 			return menu.CurrentMenuId == MenuId.Home;
@@ -86,13 +88,13 @@ public class MenuTests : ServerRun
 		Assert.Equal("3000", Find<MenuStatusBar>("StatusBar").LabelCoin.text);
 	}
 
-	/// <summary>From home: the start button, stage 1 of the stage select, then the item select's sally.</summary>
-	static void PlayStart(MenuManager menu)
+	/// <summary>From home: the start button, the stage of the stage select (stage 1 unless given), then the item select's sally.</summary>
+	static void PlayStart(MenuManager menu, int stage = 1)
 	{
 		One<MenuCockpitPanel>().OnClickStartButton();
 		MenuMarshalingStageSelect stageSelect = One<MenuMarshalingStageSelect>();
 		Until(() => stageSelect.RootPanel.activeInHierarchy && menu.CurrentMenuId == MenuId.MarshalingStageSelect);
-		stageSelect.OnClickStageObject(stageSelect.GetComponentsInChildren<MenuMarshalingStageObject>().First(s => s.StageId == 1).gameObject);
+		stageSelect.OnClickStageObject(stageSelect.GetComponentsInChildren<MenuMarshalingStageObject>().First(s => s.StageId == stage).gameObject);
 		Until(() => menu.CurrentMenuId == MenuId.MarshalingItemSelect);
 		Engine.RunFrames(60);
 
@@ -110,6 +112,22 @@ public class MenuTests : ServerRun
 		PlayStart(menu);
 		Assert.Equal(stamina - 1, Global.Instance.User.Stamina.Value);
 		Assert.Equal(1, Global.Instance.GameArgument.Stage);
+		int score = PlayToTheResultAndExit();
+
+		Home();
+		Assert.Equal(score.ToString(), Find<UILabel>("userScore").text);
+		Assert.Equal(score, (int)Global.Instance.User.HighScore);
+		Assert.Equal(Global.Instance.User.Coin.ToString(), Find<MenuStatusBar>("StatusBar").LabelCoin.text);
+
+		Restart();
+		EnterMenu();
+		Assert.Equal(user, NetworkLoginManager.Instance.UserId);
+		Assert.Equal(score.ToString(), Find<UILabel>("userScore").text);
+	}
+
+	/// <summary>Plays the stage that the play start loaded to its result as a player would, then taps the result's exit; returns the score.</summary>
+	static int PlayToTheResultAndExit()
+	{
 		Engine.RunFrames(3);
 		GameMainController main = GameMainController.GetInstance();
 		GameResultDialog result = main.hudManager.ResultDialog;
@@ -123,19 +141,49 @@ public class MenuTests : ServerRun
 		int score = main.hudManager.ResultScore;
 		Until(() => state() == "InputWaiting" || (result.RootHighScoreContents.activeSelf && Click(result.OnClickHighScoreOK)) || (result.RootRankUpContents.activeSelf && Click(result.OnClickRankUpOK)));
 		result.OnClickExitButton();
-
-		Home();
-		Assert.Equal(score.ToString(), Find<UILabel>("userScore").text);
-		Assert.Equal(score, (int)Global.Instance.User.HighScore);
-		Assert.Equal(Global.Instance.User.Coin.ToString(), Find<MenuStatusBar>("StatusBar").LabelCoin.text);
-
-		Restart();
-		EnterMenu();
-		Assert.Equal(user, NetworkLoginManager.Instance.UserId);
-		Assert.Equal(score.ToString(), Find<UILabel>("userScore").text);
+		return score;
 	}
 
 	static bool Click(Action tap) { tap(); return false; }
+
+	[Fact]
+	public void ClearingLevelOnesLastStageUnlocksLevelTwoAndTheMenuStartAsksForAReviewAndAShareWhoseThanksBringsStamina()
+	{
+		MenuManager menu = EnterMenu();
+		object player = ServersRecordOfTheUser();
+		var stages = (System.Collections.IDictionary)player.GetType().GetField("Stages").GetValue(player);
+		for (ushort stage = 1; stage <= 6; stage++) stages[((ushort)1, stage)] = (stage < 6, 0u);   // the server's record after level 1's first five stages
+		Assert.Equal("Complete", NetworkTests.Call(NetworkLoginManager.Instance.GetStageList));
+		PlayStart(menu, 6);
+		Assert.Equal((1, 6), (Global.Instance.GameArgument.Level, Global.Instance.GameArgument.Stage));
+		Engine.RunFrames(3);
+		GameMainController main = GameMainController.GetInstance();
+		main.stage.SetJump_StageBoss();   // a play's win, cheaply: the stage's final boss comes at once and is beaten as it comes
+		Assert.True(GameTests.Play(main, () => UnityEngine.Object.FindObjectOfType<GameBoss11>() != null, 60));
+		main.BossDestory(false);
+		PlayToTheResultAndExit();
+
+		Home(typeof(MenuReviewHandler));
+		Assert.True(Global.Instance.User.StageInfo.FindByLevel(2).FindStageById(1).Unlock);
+		MenuBaseDialog review = One<MenuReviewHandler>().GetComponent<MenuBaseDialog>();
+		Assert.True(review.IsOpen());
+		review.GetComponent<MenuReviewHandler>().OnClickNoReviewButton();
+		Assert.True(review.IsClose());
+		Home(typeof(MenuShareHandler));
+		MenuShareHandler share = One<MenuShareHandler>();
+		Assert.True(share.GetComponent<MenuBaseDialog>().IsOpen());
+		share.OnClickTwitterButton();
+		Assert.StartsWith(OpenUrl.TwitterURL, Application.OpenedUrls.Last());
+		MenuBaseDialog thanks = GameTests.Field<MenuBaseDialog>(share, "resultDialog");
+		Until(() => thanks.IsOpen());
+		Assert.Equal("行動力をプレゼントしましたにゃ！", thanks.RootDialog.transform.Find("LabelText").GetComponent<UILabel>().text);
+		thanks.OnClickCloseButton();
+		Home();
+
+		Find<MenuStatusBar>("StatusBar").OnClickMessageBoxButton();
+		MenuMailBoxDialogManager mailBox = Opened<MenuMailBoxDialogManager>();
+		Assert.Contains(mailBox.GetComponentsInChildren<MenuMailBoxItem>(), m => Global.Instance.Message.FindById(m.Id).Title == "シェアのお礼");
+	}
 
 	[Fact]
 	public void CharacterSelectBuysACatWithCoinsAndMakesItTheSavedLeader()
@@ -357,11 +405,16 @@ public class MenuTests : ServerRun
 	/// page's last, so that a treasure's card completes that page.</summary>
 	static void RescuedEnoughForTheLastCardOfPageOne()
 	{
-		var players = (System.Collections.IEnumerable)typeof(GameServerStandIn).GetField("players", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-		object player = players.Cast<object>().Single(p => (uint)p.GetType().GetField("Id").GetValue(p) == NetworkLoginManager.Instance.UserId);
+		object player = ServersRecordOfTheUser();
 		player.GetType().GetField("CatRescuedNum").SetValue(player, 300u);
 		var cards = (System.Collections.Generic.HashSet<uint>)player.GetType().GetField("CardsOpen").GetValue(player);
 		foreach (int card in Enumerable.Range(1, 30).Where(c => c != 6)) cards.Add((uint)card);
+	}
+
+	static object ServersRecordOfTheUser()
+	{
+		var players = (System.Collections.IEnumerable)typeof(GameServerStandIn).GetField("players", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+		return players.Cast<object>().Single(p => (uint)p.GetType().GetField("Id").GetValue(p) == NetworkLoginManager.Instance.UserId);
 	}
 
 	[Fact]
