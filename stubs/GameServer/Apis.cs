@@ -189,23 +189,25 @@ public static partial class GameServerStandIn
         UserId = p.Id,
         p.FacebookId,
         UserName = "Player " + p.Id,
-        PictureUrl = "",
+        PictureUrl = p.FacebookId == "" ? "" : baseUrl + PicturePath,
         Level = p.Reached.Level,
         StageId = p.Reached.Stage,
         Score = p.HighScore,
         p.LeaderCat,
     };
 
-    /// <summary>Without a friend list the friends' ranking holds the user alone.</summary>
+    /// <summary>Without Facebook's friend lists a user's friends are the other users linked to a Facebook account;
+    /// the friends' ranking holds them and the user.</summary>
     static object FriendRanking(Call c)
     {
         var p = c.Player;
+        var ranked = ByScore().Where(f => f == p || f.FacebookId != "").ToList();
         return new
         {
             PresentCount = (ushort)p.PresentedToday.Count,
             PresentUserList = p.PresentedToday.Select(id => new { PresentUserId = id }),
-            MyRank = Ranker(p, 0),
-            Ranking = new[] { Ranker(p, 0) },
+            MyRank = Ranker(p, ranked.IndexOf(p)),
+            Ranking = ranked.Select(Ranker),
         };
     }
 

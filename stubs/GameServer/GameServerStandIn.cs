@@ -1,7 +1,8 @@
 // Stands in for the game's web API server: "POST <host>/crisis/api/<api>.php", form-encoded arguments,
 // a JSON answer whose keys are the field names of the game's NetworkHelper.<Api> response classes.
 // Kestrel on 127.0.0.1 only, with one in-memory state (users, coins, gold tuna, stamina, cats, items,
-// stages, cards, posts, rankings). Tests and the example host start it in-process.
+// stages, cards, posts, rankings; a user's friends are the other users linked to a Facebook account). Tests and
+// the example host start it in-process.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -44,6 +45,7 @@ public static partial class GameServerStandIn
     public static string RequiredVersion;
 
     static WebApplication app;
+    static string baseUrl;
     static readonly object gate = new object();
 
     /// <summary>Starts the server on 127.0.0.1 (port 0: a free one); returns its base URL.</summary>
@@ -56,7 +58,7 @@ public static partial class GameServerStandIn
         app.MapPost("/crisis/api/{api}.php", Answer);
         app.MapGet("/{**path}", Download);
         app.StartAsync().GetAwaiter().GetResult();
-        return app.Urls.First();
+        return baseUrl = app.Urls.First();
     }
 
     public static void Stop()

@@ -1,6 +1,7 @@
 // Engine stand-in, platform services: WWW.LoadFromCacheOrDownload with its cache and the asset bundle a download
 // holds, WWW.EscapeURL with an encoding, and Social (the platform's game service). No game service is reached
-// here: Social answers "not signed in", to sign-in and to every report.
+// here: by default Social answers "not signed in", to sign-in and to every report. Only a test's own call
+// (Social.SignsIn) lets the local user sign in; a report is then recorded and answered as a success.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -63,22 +64,31 @@ namespace UnityEngine
 
 	public static partial class Social
 	{
-		public static ILocalUser localUser { get; } = new LocalUser();
-		/// <summary>The achievement ids the game reported progress for (each answered as failed).</summary>
+		static readonly LocalUser user = new LocalUser();
+		public static ILocalUser localUser => user;
+		/// <summary>The achievement ids the game reported progress for (answered as a success while signed in, else as failed).</summary>
 		public static readonly List<string> ReportedAchievements = new List<string>();
+
+		/// <summary>Whether the local user signs in when asked: false by default. Only a test's call sets it; setting it signs out.</summary>
+		public static bool SignsIn
+		{
+			get => user.signsIn;
+			set { user.signsIn = value; user.authenticated = false; }
+		}
 
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
 			ReportedAchievements.Add(achievementID);
-			callback?.Invoke(false);
+			callback?.Invoke(user.authenticated);
 		}
 
 		public static void ShowAchievementsUI() { }
 
 		class LocalUser : ILocalUser
 		{
-			public bool authenticated => false;
-			public void Authenticate(Action<bool> callback) => callback?.Invoke(false);
+			public bool signsIn;
+			public bool authenticated { get; set; }
+			public void Authenticate(Action<bool> callback) => callback?.Invoke(authenticated = signsIn);
 		}
 	}
 }

@@ -1,10 +1,13 @@
 // Stands in for OpenIAB (OnePF), the in-app billing library over the device's store. No store is reached here:
 // billing starts as supported, the store lists the products the game maps to it (under their store ids, with
-// no price, the store's catalogue not being here), every purchase fails as not paid, and
-// nothing is owned, so nothing can be consumed. Answers come through OpenIABEventManager's events, as the
-// library gives them.
+// no price, the store's catalogue not being here). By default every purchase fails as not paid, and
+// nothing is owned, so nothing can be consumed. Only a test's own call (OpenIAB.Paid) makes the store paid: a
+// purchase then succeeds with the store's receipt (its order, product, time and token) and signature, and is
+// owned until it is consumed. Answers come through OpenIABEventManager's events, as the library gives them.
 using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
 using System.Text.Json;
 
 namespace OnePF
@@ -39,6 +42,13 @@ namespace OnePF
 		public string Sku { get; private set; }
 		public string OriginalJson { get; private set; }
 		public string Signature { get; private set; }
+
+		internal Purchase(string sku, string originalJson)
+		{
+			Sku = sku;
+			OriginalJson = originalJson;
+			Signature = Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes(originalJson)));
+		}
 
 		public Purchase(string jsonString)
 		{
@@ -84,7 +94,9 @@ namespace OnePF
 
 		internal static void BillingSupported() => billingSupportedEvent?.Invoke();
 		internal static void QueryInventorySucceeded(Inventory inventory) => queryInventorySucceededEvent?.Invoke(inventory);
+		internal static void PurchaseSucceeded(Purchase purchase) => purchaseSucceededEvent?.Invoke(purchase);
 		internal static void PurchaseFailed(int errorCode, string message) => purchaseFailedEvent?.Invoke(errorCode, message);
+		internal static void ConsumePurchaseSucceeded(Purchase purchase) => consumePurchaseSucceededEvent?.Invoke(purchase);
 		internal static void ConsumePurchaseFailed(string message) => consumePurchaseFailedEvent?.Invoke(message);
 	}
 
@@ -92,7 +104,10 @@ namespace OnePF
 	{
 		/// <summary>The store's answer code for a purchase that was not paid (billing response ERROR).</summary>
 		public const int NotPaid = 6;
+		/// <summary>Whether the store is paid for a purchase: false by default. Only a test's call sets it.</summary>
+		public static bool Paid;
 		static readonly Dictionary<string, string> storeSkus = new Dictionary<string, string>();
+		static readonly List<Purchase> owned = new List<Purchase>();
 		public static void mapSku(string sku, string storeName, string storeSku) { if (storeName == OpenIAB_Android.STORE_GOOGLE) storeSkus[sku] = storeSku; }
 
 		public static void init(Options options) => OpenIABEventManager.BillingSupported();
@@ -105,9 +120,26 @@ namespace OnePF
 		}
 
 		public static void purchaseProduct(string sku, string developerPayload = "")
-			=> OpenIABEventManager.PurchaseFailed(NotPaid, "Purchase of " + sku + " was not paid");
+		{
+			if (!Paid)
+			{
+				OpenIABEventManager.PurchaseFailed(NotPaid, "Purchase of " + sku + " was not paid");
+				return;
+			}
+			var purchase = new Purchase(sku, JsonSerializer.Serialize(new Dictionary<string, object>
+			{
+				["orderId"] = "GPA." + Guid.NewGuid().ToString("N"), ["productId"] = storeSkus.GetValueOrDefault(sku, sku),
+				["purchaseTime"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), ["purchaseState"] = 0,
+				["developerPayload"] = developerPayload, ["purchaseToken"] = Guid.NewGuid().ToString("N"),
+			}));
+			owned.Add(purchase);
+			OpenIABEventManager.PurchaseSucceeded(purchase);
+		}
 
 		public static void consumeProduct(Purchase purchase)
-			=> OpenIABEventManager.ConsumePurchaseFailed("Item " + purchase.Sku + " is not owned");
+		{
+			if (owned.RemoveAll(p => p.OriginalJson == purchase.OriginalJson) == 0) OpenIABEventManager.ConsumePurchaseFailed("Item " + purchase.Sku + " is not owned");
+			else OpenIABEventManager.ConsumePurchaseSucceeded(purchase);
+		}
 	}
 }
