@@ -65,6 +65,12 @@ public static class MenuScene
 		Calls(weekly.GetComponent<MenuBaseDialog>().EventClose, weekly, "OnCloseFinish");
 		MenuBaseDialog box = Get<MenuBaseDialog>(manager, "messageDialogBox");
 		Calls(box.EventClose, box.GetComponent<MenuDialogMessageBoxHandler>(), "OnCloseFinish");
+		// The options dialog opens with a scale tween whose end makes it open, so that the switches it sets while
+		// opening don't act as taps.
+		TweenScale optionsOpening = Tween<TweenScale>(options.RootDialog);
+		options.EventOpen.Entries.Clear();
+		Calls(options.EventOpen, optionsOpening, "ResetToBeginning", "PlayForward");
+		Ends(optionsOpening, options, "OnOpenFinish");
 
 		// Options: four on/off toggles, each showing one of two images.
 		foreach (string group in new[] { "GroupSE", "GroupBGM", "GroupPushNotification", "GroupFacebook" })

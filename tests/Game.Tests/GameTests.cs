@@ -103,8 +103,22 @@ public class GameTests : GameRun
 	}
 
 	[Fact]
-	public void StagePlaysFromReadyThroughItsWavesToTheResultItUploads()
+	public void StagePlaysFromReadyThroughItsWavesToTheResultItUploadsAndRanksUpPastAFriend()
 	{
+		FB.User = new FB.Account("fb-rankup", "Kuro", "token-rankup");   // a friend: on another device, linked to Facebook
+		Restart("friend");
+		GameHost.Boot();
+		FacebookController.Instance.FacebookLogin();
+		Until(() => FB.IsLoggedIn);
+		Assert.Equal("Complete", NetworkTests.Call(NetworkLoginManager.Instance.PostEntry));
+		Assert.Equal("Complete", NetworkTests.Call(NetworkLoginManager.Instance.AutoLogin));
+		uint friend = NetworkLoginManager.Instance.UserId;
+		object record = ServerRecord(friend);
+		record.GetType().GetField("HighScore").SetValue(record, 100u);
+		FB.User = null;
+		Restart();
+		GameHost.Boot();
+
 		Login();
 		GameMainController main = EnterStage(1, 1, true);
 		bool sawBoss = false, pickedUp = false;
@@ -120,9 +134,15 @@ public class GameTests : GameRun
 		Assert.True(main.player.destoryEnemyNum > 2 && main.player.score > 0);
 
 		GameResultDialog result = main.hudManager.ResultDialog;
-		if (result.RootHighScoreContents.activeSelf) result.OnClickHighScoreOK();
-		if (result.RootRankUpContents.activeSelf) result.OnClickRankUpOK();
 		int score = main.hudManager.ResultScore;
+		Assert.True(result.RootHighScoreContents.activeSelf);
+		result.OnClickHighScoreOK();
+		Assert.True(result.RootRankUpContents.activeSelf);   // past the friend's score: the player first, the friend second
+		GameHUDRankObject[] rankers = new[] { "myRankObject", "topRankObject", "centerRankObject", "bottomRankObject" }
+			.Select(f => Field<GameHUDRankObject>(main.hudManager.GameRankDialog, f)).Where(r => r.gameObject.activeSelf).ToArray();
+		Assert.Contains(("1", Global.Instance.User.UserName, score.ToString()), rankers.Select(Shown));
+		Assert.Contains(("2", "Player " + friend, "100"), rankers.Select(Shown));
+		result.OnClickRankUpOK();
 		Assert.Equal(score, main.hudManager.ResultAllScoreValues.Value);
 		Assert.Equal("Complete", NetworkTests.Call(NetworkLoginManager.Instance.GetUserData));
 		Assert.Equal(score, Global.Instance.User.HighScore);
@@ -130,6 +150,10 @@ public class GameTests : GameRun
 		result.OnClickExitButton();
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "MainMenu", 600));
 	}
+
+	/// <summary>The rank, name and score that a ranker of the rank-up popup shows.</summary>
+	static (string, string, string) Shown(GameHUDRankObject ranker) =>
+		(Field<tk2dTextMesh>(ranker, "rankText").text, Field<tk2dTextMesh>(ranker, "nameText").text, Field<tk2dTextMesh>(ranker, "scoreText").text);
 
 	[Fact]
 	public void PauseHoldsThePlayReturnResumesItAndLeavingRetiresToTheMenu()

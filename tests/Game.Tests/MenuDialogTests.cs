@@ -56,7 +56,7 @@ public class MenuDialogTests : ServerRun
 	}
 
 	[Fact]
-	public void ShopSellsTheServersCoinsForGemsAndGemsEndUnpaidAtTheStore()
+	public void ShopSellsTheServersCoinsForGemsAndGemsEndUnpaidAtTheStoreUntilItIsPaid()
 	{
 		Home();
 		Find<MenuCockpitPanel>().OnClickSubMenuButton();
@@ -83,6 +83,21 @@ public class MenuDialogTests : ServerRun
 		Until(() => message.GetComponent<MenuBaseDialog>().IsOpen());
 		Assert.StartsWith(MasterData.Instance.ErrorMessage.FindMessage(MasterErrorMessage.MessageId.ConnectionError).Text, GameObjectUtil.FindChildObjectComponent<UILabel>(message.gameObject, "LabelMessage").text);
 		Assert.Equal(gem - offer.Price, Global.Instance.User.Gem);
+
+		message.GetComponent<MenuBaseDialog>().OnClickCloseButton();
+		OnePF.OpenIAB.Paid = true;   // the store is paid: the purchase's receipt is checked at the server, consumed, then applied
+		Find<MenuSubMenuOpenTypeDialogManager>().Open();
+		Find<MenuSubMenuOpenTypeDialogManager>().OnClickShopButton();
+		Until(() => (gems = GameObject.Find("kinmaguro0")) != null);
+		UserShopList.GemItemData pack = Global.Instance.User.Shop.FindGemDataById(gems.GetComponent<MenuShopItem>().Id);
+		shop.OnClickBuyButton(gems);
+		Until(() => bought.IsOpen());
+		Assert.Equal(pack.Quantity.ToString(), GameObjectUtil.FindChildObjectComponent<UILabel>(bought.gameObject, "quantity_").text);
+		Assert.Equal(gem - offer.Price + pack.Quantity, Global.Instance.User.Gem);
+		Assert.Equal("Complete", NetworkTests.Call(NetworkLoginManager.Instance.GetPurchaseInfo));
+		int paid = 0, free = 0;
+		NetworkLoginManager.Instance.GetPurchaseInfoTunaNum(ref paid, ref free);
+		Assert.Equal((pack.Quantity, gem - offer.Price + pack.Quantity), (paid, paid + free));
 	}
 
 	static UILabel Label(Component holder, string name) => holder.transform.Find(name).GetComponent<UILabel>();

@@ -138,9 +138,15 @@ public class MenuTests : ServerRun
 	static bool Click(Action tap) { tap(); return false; }
 
 	[Fact]
-	public void CharacterSelectBuysACatWithCoinsAndMakesItTheSavedLeader()
+	public void CharacterSelectBuysACatWithCoinsAndMakesItTheSavedLeaderWhichSignedInReportsItsAchievement()
 	{
 		MenuManager menu = EnterMenu();
+		Social.SignsIn = true;   // the platform's game service lets the user sign in from the options
+		MenuOptionDialogManager options = One<MenuOptionDialogManager>();
+		options.Open();
+		Until(() => options.IsOpen());
+		options.OnClickGooglePlus();
+		Until(() => AchievementManager.IsActive() && !options.IsOpen());
 		menu.NextMenuOpen(MenuId.CharacterSelect);
 		MenuCharaSelectManager select = One<MenuCharaSelectManager>();
 		GameObject tora = select.charaTreeRoot.transform.Find("Chara02").gameObject;
@@ -167,6 +173,7 @@ public class MenuTests : ServerRun
 		select.OnClickReturnButton();
 		Until(() => menu.CurrentMenuId == MenuId.Home);
 		Assert.Equal(2, ZMonoSingleton<ZDatabase>.instance.ReadEncInt("LeaderCat", 0));
+		Assert.Contains(Resources.Load<MasterAchievement>("MasterData/MasterAchievement").details.Single(d => d.condition == MasterAchievement.CLEAR_CONDITION.SET_LEADER && d.value == 2).id, Social.ReportedAchievements);
 	}
 
 	[Fact]
@@ -183,6 +190,69 @@ public class MenuTests : ServerRun
 		Assert.Equal(0f, TinyAudio.GetController(TinyAudio.Type.BGM, "BGM").volume);
 		SaveData.Instance.SendMessage("OnApplicationPause", true);
 		Assert.False(ZMonoSingleton<ZDatabase>.instance.ReadEncBool("EnableBGM", true));
+	}
+
+	[Fact]
+	public void FacebookLoginFromTheOptionsLinksTheUserWhoSharesAndTheSwitchTurnedOffLogsOutToTheTitle()
+	{
+		EnterMenu();
+		uint user = NetworkLoginManager.Instance.UserId;
+		FB.User = new FB.Account("fb-options", "Tama", "token-options");
+		MenuOptionDialogManager options = One<MenuOptionDialogManager>();
+		options.Open();
+		Until(() => options.IsOpen());
+		MenuManager before = One<MenuManager>();
+		options.GroupFacebook.SendMessage("OnClick");
+		Until(() => !before);   // logged in to Facebook, the menu loads again
+		Home();
+		Assert.True(FB.IsLoggedIn);
+		Assert.Equal((user, "fb-options"), (Global.Instance.Ranking.Friend.MyRank.UserId, Global.Instance.Ranking.Friend.MyRank.FacebookId));
+		Assert.Equal("Tama", Global.Instance.User.UserName);
+		options = One<MenuOptionDialogManager>();
+		options.Open();
+		Until(() => options.IsOpen());
+		Assert.Equal(1, options.GroupFacebook.SelectIndex);
+
+		int posts = Global.Instance.User.NewPostCount;
+		One<MenuShareHandler>().OnClickFacebookButton();
+		Until(() => NetworkLoginManager.Instance.DoesGetStaminaByShare());   // put_share: the first share of the level brings a post
+		Assert.Equal(posts + 1, Global.Instance.User.NewPostCount);
+
+		options.GroupFacebook.SendMessage("OnClick");
+		Assert.False(FB.IsLoggedIn);
+		Until(() => Application.loadedLevelName == "Title");
+	}
+
+	[Fact]
+	public void StaminaGiftFromTheFriendsRankingOfAnotherDeviceArrivesInTheFacebookFriendsMailBox()
+	{
+		var friend = new FB.Account("fb-gift", "Mike", "token-gift");
+		FB.User = friend;
+		EnterMenu();   // the menu's start logs in to Facebook, which links the user at the server
+		uint friendId = NetworkLoginManager.Instance.UserId;
+
+		FB.User = null;
+		Restart("guest");
+		EnterMenu();
+		MenuRankingManager rankings = One<MenuRankingManager>();
+		MenuRankingItem item = null;
+		Until(() => (item = rankings.transform.Find("FriendViewDetail").GetComponentsInChildren<MenuRankingItem>().FirstOrDefault(i => i.UserId == friendId)) != null);
+		Until(() => Global.Instance.CacheTextures.SearchByUrl(Global.Instance.Ranking.Friend.SearchByUserId(friendId).UserAvatorUrl) != null);   // the friend's picture
+		rankings.OnClickFriendRankingItem(item.gameObject);
+		Assert.Equal("Player " + friendId, Opened<MenuFriendDialogManager>().UserName);
+		rankings.OnClickPresentStaminaButton();
+		Opened<MenuAskPresentStaminaDialogManager>();
+		rankings.OnClickPresentStaminaButtonYes();
+		Until(() => Global.Instance.Ranking.Stamina.sendFriendId.Contains(friend.Id));
+
+		Restart();
+		FB.User = friend;
+		EnterMenu();
+		Find<MenuStatusBar>("StatusBar").OnClickMessageBoxButton();
+		MenuMailBoxDialogManager mailBox = Opened<MenuMailBoxDialogManager>();
+		MessageData.Detail gift = Global.Instance.Message.Details.Single(m => m.PostType == 2);   // a friend's present: stamina
+		Assert.Equal(2, gift.Item.Type);
+		Assert.Contains(mailBox.GetComponentsInChildren<MenuMailBoxItem>(), m => m.Id == gift.Id);
 	}
 
 	[Fact]
@@ -348,8 +418,7 @@ public class MenuTests : ServerRun
 	/// page's last, so that a treasure's card completes that page.</summary>
 	static void RescuedEnoughForTheLastCardOfPageOne()
 	{
-		var players = (System.Collections.IEnumerable)typeof(GameServerStandIn).GetField("players", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-		object player = players.Cast<object>().Single(p => (uint)p.GetType().GetField("Id").GetValue(p) == NetworkLoginManager.Instance.UserId);
+		object player = ServerRecord(NetworkLoginManager.Instance.UserId);
 		player.GetType().GetField("CatRescuedNum").SetValue(player, 300u);
 		var cards = (System.Collections.Generic.HashSet<uint>)player.GetType().GetField("CardsOpen").GetValue(player);
 		foreach (int card in Enumerable.Range(1, 30).Where(c => c != 6)) cards.Add((uint)card);
