@@ -65,6 +65,14 @@ public class MenuDialogTests : ServerRun
 		var shop = Find<MenuShopDialogManager>();
 		GameObject coins = null, gems = null;
 		Until(() => (coins = GameObject.Find("nekocoin0")) != null && (gems = GameObject.Find("kinmaguro0")) != null);
+		GameObject ReopenedShopsGems()   // the sub menu's shop button again, once the shop's first gem pack shows
+		{
+			Find<MenuSubMenuOpenTypeDialogManager>().Open();
+			Find<MenuSubMenuOpenTypeDialogManager>().OnClickShopButton();
+			GameObject shown = null;
+			Until(() => (shown = GameObject.Find("kinmaguro0")) != null);
+			return shown;
+		}
 		UserShopList.CoinItemData offer = Global.Instance.User.Shop.Details.CoinItemList[0];
 		int coin = Global.Instance.User.Coin, gem = Global.Instance.User.Gem;
 
@@ -76,9 +84,7 @@ public class MenuDialogTests : ServerRun
 		Assert.Equal(Global.Instance.User.Coin.ToString(), Find<MenuStatusBar>().LabelCoin.text);
 
 		bought.OnClickCloseButton();
-		Find<MenuSubMenuOpenTypeDialogManager>().Open();
-		Find<MenuSubMenuOpenTypeDialogManager>().OnClickShopButton();
-		Until(() => (gems = GameObject.Find("kinmaguro0")) != null);
+		gems = ReopenedShopsGems();
 		shop.OnClickBuyButton(gems);
 		var message = Find<MenuDialogMessageBoxHandler>();
 		Until(() => message.GetComponent<MenuBaseDialog>().IsOpen());
@@ -87,9 +93,7 @@ public class MenuDialogTests : ServerRun
 
 		message.GetComponent<MenuBaseDialog>().OnClickCloseButton();
 		OnePF.OpenIAB.Paid = true;   // the store is paid: the purchase's receipt is checked at the server, consumed, then applied
-		Find<MenuSubMenuOpenTypeDialogManager>().Open();
-		Find<MenuSubMenuOpenTypeDialogManager>().OnClickShopButton();
-		Until(() => (gems = GameObject.Find("kinmaguro0")) != null);
+		gems = ReopenedShopsGems();
 		UserShopList.GemItemData pack = Global.Instance.User.Shop.FindGemDataById(gems.GetComponent<MenuShopItem>().Id);
 		shop.OnClickBuyButton(gems);
 		Until(() => bought.IsOpen());
