@@ -16,6 +16,10 @@ public static class MenuScene
 		manager.StartUpScene = MenuId.Home;
 		manager.gameObject.AddComponent<MenuNetworkPutPlayStart>();
 
+		// Each screen slides its contents on its own tweener (filled by type, they would all share the first one).
+		foreach (MonoBehaviour screen in All<MonoBehaviour>(roots).Where(s => Fields(s.GetType()).Any(f => f.Name == "ContentsPositionTweener")))
+			if (Get<MenuContentsTweener>(screen, "ContentsPositionTweener").transform.parent != screen.transform) Set(screen, "ContentsPositionTweener", Child(screen.gameObject, "ContentsPositionTweener").AddComponent<MenuContentsTweener>());
+
 		// The scene's tweens wait to be played.
 		foreach (UITweener tween in All<UITweener>(roots)) tween.enabled = false;
 
@@ -139,7 +143,8 @@ public static class MenuScene
 		Child(Get<MenuBaseDialog>(Get<MenuCampaignInputManager>(campaigns, "dialogInput"), "DialogNG").RootDialog, "NGText").AddComponent<UILabel>();
 
 		// Stage select: the cat's sprite animation, the background sprite and its colour per level range,
-		// six stage buttons; it slides in and out, and hides when out.
+		// six stage buttons; it slides in and out, and hides when out; the level arrows' black mask (a sprite) shows the
+		// new level when dark; the cursor shows the cat's profile balloon (hidden, it scales in) while the cat is pressed.
 		MenuMarshalingStageSelect stageSelect = Get<MenuMarshalingStageSelect>(manager, "MarshalingStageSelectMenu");
 		stageSelect.RootPanel.SetActive(false);
 		Get<UISprite>(stageSelect, "spriteNekoImage").gameObject.AddComponent<UISpriteAnimation>();
@@ -147,6 +152,13 @@ public static class MenuScene
 		Set(stageSelect, "backgroundColors", new Color32[] { new Color32(40, 40, 90, 255), new Color32(60, 30, 80, 255), new Color32(90, 30, 30, 255), new Color32(10, 10, 10, 255) });
 		Set(stageSelect, "StageObjects", Enumerable.Range(1, 6).Select(id => Stage(stageSelect.RootPanel, id)).ToArray());
 		Ends(stageSelect.ContentsPositionTweener, stageSelect, "OnFinishTweenOut", TweenDirections.CenterToLeft, TweenDirections.CenterToRight);
+		TweenAlpha levelChange = Get<TweenAlpha>(stageSelect, "levelChangeBlackMaskAlphaTweener");
+		levelChange.gameObject.AddComponent<UISprite>();
+		Ends(levelChange, stageSelect, "OnFinishBlackMaskAlphaTween");
+		GameObject balloon = Get<GameObject>(stageSelect, "nekoProfileBalloon");
+		Tween<TweenScale>(balloon);
+		balloon.SetActive(false);
+		Set(Get<GameObject>(stageSelect, "CursorObject").AddComponent<MenuMarshalingStageSelectCursor>(), "profileBalloon", balloon);
 
 		// Item select: the four card items to take along, the sally animation; it slides in and out.
 		MenuMarshalingItemSelect itemSelect = Get<MenuMarshalingItemSelect>(manager, "MarshalingItemSelectMenu");
@@ -168,8 +180,9 @@ public static class MenuScene
 			gauge.Images = Enumerable.Range(1, 5).Select(i => Child(gauge.gameObject, "Paw" + i).AddComponent<UISprite>()).ToArray();
 		}
 
-		// Character select: the tree of the master's cats, each a button; the cat's dialog with its shot preview,
-		// then the buy confirmation and the bought dialog; each dialog's close returns to the screen.
+		// Character select: the tree of the master's cats, each a button; the cat's dialog with its shot preview and its
+		// buy buttons among its buttons, then the buy confirmation and the bought dialog, or the cat's 4-panel manga;
+		// each dialog's close returns to the screen.
 		MenuCharaSelectManager charaSelect = Get<MenuCharaSelectManager>(manager, "CharacterSelectMenu");
 		foreach (MasterCharacter.Detail cat in MasterData.Instance.Characters.details.Where(d => d.ID > 0))
 		{
@@ -183,7 +196,9 @@ public static class MenuScene
 		charaDialog.transRoot.gameObject.SetActive(false);
 		Child(Child(Child(charaDialog.shotPreview.gameObject, "Root"), "Field"), "Player");
 		Child(charaDialog.shotPreview.transform.Find("Root/Field").gameObject, "PlayerShot");
+		foreach (UIButton button in new[] { charaDialog.buttonBuyCoin, charaDialog.buttonBuyJem }) button.transform.SetParent(charaDialog.buttonBase.transform, false);
 		TweenDialog(charaDialog, charaDialog.alphaTween, charaSelect, "OnDialogClose");
+		TweenDialog(charaDialog.MangaDialog, charaDialog.MangaDialog.scaleTween, charaSelect, "OnDialogClose");
 		TweenDialog(charaDialog.menuCharaBuyOrLevelupConfirmDialog, charaDialog.menuCharaBuyOrLevelupConfirmDialog.alphaTween, charaSelect, "OnDialogClose");
 		MenuCharaBuyDecidedDialog bought = charaDialog.menuCharaBuyOrLevelupConfirmDialog.menuCharaBuyDecidedDialog;
 		TweenDialog(bought, bought.alphaTween, charaSelect, "OnDialogClose");
@@ -282,12 +297,12 @@ public static class MenuScene
 	}
 
 	/// <summary>A dialog that opens and closes with tweens, placed on the screen that opens it: hidden at the start,
-	/// its alpha tween's end calls its OnTweenFinish, and its OnClose delegate calls the method on the screen.</summary>
-	static void TweenDialog(MonoBehaviour dialog, TweenAlpha alphaTween, MonoBehaviour closeTarget, string closeMethod)
+	/// its tween's end calls its OnTweenFinish, and its OnClose delegate calls the method on the screen.</summary>
+	static void TweenDialog(MonoBehaviour dialog, UITweener tween, MonoBehaviour closeTarget, string closeMethod)
 	{
 		dialog.transform.SetParent(closeTarget.transform, false);
 		if (!(dialog is MenuCharaSelectDialogManager)) dialog.gameObject.SetActive(false);
-		Ends(alphaTween, dialog, "OnTweenFinish");
+		Ends(tween, dialog, "OnTweenFinish");
 		EventDelegate onClose = Get<EventDelegate>(dialog, "OnClose");
 		onClose.target = closeTarget;
 		onClose.methodName = closeMethod;

@@ -140,15 +140,22 @@ public class MenuTests : ServerRun
 	/// <summary>From home: the start button, the stage of the stage select (stage 1 unless given), then the item select's sally.</summary>
 	static void PlayStart(MenuManager menu, int stage = 1)
 	{
-		One<MenuCockpitPanel>().OnClickStartButton();
-		MenuMarshalingStageSelect stageSelect = One<MenuMarshalingStageSelect>();
-		Until(() => stageSelect.RootPanel.activeInHierarchy && menu.CurrentMenuId == MenuId.MarshalingStageSelect);
-		stageSelect.OnClickStageObject(stageSelect.GetComponentsInChildren<MenuMarshalingStageObject>().First(s => s.StageId == stage).gameObject);
+		MenuMarshalingStageSelect stageSelect = OpenStageSelect();
+		stageSelect.OnClickStageObject(stageSelect.GetComponentsInChildren<MenuMarshalingStageObject>().First(s => s.StageId == stage).gameObject);   // of the stages shown
 		Until(() => menu.CurrentMenuId == MenuId.MarshalingItemSelect);
-		Engine.RunFrames(60);
+		Until(() => GameTests.Field<GameObject>(One<MenuMarshalingItemSelect>().RiseSunshine, "TapRequire").activeInHierarchy);   // the sally sign shows
 
 		menu.GameStartRequest();
 		Until(() => Application.loadedLevelName == "Stage01");
+	}
+
+	/// <summary>From home: the start button, then the stage select once it has slid in.</summary>
+	static MenuMarshalingStageSelect OpenStageSelect()
+	{
+		One<MenuCockpitPanel>().OnClickStartButton();
+		MenuMarshalingStageSelect stageSelect = One<MenuMarshalingStageSelect>();
+		Played(stageSelect.ContentsPositionTweener.GetComponent<TweenPosition>());
+		return stageSelect;
 	}
 
 	[Fact]
@@ -244,6 +251,27 @@ public class MenuTests : ServerRun
 		Find<MenuStatusBar>("StatusBar").OnClickMessageBoxButton();
 		MenuMailBoxDialogManager mailBox = Opened<MenuMailBoxDialogManager>();
 		Assert.Contains(mailBox.GetComponentsInChildren<MenuMailBoxItem>(), m => Global.Instance.Message.FindById(m.Id).Title == "シェアのお礼");
+		mailBox.OnClickCloseButton();
+		Until(() => mailBox.IsClose());
+
+		MenuMarshalingStageSelect stageSelect = OpenStageSelect();   // a long press on the cat shows its profile
+		MenuMarshalingStageSelectCursor cursor = GameTests.Field<GameObject>(stageSelect, "CursorObject").GetComponent<MenuMarshalingStageSelectCursor>();
+		GameObject balloon = GameTests.Field<GameObject>(stageSelect, "nekoProfileBalloon");
+		Assert.False(balloon.activeInHierarchy);
+		cursor.OnPressNekoImage();
+		Until(() => balloon.activeInHierarchy);
+		cursor.OnReleaseNekoImage();
+		Assert.False(balloon.activeSelf);
+		TweenAlpha levelChange = GameTests.Field<TweenAlpha>(stageSelect, "levelChangeBlackMaskAlphaTweener");
+		Func<int, bool> shown = id => stageSelect.GetComponentsInChildren<MenuMarshalingStageObject>().Any(s => s.StageId == id);
+		Assert.True(GameTests.Field<GameObject>(stageSelect, "gameLevelUpArrowObject").activeInHierarchy);   // the up arrow: level 2, its first stage only
+		stageSelect.OnClickGameLevelUp();
+		Played(levelChange);
+		Assert.Equal(("2", true, false), (GameTests.Field<UILabel>(stageSelect, "labelGameLevel").text, shown(1), shown(2)));
+		Assert.True(GameTests.Field<GameObject>(stageSelect, "gameLevelDownArrowObject").activeInHierarchy);   // the down arrow: level 1 again
+		stageSelect.OnClickGameLevelDown();
+		Played(levelChange);
+		Assert.Equal(("1", true, true), (GameTests.Field<UILabel>(stageSelect, "labelGameLevel").text, shown(1), shown(6)));
 	}
 
 	[Fact]
@@ -263,6 +291,13 @@ public class MenuTests : ServerRun
 		tora.SendMessage("OnClick");
 		MenuCharaSelectDialogManager dialog = select.charaSelectDialog;
 		Played(dialog.alphaTween);
+		dialog.OnButton4comma();   // the cat's 4-panel manga, closed, gives the cat icons back
+		MenuChara4CommaDialog manga = dialog.MangaDialog;
+		Played(manga.scaleTween);
+		manga.OnBackButtonClick();
+		Until(() => !manga.gameObject.activeSelf && tora.GetComponent<Collider>().enabled);
+		tora.SendMessage("OnClick");
+		Played(dialog.alphaTween);
 		dialog.OnButtonBuyOrLevelupCoin();
 		MenuCharaBuyOrLevelupConfirmDialog confirm = dialog.menuCharaBuyOrLevelupConfirmDialog;
 		Played(confirm.alphaTween);
@@ -277,6 +312,7 @@ public class MenuTests : ServerRun
 		Until(() => !bought.gameObject.activeSelf && tora.GetComponent<Collider>().enabled);
 		tora.SendMessage("OnClick");
 		Played(dialog.alphaTween);
+		Assert.False(dialog.buttonBuyCoin.gameObject.activeInHierarchy);   // an owned cat is not offered for sale
 		dialog.OnButtonSelectDecide();
 		Until(() => !dialog.transRoot.gameObject.activeSelf);
 		select.OnClickReturnButton();
