@@ -69,7 +69,8 @@ public static partial class GameServerStandIn
             var p = c.Player;
             var id = c.Number("cat_id");
             if (id < 1 || id > Cats || p.UnlockedCats.ContainsKey(id)) throw new Refused(IncorrectParameter);
-            p.PayCoin(CatUnlockPrice);
+            if (CatGoldTunaPrices.TryGetValue(id, out var goldTuna)) p.PayGem(goldTuna);
+            else p.PayCoin(CatUnlockPrice);
             p.UnlockedCats[id] = 1;
             return new { CatCoin = p.Coin, GoldTuna = p.Gems };
         },

@@ -15,6 +15,7 @@ public static partial class GameServerStandIn
     const uint TreasureCatPrice = 30;          // rescued cats paid for one treasure
     const ushort Levels = 3, StagesPerLevel = 6;
     const uint Cats = 24, CatUnlockPrice = 1000;
+    static readonly Dictionary<uint, uint> CatGoldTunaPrices = new() { [19] = 50, [20] = 60, [21] = 70, [22] = 80, [23] = 90 };   // the master's super-rare cats, priced in gold tuna
     const uint Cards = 30, CardsPerPage = 6;
     const uint PresentsPerDay = 5, DailyMissionCats = 30, DailyMissionReward = 300;
     static readonly uint[] ItemIds = { 0, 1, 2, 3, 4 };     // from the master's NONE row: the card item list reads the user's items by id

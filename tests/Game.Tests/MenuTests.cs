@@ -275,7 +275,7 @@ public class MenuTests : ServerRun
 	}
 
 	[Fact]
-	public void CharacterSelectBuysACatWithCoinsAndMakesItTheSavedLeaderWhichSignedInReportsItsAchievement()
+	public void CharacterSelectBuysACatWithCoinsAndMakesItTheSavedLeaderWhichSignedInReportsItsAchievementAndASuperRareCatWithGoldTuna()
 	{
 		MenuManager menu = EnterMenu();
 		Social.SignsIn = true;   // the platform's game service lets the user sign in from the options
@@ -319,6 +319,34 @@ public class MenuTests : ServerRun
 		Until(() => menu.CurrentMenuId == MenuId.Home);
 		Assert.Equal(2, ZMonoSingleton<ZDatabase>.instance.ReadEncInt("LeaderCat", 0));
 		Assert.Contains(Resources.Load<MasterAchievement>("MasterData/MasterAchievement").details.Single(d => d.condition == MasterAchievement.CLEAR_CONDITION.SET_LEADER && d.value == 2).id, Social.ReportedAchievements);
+
+		object record = ServerRecord(NetworkLoginManager.Instance.UserId);   // the server's record: cats whose levels total cat 19's buyable level, too few gold tuna for it
+		var cats = (System.Collections.Generic.Dictionary<uint, ushort>)record.GetType().GetField("UnlockedCats").GetValue(record);
+		foreach (uint cat in new uint[] { 3, 4, 5 }) cats[cat] = 10;
+		Assert.Equal("Complete", NetworkTests.Call(NetworkLoginManager.Instance.GetCatList));
+		MasterCharacter.Detail shinobi = MasterData.Instance.Characters.FindID(19);
+		menu.NextMenuOpen(MenuId.CharacterSelect);
+		GameObject icon = select.charaTreeRoot.transform.Find("Chara19").gameObject;
+		Until(() => icon.GetComponent<Collider>().enabled);
+		icon.SendMessage("OnClick");
+		Played(dialog.alphaTween);
+		Assert.Equal((false, true, shinobi.price_jem.ToString()), (dialog.buttonBuyCoin.gameObject.activeInHierarchy, dialog.buttonBuyJem.gameObject.activeInHierarchy, dialog.labelButtonBuyJemNum.text));
+		dialog.OnButtonBuyOrLevelupJem();
+		Opened<MenuRecoveryStaminaDialogManager>().OnClickButtonNo();   // the attention that offers the gold tuna shop
+
+		record.GetType().GetField("GoldTuna").SetValue(record, 100u);   // with enough, the confirmation's OK buys the cat at the server
+		Assert.Equal("Complete", NetworkTests.Call(NetworkLoginManager.Instance.GetUserData));
+		UILabel goldTuna = Find<MenuStatusBar>("StatusBar").LabelGem;
+		int before = int.Parse(goldTuna.text);
+		Until(() => icon.GetComponent<Collider>().enabled);
+		icon.SendMessage("OnClick");
+		Played(dialog.alphaTween);
+		dialog.OnButtonBuyOrLevelupJem();
+		Played(confirm.alphaTween);
+		confirm.OnButtonClickYes();
+		Played(bought.alphaTween);
+		Assert.True(cats.ContainsKey(19));
+		Assert.Equal((before - shinobi.price_jem).ToString(), goldTuna.text);
 	}
 
 	[Fact]
