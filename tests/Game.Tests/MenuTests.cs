@@ -143,7 +143,8 @@ public class MenuTests : ServerRun
 		MenuMarshalingStageSelect stageSelect = OpenStageSelect();
 		stageSelect.OnClickStageObject(stageSelect.GetComponentsInChildren<MenuMarshalingStageObject>().First(s => s.StageId == stage).gameObject);   // of the stages shown
 		Until(() => menu.CurrentMenuId == MenuId.MarshalingItemSelect);
-		Until(() => GameTests.Field<GameObject>(One<MenuMarshalingItemSelect>().RiseSunshine, "TapRequire").activeInHierarchy);   // the sally sign shows
+		GameObject sallySign = GameTests.Field<GameObject>(One<MenuMarshalingItemSelect>().RiseSunshine, "TapRequire");
+		Until(() => sallySign.activeInHierarchy);
 
 		menu.GameStartRequest();
 		Until(() => Application.loadedLevelName == "Stage01");
@@ -286,18 +287,21 @@ public class MenuTests : ServerRun
 		Until(() => AchievementManager.IsActive() && !options.IsOpen());
 		menu.NextMenuOpen(MenuId.CharacterSelect);
 		MenuCharaSelectManager select = One<MenuCharaSelectManager>();
-		GameObject tora = select.charaTreeRoot.transform.Find("Chara02").gameObject;
-		Until(() => tora.GetComponent<Collider>().enabled);
-		tora.SendMessage("OnClick");
 		MenuCharaSelectDialogManager dialog = select.charaSelectDialog;
-		Played(dialog.alphaTween);
+		void OpenDialogOf(GameObject icon)   // taps the cat's icon once it answers, and waits for the cat's dialog to appear
+		{
+			Until(() => icon.GetComponent<Collider>().enabled);
+			icon.SendMessage("OnClick");
+			Played(dialog.alphaTween);
+		}
+		GameObject tora = select.charaTreeRoot.transform.Find("Chara02").gameObject;
+		OpenDialogOf(tora);
 		dialog.OnButton4comma();   // the cat's 4-panel manga, closed, gives the cat icons back
 		MenuChara4CommaDialog manga = dialog.MangaDialog;
 		Played(manga.scaleTween);
 		manga.OnBackButtonClick();
-		Until(() => !manga.gameObject.activeSelf && tora.GetComponent<Collider>().enabled);
-		tora.SendMessage("OnClick");
-		Played(dialog.alphaTween);
+		Until(() => !manga.gameObject.activeSelf);
+		OpenDialogOf(tora);
 		dialog.OnButtonBuyOrLevelupCoin();
 		MenuCharaBuyOrLevelupConfirmDialog confirm = dialog.menuCharaBuyOrLevelupConfirmDialog;
 		Played(confirm.alphaTween);
@@ -309,9 +313,8 @@ public class MenuTests : ServerRun
 		Assert.True(select.CharaSelectNetworkManager.ReturnCatCoin < 3000);
 		bought.OnButtonClickOK();
 
-		Until(() => !bought.gameObject.activeSelf && tora.GetComponent<Collider>().enabled);
-		tora.SendMessage("OnClick");
-		Played(dialog.alphaTween);
+		Until(() => !bought.gameObject.activeSelf);
+		OpenDialogOf(tora);
 		Assert.False(dialog.buttonBuyCoin.gameObject.activeInHierarchy);   // an owned cat is not offered for sale
 		dialog.OnButtonSelectDecide();
 		Until(() => !dialog.transRoot.gameObject.activeSelf);
@@ -326,10 +329,8 @@ public class MenuTests : ServerRun
 		Assert.Equal("Complete", NetworkTests.Call(NetworkLoginManager.Instance.GetCatList));
 		MasterCharacter.Detail shinobi = MasterData.Instance.Characters.FindID(19);
 		menu.NextMenuOpen(MenuId.CharacterSelect);
-		GameObject icon = select.charaTreeRoot.transform.Find("Chara19").gameObject;
-		Until(() => icon.GetComponent<Collider>().enabled);
-		icon.SendMessage("OnClick");
-		Played(dialog.alphaTween);
+		GameObject shinobiIcon = select.charaTreeRoot.transform.Find("Chara19").gameObject;
+		OpenDialogOf(shinobiIcon);
 		Assert.Equal((false, true, shinobi.price_jem.ToString()), (dialog.buttonBuyCoin.gameObject.activeInHierarchy, dialog.buttonBuyJem.gameObject.activeInHierarchy, dialog.labelButtonBuyJemNum.text));
 		dialog.OnButtonBuyOrLevelupJem();
 		Opened<MenuRecoveryStaminaDialogManager>().OnClickButtonNo();   // the attention that offers the gold tuna shop
@@ -338,9 +339,7 @@ public class MenuTests : ServerRun
 		Assert.Equal("Complete", NetworkTests.Call(NetworkLoginManager.Instance.GetUserData));
 		UILabel goldTuna = Find<MenuStatusBar>("StatusBar").LabelGem;
 		int before = int.Parse(goldTuna.text);
-		Until(() => icon.GetComponent<Collider>().enabled);
-		icon.SendMessage("OnClick");
-		Played(dialog.alphaTween);
+		OpenDialogOf(shinobiIcon);
 		dialog.OnButtonBuyOrLevelupJem();
 		Played(confirm.alphaTween);
 		confirm.OnButtonClickYes();
