@@ -126,6 +126,9 @@ public static class MenuScene
 		Get<UIDragScrollView>(rankings, "ScrollViewBackground").gameObject.AddComponent<UISprite>();
 		MenuHomeManager home = Get<MenuHomeManager>(manager, "HomeMenu");
 		home.RootPanel.SetActive(false);
+		// The home slides in (the screen takes taps again) and out (it hides).
+		Ends(home.ContentsPositionTweener, manager, "ScreenUnlock", TweenDirections.BottomToCenter, TweenDirections.LeftToCenter, TweenDirections.RightToCenter);
+		Ends(home.ContentsPositionTweener, home, "OnFinishTweenOut", TweenDirections.CenterToLeft, TweenDirections.CenterToRight);
 		rankings.transform.SetParent(home.RootPanel.transform, false);
 
 		// Tricks: the list of the master's tricks, each from the trick prefab.
@@ -143,7 +146,7 @@ public static class MenuScene
 		Child(Get<MenuBaseDialog>(Get<MenuCampaignInputManager>(campaigns, "dialogInput"), "DialogNG").RootDialog, "NGText").AddComponent<UILabel>();
 
 		// Stage select: the cat's sprite animation, the background sprite and its colour per level range,
-		// six stage buttons; it slides in and out, and hides when out; the level arrows' black mask (a sprite) shows the
+		// six stage buttons; it slides in (the screen takes taps again) and out, and hides when out; the level arrows' black mask (a sprite) shows the
 		// new level when dark; the cursor shows the cat's profile balloon (hidden, it scales in) while the cat is pressed.
 		MenuMarshalingStageSelect stageSelect = Get<MenuMarshalingStageSelect>(manager, "MarshalingStageSelectMenu");
 		stageSelect.RootPanel.SetActive(false);
@@ -152,6 +155,7 @@ public static class MenuScene
 		Set(stageSelect, "backgroundColors", new Color32[] { new Color32(40, 40, 90, 255), new Color32(60, 30, 80, 255), new Color32(90, 30, 30, 255), new Color32(10, 10, 10, 255) });
 		Set(stageSelect, "StageObjects", Enumerable.Range(1, 6).Select(id => Stage(stageSelect.RootPanel, id)).ToArray());
 		Ends(stageSelect.ContentsPositionTweener, stageSelect, "OnFinishTweenOut", TweenDirections.CenterToLeft, TweenDirections.CenterToRight);
+		Ends(stageSelect.ContentsPositionTweener, manager, "ScreenUnlock", TweenDirections.LeftToCenter, TweenDirections.RightToCenter);
 		TweenAlpha levelChange = Get<TweenAlpha>(stageSelect, "levelChangeBlackMaskAlphaTweener");
 		levelChange.gameObject.AddComponent<UISprite>();
 		Ends(levelChange, stageSelect, "OnFinishBlackMaskAlphaTween");
@@ -160,7 +164,7 @@ public static class MenuScene
 		balloon.SetActive(false);
 		Set(Get<GameObject>(stageSelect, "CursorObject").AddComponent<MenuMarshalingStageSelectCursor>(), "profileBalloon", balloon);
 
-		// Item select: the four card items to take along, the sally animation; it slides in and out.
+		// Item select: the four card items to take along, the sally animation; it slides in (the screen takes taps again) and out.
 		MenuMarshalingItemSelect itemSelect = Get<MenuMarshalingItemSelect>(manager, "MarshalingItemSelectMenu");
 		itemSelect.RootPanel.SetActive(false);
 		Set(itemSelect, "Items", new[] { MasterCardItem.TYPE.NEKO_PLUS, MasterCardItem.TYPE.SCORE_UP, MasterCardItem.TYPE.ATK_UP, MasterCardItem.TYPE.COIN_UP }.Select(t => SelectItem(itemSelect.RootPanel, t)).ToArray());
@@ -168,6 +172,7 @@ public static class MenuScene
 		foreach (string part in new[] { "Front", "Center", "Back", "Last" }) Tween<TweenPosition>(Get<GameObject>(sunshine, part));
 		Get<GameObject>(sunshine, "Last").AddComponent<MenuPatternAnimation>().Frames = new[] { new MenuPatternAnimation.Frame { SpriteName = "sally_01", FrameTime = 0.2f } };
 		Ends(itemSelect.ContentsPositionTweener, itemSelect, "OnFinishRightIn", TweenDirections.RightToCenter);
+		Ends(itemSelect.ContentsPositionTweener, manager, "ScreenUnlock", TweenDirections.RightToCenter);
 		Ends(itemSelect.ContentsPositionTweener, itemSelect, "OnFinishRightOut", TweenDirections.CenterToRight);
 
 		// Power gauges: five paw marks of five power each.

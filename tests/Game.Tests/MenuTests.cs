@@ -134,6 +134,8 @@ public class MenuTests : ServerRun
 		weekly.OnClickCloseButton();
 		MenuManager menu = One<MenuManager>();
 		Until(() => menu.CurrentMenuId == MenuId.Home);
+		Played(GameTests.Field<MenuHomeManager>(menu, "HomeMenu").ContentsPositionTweener.GetComponent<TweenPosition>());
+		Assert.False(Locked(menu));   // the home has slid in: the screen takes taps
 		Assert.Equal("3000", Find<MenuStatusBar>("StatusBar").LabelCoin.text);
 	}
 
@@ -145,6 +147,7 @@ public class MenuTests : ServerRun
 		Until(() => menu.CurrentMenuId == MenuId.MarshalingItemSelect);
 		GameObject sallySign = GameTests.Field<GameObject>(One<MenuMarshalingItemSelect>().RiseSunshine, "TapRequire");
 		Until(() => sallySign.activeInHierarchy);
+		Assert.False(Locked(menu));
 
 		menu.GameStartRequest();
 		Until(() => Application.loadedLevelName == "Stage01");
@@ -153,11 +156,19 @@ public class MenuTests : ServerRun
 	/// <summary>From home: the start button, then the stage select once it has slid in.</summary>
 	static MenuMarshalingStageSelect OpenStageSelect()
 	{
+		MenuManager menu = One<MenuManager>();
+		MenuHomeManager home = GameTests.Field<MenuHomeManager>(menu, "HomeMenu");
 		One<MenuCockpitPanel>().OnClickStartButton();
 		MenuMarshalingStageSelect stageSelect = One<MenuMarshalingStageSelect>();
 		Played(stageSelect.ContentsPositionTweener.GetComponent<TweenPosition>());
+		Until(() => !home.ContentsPositionTweener.GetComponent<TweenPosition>().enabled);
+		Assert.False(Locked(menu));   // the stage select has slid in: the screen takes taps, and the home, slid out, hides
+		Assert.False(home.RootPanel.activeSelf);
 		return stageSelect;
 	}
+
+	/// <summary>Whether the menu's touch panel, the cover that takes every touch, shows.</summary>
+	static bool Locked(MenuManager menu) => GameTests.Field<GameObject>(menu, "touchPanel").activeSelf;
 
 	[Fact]
 	public void FirstRunGoesFromMaintenanceThroughTheTitleAndMenuToAStageAndBackAndASecondRunIsTheSameUser()
