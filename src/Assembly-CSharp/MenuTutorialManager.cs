@@ -149,6 +149,7 @@ public class MenuTutorialManager : MonoBehaviour {
 
         if (ContentsRoot.GetComponent<TweenScale>().direction == AnimationOrTween.Direction.Reverse ) {
             gameObject.SetActive(false);
+            mIsOpen = false;
 
             //  Closeが設定されていたら呼ぶ
             if (OnClose != null) {

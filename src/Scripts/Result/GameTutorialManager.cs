@@ -120,6 +120,7 @@ public class GameTutorialManager : MonoBehaviour
 		{
 			ContentsRoot.SetActive( false );
             Background.SetActive(false);
+			mIsOpen = false;
 			OnClose.Execute();
 		}
 
