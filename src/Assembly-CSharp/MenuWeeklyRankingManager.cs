@@ -29,6 +29,8 @@ public class MenuWeeklyRankingManager : MonoBehaviour {
 		target_view.RootContent.onInitializeItem = OnInitializeItem;
         target_view.RootContent.gameObject.SetActive(false);
         target_view.RootGrid.gameObject.SetActive(false);
+        ClearItems(target_view.RootGrid.transform);
+        ClearItems(target_view.RootContent.transform);
 
         RankingData.Category category = Global.Instance.Ranking.Weekly;
 		if (category == null) {
@@ -89,6 +91,19 @@ public class MenuWeeklyRankingManager : MonoBehaviour {
         target_view.RootContent.SortAlphabetically();
 
         target_view.RootGrid.Reposition();
+    }
+
+    private void ClearItems(Transform parent)
+    {
+        for (int i = parent.childCount - 1; i >= 0; --i)
+        {
+            Transform child = parent.GetChild(i);
+            if (child.gameObject == DetailResource) {
+                continue;
+            }
+            child.parent = null;
+            Destroy(child.gameObject);
+        }
     }
 
     /// <summary>
