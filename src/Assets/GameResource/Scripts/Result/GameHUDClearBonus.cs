@@ -214,7 +214,7 @@ public class GameHUDClearBonus : MonoBehaviour
 		// 指定した時間を超えたらそれ以上動かさない
 		if (mCapEffectTime >= EFFECT_CAP_END_TIME) {
 			mCapEffectTime = EFFECT_CAP_END_TIME;
-			isPlayCapAppearEffect = false;
+			isPlayCapDisAppearEffect = false;
 		}
 
 		// アルファ
