@@ -104,7 +104,7 @@ public class GameEffectBase : GameFieldObjBase
 		}
 		else
 		{
-			ReInit( startPos,0f );
+			ReInit( startPos, value );
 		}
 		
 		isClipOutDestroy = false;
