@@ -29,7 +29,7 @@ public class BackKeyChecker : SingletonMonoBehaviour<BackKeyChecker>
             OnCloseDialog(false);
         }
 
-        if (Input.GetKey(KeyCode.Escape) && EnableQuit)
+        if (Input.GetKeyDown(KeyCode.Escape) && EnableQuit)
         {
             OnOpenDialog();
             m_dialogManager.ShowSelectDialog("ゲームを終了しますか?",
