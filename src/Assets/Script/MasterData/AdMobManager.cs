@@ -412,6 +412,7 @@ public class AdMobManager : MonoBehaviour {
             {
                 NendAdInterstitial.Instance.Show(SpotID);
                 targetData_.nendDataLoaded = false;
+                NendAdInterstitial.Instance.Load(targetData_.nendApyKey_Andorid, SpotID);
             }
 
         }
