@@ -147,7 +147,7 @@ public class AssetBundleLoader : SingletonMonoBehaviour<AssetBundleLoader>
 
 	void Update()
 	{
-		if (queue.Count > 0 && currentElement == null)
+		if (queue.Count > 0 && currentElement == null && !suspend)
 		{
 			StartCoroutine("DoUpdate");
 		}
@@ -300,7 +300,7 @@ public class AssetBundleLoader : SingletonMonoBehaviour<AssetBundleLoader>
 
 	void OnLoaded(AssetBundleElement element)
 	{
-		if (element.isValid)
+		if (element.isValid && !assetList.ContainsKey(element.name))
 			assetList.Add(element.name, element.assetBundle);
 	}
 
