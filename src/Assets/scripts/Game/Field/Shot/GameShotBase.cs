@@ -319,7 +319,7 @@ public class GameShotBase : GameFieldObjBase
 		base.OnUpdate();
 
 		// 寿命指定があるなら
-		if (lifeTime > 0) {
+		if (lifeTime > 0 && this.isUnuse == false) {
 			lifeCounter += Time.deltaTime;
 			if (lifeCounter >= lifeTime) { Unuse(); return; }
 		}
