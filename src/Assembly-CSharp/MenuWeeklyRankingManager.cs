@@ -141,8 +141,11 @@ public class MenuWeeklyRankingManager : MonoBehaviour {
 		item.StageId = (int)detail.StageId;
         item.UserId = detail.UserId;
 		item.UserName = detail.UserName;
+        item.AvatorUrl = detail.UserAvatorUrl;
         if (detail.UserAvatorTexture != null) {
             item.AvatorImage = detail.UserAvatorTexture;
+        } else if (!string.IsNullOrEmpty(detail.UserAvatorUrl)) {
+            item.StartLoadAvatorImage();
         }
     }
 

@@ -395,8 +395,11 @@ public class MenuRankingManager : MonoBehaviour {
 		rankingItem.UserName = ranker.UserName;
 
 		// 設定されているならイメージを更新
+		rankingItem.AvatorUrl = ranker.UserAvatorUrl;
 		if (ranker.UserAvatorTexture != null) {
 			rankingItem.AvatorImage = ranker.UserAvatorTexture;
+		} else if (string.IsNullOrEmpty(ranker.UserAvatorUrl) == false) {
+			rankingItem.StartLoadAvatorImage();
 		}
 	}
 	
