@@ -139,7 +139,8 @@ public class GameShotHoming : GameShotBase
                 angle += DEFAULT_HOMING_ANGLE_SEC;
             }
 
-            if (inRad * angle >= 0.0f)
+            angle = inRad + Mathf.DeltaAngle(inRad, angle);
+            if (inRad != angle)
             {
                 if (inRad < angle)
                 {
