@@ -45,7 +45,6 @@ public class GameShotRandomChase : GameShotBase
         base.OnInit();
 
         startZ = currentZ = originalAngleZ;
-        currentZ = 0.0f;
         changeTime = ANGLE_CHANGE_TIME / 2.0f;
         wait = 0.0f;
     }
