@@ -93,6 +93,8 @@ public class MenuCardItemDetailDialog : MonoBehaviour {
         if( userItemData.Level == 10 )
         {
             buttonNext.gameObject.SetActive(false);
+            ItemCardName.text      = itemData.Name;
+            labelItemId.text       = "ItemNo." + cardID.ToString("00");
             ItemCardLevelText.text = userItemData.Level.ToString();
         }
         else
