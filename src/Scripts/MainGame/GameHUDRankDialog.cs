@@ -29,6 +29,7 @@ public class GameHUDRankDialog : MonoBehaviour {
 		myRanker = new RankingData.Detail();
 
 		bool bNeko = true;
+		int myOldNo = rankData.Friend.Count;
 		
 		// CATの中から自分が居るかチェック
 		if( FB.IsLoggedIn )
@@ -38,6 +39,7 @@ public class GameHUDRankDialog : MonoBehaviour {
 				if( FB.UserId == rankData.Friend.Ranks[i].FacebookId )
 				{
 					ChgangeRankData( ref myRanker, rankData.Friend.Ranks[i] );
+					myOldNo = i;
 					
 					bNeko = false;
 					break;
@@ -51,6 +53,7 @@ public class GameHUDRankDialog : MonoBehaviour {
 				if( NetworkLoginManager.Instance.UserId == rankData.Friend.Ranks[i].UserId )
 				{
 					ChgangeRankData( ref myRanker, rankData.Friend.Ranks[i] );
+					myOldNo = i;
 					
 					bNeko = false;
 					break;
@@ -119,7 +122,7 @@ public class GameHUDRankDialog : MonoBehaviour {
 			}
 		}
 
-		for( int no = rankData.Friend.Count-1; no>myAryNo; no-- )
+		for( int no = myOldNo; no>myAryNo; no-- )
 		{
 			if( myRanker.Rank < rankData.Friend.Ranks[no].Rank )
 				continue;
