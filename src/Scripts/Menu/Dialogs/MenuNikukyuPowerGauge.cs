@@ -43,6 +43,7 @@ public class MenuNikukyuPowerGauge : MonoBehaviour
             if(this.isVisibleIncreasePower != value){
                 this.increasePowerSequence = false;
                 this.increasePowerSequenceProgressTime = 0;
+                SetGaugeValue(this.power);
             }
             this.isVisibleIncreasePower = value;
         }
