@@ -53,11 +53,17 @@ public class MenuNetworkBase : MonoBehaviour {
 			}
 		}	
 		if( IsStartConnectMaintenance ){ 
-			handleHolder.Maintenance(this); 
+			IsStartConnectMaintenance = false;
+			if( handleHolder.Maintenance != null ){
+				handleHolder.Maintenance(this);
+			}
 			return; 
 		} 
 		if( IsStartConnectVersionDifference ){ 
-			handleHolder.VersionDifference(this); 
+			IsStartConnectVersionDifference = false;
+			if( handleHolder.VersionDifference != null ){
+				handleHolder.VersionDifference(this);
+			}
 			return; 
 		} 
 
@@ -111,6 +117,7 @@ public class MenuNetworkBase : MonoBehaviour {
 		responseStatus = con.responseStatus;
 		if (OnGetResponse (con) == true) {
 		} else {
+			Indicator.Stop();
 			yield break;
 		}
 		//以降、通信が成功した場合
