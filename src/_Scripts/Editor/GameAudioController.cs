@@ -148,6 +148,12 @@ public class GameAudioController : MonoBehaviour {
 			return;
 		}
 
+		if ( prevBgm != null ) {
+			prevBgm.Stop();
+		}
+		if ( prevIntroBgm != null ) {
+			prevIntroBgm.Stop();
+		}
 		prevBgm 	= currentBgm;
 		prevIntroBgm = currentIntroBgm;
 		prevBgmID	= currentBgmID;
