@@ -70,7 +70,6 @@ public class GameBonusScoreController : MonoBehaviour {
 		if(GameMainController.GetInstance().MainGamePause) {
 			return;
 		}
-		UpdateViewTotalBonusScore();
 
         PlayViewTotalBonusScore();
 
