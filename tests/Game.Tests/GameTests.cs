@@ -213,6 +213,7 @@ public class GameTests : GameRun
 		main.TutorialManager.OnBackButton();
 		Assert.True(Engine.RunUntil(() => State(main) == "READY", 120));
 		Assert.False(main.MainGamePause);
+		Assert.False(main.TutorialManager.IsOpen());
 		Assert.True(Engine.RunUntil(() => main.IsStage(), 600));
 	}
 

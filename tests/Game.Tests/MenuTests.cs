@@ -137,6 +137,14 @@ public class MenuTests : ServerRun
 		Played(GameTests.Field<MenuHomeManager>(menu, "HomeMenu").ContentsPositionTweener.GetComponent<TweenPosition>());
 		Assert.False(Locked(menu));   // the home has slid in: the screen takes taps
 		Assert.Equal("3000", Find<MenuStatusBar>("StatusBar").LabelCoin.text);
+
+		Input.PressKey(KeyCode.Escape);   // the back key, held while the player answers that the game goes on
+		Engine.Frame();
+		Assert.Equal("ゲームを終了しますか?", DialogManager.Instance.OpenMessage);
+		DialogManager.Instance.Select(false);
+		Engine.RunFrames(2);
+		Input.ReleaseKey(KeyCode.Escape);
+		Assert.False(DialogManager.Instance.IsNowOpen());
 	}
 
 	/// <summary>From home: the start button, the stage of the stage select (stage 1 unless given), then the item select's sally.</summary>
@@ -622,6 +630,19 @@ public class MenuTests : ServerRun
 		MenuDialogMessageBoxHandler box = Opened<MenuBaseDialog>(d => d.GetComponent<MenuDialogMessageBoxHandler>() != null).GetComponent<MenuDialogMessageBoxHandler>();
 		Assert.EndsWith("(" + treasure.menuTreasureNetworkManager.ReturnStatus + ")", box.transform.Find("LabelMessage").GetComponent<UILabel>().text);
 		Assert.Equal((uint)GameServerStandIn.NotEnoughRescuedCats, treasure.menuTreasureNetworkManager.ReturnStatus);
+		box.OnClickOK();
+
+		GameServerStandIn.RequiredVersion = "9.9.9";   // a new version meanwhile: its message, once, with the connecting indicator gone
+		int opened = Application.OpenedUrls.Count;
+		Until(() => treasure.TakarabakoOpenButton.gameObject.activeInHierarchy && !box.GetComponent<MenuBaseDialog>().IsOpen());
+		treasure.OnTakarabakoOpenButton();
+		Until(() => box.GetComponent<MenuBaseDialog>().IsOpen());
+		Engine.RunFrames(30);
+		var indicator = (ConnectingIndicator)typeof(MenuNetworkBase).GetField("Indicator", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(treasure.menuTreasureNetworkManager);
+		Assert.False(indicator.gameObject.activeSelf);
+		box.OnClickOK();
+		Until(() => Application.loadedLevelName == "Title");
+		Assert.Equal(opened + 1, Application.OpenedUrls.Count);
 	}
 
 	/// <summary>The server's record of this user after many plays: cats for ten treasures and every card but the first
@@ -720,5 +741,12 @@ public class MenuTests : ServerRun
 		Assert.Equal((level + 1).ToString(), cardLevel.text);
 		Assert.Equal(coins - master.LevelupPrice[level], Global.Instance.User.Coin);
 		Assert.Equal(Global.Instance.User.Coin.ToString(), Find<MenuStatusBar>("StatusBar").LabelCoin.text);
+
+		object record = ServerRecord(NetworkLoginManager.Instance.UserId);
+		((System.Collections.IDictionary)record.GetType().GetField("Items").GetValue(record))[2u] = ((ushort)10, 0u);   // the second card at the top level: its detail shows its own name
+		Assert.Equal("Complete", NetworkTests.Call(NetworkLoginManager.Instance.GetItemList));
+		Find<MenuCardItemMiniObject>("Card2").ClickEvent_CardItem();
+		Played(detail.GetComponent<TweenAlpha>());
+		Assert.Equal((MasterData.Instance.CardItems.FindID(2).Name, "ItemNo.02"), (detail.transform.Find("ItemCardName").GetComponent<UILabel>().text, GameTests.Field<UILabel>(detail, "labelItemId").text));
 	}
 }

@@ -103,9 +103,12 @@ public class ServiceTests : ServerRun
 		AssetBundleLoader.SetServerURL("http://assets.example/crisis/assetbundle/");
 		AssetBundleElement loaded = null;
 		AssetBundleLoader.Request("title", e => loaded = e);
-		Assert.True(Engine.RunUntil(() => loaded != null && textures.SearchByUrl(avatar) != null, 600, 1));
+		Engine.Frame();
+		AssetBundleElement again = null;   // asked again while it loads
+		AssetBundleLoader.Request("title", e => again = e);
+		Assert.True(Engine.RunUntil(() => loaded != null && again != null && textures.SearchByUrl(avatar) != null, 600, 1));
 		Assert.Equal(image, textures.SearchByUrl(avatar).Bytes);
-		Assert.True(loaded.isValid);
+		Assert.True(loaded.isValid && again.isValid);
 
 		GameServerStandIn.Files.Clear();   // from now on only the caches have them
 		AssetBundleLoader.Request("title", e => loaded = e);
