@@ -161,6 +161,15 @@ public class GameTests : GameRun
 		Login();
 		GameMainController main = EnterStage(1, 1, true);
 		Assert.True(Play(main, () => main.IsStage() && main.player.playTime < 58f, 30));
+		main.player.leaderPlayerChara.ChangeShot(6);   // a bomb: it bursts where it is shot and fades out in its one second
+		var shotAt = new System.Collections.Generic.Dictionary<GameShotBang, float>();
+		Assert.True(Engine.RunUntil(() =>
+		{
+			GameShotBang[] shown = UnityEngine.Object.FindObjectsOfType<GameShotBang>().Where(b => !b.isUnuse).ToArray();
+			foreach (GameShotBang gone in shotAt.Keys.Except(shown).ToList()) shotAt.Remove(gone);
+			foreach (GameShotBang bang in shown) shotAt.TryAdd(bang, Time.time);
+			return shotAt.Values.Any(at => Time.time - at >= 0.9f);
+		}, 180));
 		main.hudManager.OnClickPauseButton();
 		float time = main.player.playTime;
 		Engine.RunFrames(120);

@@ -434,6 +434,7 @@ public class MenuTests : ServerRun
 		Assert.Equal("Player " + friendId, Opened<MenuFriendDialogManager>().UserName);
 		rankings.OnClickPresentStaminaButton();
 		Opened<MenuAskPresentStaminaDialogManager>();
+		NetworkLoginManager.Instance.ApiKey = "expired";   // a login renews the key and the gift is sent again
 		rankings.OnClickPresentStaminaButtonYes();
 		Until(() => Global.Instance.Ranking.Stamina.sendFriendId.Contains(friend.Id));
 

@@ -1872,9 +1872,6 @@ public partial class NetworkLoginManager : SingletonMonoBehaviour<NetworkLoginMa
             yield return null;
         }
 
-        postList = null;
-        facebookName = null;
-
         //エラーチェック１
         if (DefaultCheckInvalidError("putGiveEnergy", con, putGiveEnergy))
         {
@@ -1896,6 +1893,9 @@ public partial class NetworkLoginManager : SingletonMonoBehaviour<NetworkLoginMa
             yield break;
 
         }
+
+        postList = null;
+        facebookName = null;
 
         Global.Instance.Ranking.ImportOnlyPresent(response);
 

@@ -23,7 +23,6 @@ public class GameShotBang : GameShotBase
 
 	override protected void OnMove()
 	{
-		lifeCounter += Time.deltaTime;
 		if (lifeCounter >= lifeTime) { Unuse(); return; }
 
 		if (lifeCounter <= 0.1f) {
