@@ -72,5 +72,6 @@ public class BossTests : GameRun
 		bool beaten = main.player.destoryBossNum == 1, gotAway = !beaten && !main.stage.BossPhase;
 		Console.WriteLine("OUT: boss " + number + (beaten ? " beaten" : gotAway ? " got away" : " hit the last cat") + " at " + Time.time + "s");
 		Assert.True(beaten ? main.player.score >= point : gotAway || main.player.charaCount == 1);
+		Assert.True(beaten || stage.FinalBossId != number || State(main) == "GAMEOVER");   // a final boss not beaten ends the play
 	}
 }
