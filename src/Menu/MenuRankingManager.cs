@@ -215,10 +215,11 @@ public class MenuRankingManager : MonoBehaviour {
 			FriendViewDetail.RootContent.minIndex -= 1;
 
 			var invitePanel = Instantiate(FacebookLoginInviteResource) as GameObject;
-			invitePanel.transform.parent = FriendViewDetail.RootGrid.transform;
+			invitePanel.transform.parent = FriendViewDetail.RootGrid.gameObject.activeSelf ? FriendViewDetail.RootGrid.transform : FriendViewDetail.RootContent.transform;
 			invitePanel.transform.Identify();
 			invitePanel.SetActive(true);
 
+			FriendViewDetail.RootContent.SortAlphabetically();
 			FriendViewDetail.RootGrid.Reposition();
 		}
 	}

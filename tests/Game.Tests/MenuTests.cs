@@ -596,6 +596,31 @@ public class MenuTests : ServerRun
 		Assert.Equal(Global.Instance.Ranking.Global.Count > 10 ? 6 : Global.Instance.Ranking.Global.Count, shown.Length);   // a list longer than ten wraps six items
 		string[] names = Enumerable.Range(0, Global.Instance.Ranking.Global.Count).Select(i => Global.Instance.Ranking.Global.GetRankerDetail(i).UserName).ToArray();
 		Assert.All(shown, item => Assert.Contains(item.labelUserName.text, names));
+
+		// More than ten friends (Facebook users of other devices): the list wraps, and the invitation comes after its rows.
+		object[] others = Enumerable.Range(0, 10).Select(i =>
+		{
+			Restart("friend" + i);
+			GameHost.Boot();
+			Assert.Equal("Complete", NetworkTests.Call(NetworkLoginManager.Instance.PostEntry));
+			Assert.Equal("Complete", NetworkTests.Call(NetworkLoginManager.Instance.PostLogin));
+			return ServerRecord(NetworkLoginManager.Instance.UserId);
+		}).ToArray();
+		try
+		{
+			foreach (object other in others) other.GetType().GetField("FacebookId").SetValue(other, "fb-" + other.GetHashCode());
+			Restart();
+			EnterMenu();
+			Transform content = One<MenuRankingManager>().transform.Find("FriendViewDetail/ScrollView/Content");
+			Until(() => content.childCount > 0);
+			Transform invitation = content.Cast<Transform>().Single(t => t.GetComponent<MenuRankingItem>() == null);
+			Assert.True(invitation.gameObject.activeInHierarchy);
+			Assert.True(invitation.localPosition.y < content.Cast<Transform>().Min(t => t.localPosition.y) + 1f);
+		}
+		finally
+		{
+			foreach (object other in others) other.GetType().GetField("FacebookId").SetValue(other, "");
+		}
 	}
 
 	[Fact]
